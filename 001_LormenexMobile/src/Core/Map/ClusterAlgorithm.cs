@@ -1,0 +1,12 @@
+namespace Lormenex.Mobile.Core.Map
+{
+    /// <summary>
+    /// Map marker clustering strategies.
+    /// </summary>
+    public enum ClusterAlgorithm
+    {
+        NonHierarchicalDistanceBased,
+        GridBased,
+        VisibleNonHierarchicalDistanceBased
+    }
+}
