@@ -1,0 +1,17 @@
+namespace Lormenex.Mobile.Additional.Extentions;
+
+/// <summary>
+/// Time-zone shifts by the account's offset and the short date texts that ranges and reports print.
+/// </summary>
+public static class DateTimeExtentions
+{
+    public static DateTime ToUtcTimeZone(this DateTime date, TimeSpan offset) => date - offset;
+
+    public static DateTime ToUserTimeZone(this DateTime date, TimeSpan offset) => date + offset;
+
+    public static string ToDateOnlyString(this DateTime date) => date.ToString("dd.MM.yyyy");
+
+    public static string ToShortReportString(this DateTime date) => date.ToString("dd.MM HH:mm");
+
+    public static string ToMySqlDateTimeString(this DateTime date) => date.ToString("yyyy-MM-dd HH:mm:ss");
+}
