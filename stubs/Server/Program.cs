@@ -50,6 +50,14 @@ public static class Program
 
     private static void Map(WebApplication app, Fleet fleet)
     {
+        app.Use(async (ctx, next) =>
+        {
+            try { await next(ctx); }
+            catch (Exception e) when (e is FormatException or JsonException or InvalidOperationException)
+            {
+                await Error(400, "Bad request", e.Message).ExecuteAsync(ctx);
+            }
+        });
         var key = Encoding.UTF8.GetBytes((string)fleet.Data["signingKey"]);
         var refreshTokens = new Dictionary<string, (int Account, DateTime Expires)>();
         var links = new Dictionary<string, (int Account, int[] Cars, DateTime ValidTo)>();
@@ -59,7 +67,7 @@ public static class Program
         app.MapPost("/v2.1/oauth/token", async (HttpRequest req) =>
         {
             var body = await JsonNode.ParseAsync(req.Body);
-            string V(string name) => Lookup(body, name);
+            string V(string name) => (string)body?[name];
             if (!fleet.List("clients").Any(c => (string)c["clientId"] == V("clientId") && (string)c["clientSecret"] == V("clientSecret")))
                 return Error(401, "invalid_client", "Unknown client id or client secret.");
             int account;
@@ -140,15 +148,15 @@ public static class Program
 
         api.MapPost("/v2.1/user/{account:int}/spectator", async (int account, HttpRequest req) =>
         {
-            var body = await JsonNode.ParseAsync(req.Body);
-            var validTo = Time(Lookup(body, "validTo") ?? "");
-            var cars = (Find(body, "carIds") as JsonArray ?? new JsonArray()).Select(c => (int)c).ToArray();
+            var attributes = (await JsonNode.ParseAsync(req.Body))?["data"]?["attributes"];
+            var validTo = attributes?["validTo"] is JsonNode v ? Time((string)v) : DateTime.MinValue;
+            var cars = (attributes?["carIds"] as JsonArray ?? new JsonArray()).Select(c => (int)c).ToArray();
             if (validTo <= DateTime.UtcNow || cars.Length == 0 || cars.Any(c => fleet.Find("cars", account, c) == null))
                 return Error(400, "Bad request", "The link needs a future end time and cars of this account.");
             var token = Base64Url.EncodeToString(RandomNumberGenerator.GetBytes(16));
             lock (links)
                 links[token] = (account, cars, validTo);
-            return Json(new { data = Item(token, "spectator", new { mapLink = $"{req.Scheme}://{req.Host}/spectator/{token}", note = Lookup(body, "note"), validTo, carIds = cars }) });
+            return Json(new { data = Item(token, "spectator", new { mapLink = $"{req.Scheme}://{req.Host}/spectator/{token}", note = (string)attributes["note"], validTo, carIds = cars }) });
         });
 
         api.MapPost("/ajax.php", async (HttpRequest req) =>
@@ -182,7 +190,7 @@ public static class Program
         {
             if (fleet.List("news").FirstOrDefault(n => (int)n["id"] == id) is not JsonObject news)
                 return Error(404, "Not found", $"No news {id}.");
-            var status = Lookup(await JsonNode.ParseAsync(req.Body), "status") ?? "viewed";
+            var status = (string)(await JsonNode.ParseAsync(req.Body))?["data"]?["attributes"]?["status"] ?? "viewed";
             lock (newsStatus)
             {
                 newsStatus[(account, id)] = status;
@@ -323,13 +331,13 @@ public static class Program
 
         api.MapMethods("/v2.1/user/{account:int}/notifications/{id:long}", new[] { "PATCH" }, async (int account, long id, HttpRequest req) =>
         {
-            var body = await JsonNode.ParseAsync(req.Body);
+            var attributes = (await JsonNode.ParseAsync(req.Body))?["data"]?["attributes"];
             lock (fleet)
             {
                 if (fleet.Own("notifications", account).FirstOrDefault(n => (long)n["id"] == id) is not JsonObject n)
                     return Error(404, "Not found", $"No notification {id}.");
-                n["status"] = Lookup(body, "status") ?? "read";
-                n["comment"] = Lookup(body, "comment") ?? (string)n["comment"];
+                n["status"] = (string)attributes?["status"] ?? "read";
+                n["comment"] = (string)attributes?["comment"] ?? (string)n["comment"];
                 return Json(new { data = Notification(fleet, n) });
             }
         });
@@ -396,20 +404,6 @@ public static class Program
     private static string[] Names(HttpRequest req) => req.Query["types"].SelectMany(v => v.Split(',', StringSplitOptions.RemoveEmptyEntries)).ToArray();
 
     private static bool Wanted(string[] types, string type) => types.Length == 0 || types.Contains(type, StringComparer.OrdinalIgnoreCase);
-
-    /// <summary>The first property of that name anywhere in the body, with case and underscores ignored.</summary>
-    private static JsonNode Find(JsonNode node, string name)
-    {
-        if (node is JsonObject obj)
-            foreach (var (k, v) in obj)
-                if (string.Equals(k.Replace("_", ""), name, StringComparison.OrdinalIgnoreCase))
-                    return v;
-                else if (Find(v, name) is JsonNode found)
-                    return found;
-        return null;
-    }
-
-    private static string Lookup(JsonNode node, string name) => Find(node, name) is JsonValue v ? v.ToString() : null;
 
     private static string Sign(byte[] key, object payload)
     {
