@@ -13,7 +13,7 @@ namespace Lormenex.Mobile.MAUIVM.Dialogs
         /// </summary>
         public bool IsValid => Value is not null && Exception is null;
 
-        public DialogResult(T value, Exception ex = null)
+        public DialogResult(T value = default, Exception ex = null)
         {
             Value = value;
             Exception = ex;

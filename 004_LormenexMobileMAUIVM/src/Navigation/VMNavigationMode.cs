@@ -13,6 +13,17 @@ namespace Lormenex.Mobile.MAUIVM.Navigation
 
         Master,
 
-        Shell
+        Shell,
+
+        // Names the app uses, each mapped onto the mode that does the same.
+        Default = Normal,
+        Navigate = Normal,
+        PushPage = Normal,
+        None = Normal,
+        NavigateModal = Modal,
+        SetAsRoot = NavigationRootPage,
+        DropAll = NavigationRootPage,
+        ReplaceAll = NavigationRootPage,
+        Main = RootPage
     }
 }

@@ -17,6 +17,7 @@ namespace Lormenex.Mobile.MAUIVM.Core.BaseObjects.Enums
 
         NoInternet,
         
+        Offline = NoInternet,
     }
     
     /// <summary>
