@@ -17,7 +17,7 @@ public class AlertConfig
 {
     public string Title { get; set; }
     public string Message { get; set; }
-    public string OkText { get; set; } = "OK";
+    public string OkText { get; set; }
     public Action Action { get; set; }
     public Color BackgroundColor { get; set; }
     public Color MessageColor { get; set; }
@@ -27,8 +27,8 @@ public class ConfirmConfig
 {
     public string Title { get; set; }
     public string Message { get; set; }
-    public string OkText { get; set; } = "OK";
-    public string CancelText { get; set; } = "Cancel";
+    public string OkText { get; set; }
+    public string CancelText { get; set; }
     public Color BackgroundColor { get; set; }
     public Color MessageColor { get; set; }
     public Color TitleColor { get; set; }

@@ -46,13 +46,21 @@ public class UserDialogs
         RaiseChanged();
     }
 
-    public void Alert(AlertConfig config) =>
-        Show(config.Title, config.Message, new[] { config.OkText }, _ => config.Action?.Invoke());
+    /// <summary>
+    /// A button without text shows as "OK", so the alert can still be answered.
+    /// </summary>
+    public void Alert(AlertConfig config)
+    {
+        config ??= new();
+        Show(config.Title, config.Message, new[] { OrDefault(config.OkText, "OK") }, _ => config.Action?.Invoke());
+    }
 
     public Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken cancelToken = default)
     {
+        config ??= new();
         var answered = new TaskCompletionSource<bool>();
-        Show(config.Title, config.Message, new[] { config.OkText, config.CancelText }, b => answered.TrySetResult(b == config.OkText));
+        var ok = OrDefault(config.OkText, "OK");
+        Show(config.Title, config.Message, new[] { ok, OrDefault(config.CancelText, "Cancel") }, b => answered.TrySetResult(b == ok));
         return answered.Task;
     }
 
@@ -87,6 +95,8 @@ public class UserDialogs
         lock (_dialogs) _dialogs.Add(new ShownDialog(title, message, buttons, answer));
         RaiseChanged();
     }
+
+    private static string OrDefault(string text, string fallback) => string.IsNullOrEmpty(text) ? fallback : text;
 
     private void RaiseChanged()
     {
