@@ -51,6 +51,33 @@ namespace Lormenex.Mobile.DataSource.Rest
         }
 
         /// <summary>
+        /// page[offset] and page[limit], each only when given, so the server's paging applies
+        /// otherwise.
+        /// </summary>
+        protected void AddPaging(int? offset, int? limit)
+        {
+            if (offset.HasValue)
+            {
+                AddParameter("page[offset]", offset.Value);
+            }
+            if (limit.HasValue)
+            {
+                AddParameter("page[limit]", limit.Value);
+            }
+        }
+
+        /// <summary>
+        /// Event type names as one comma-separated "types" value, left out when there are none.
+        /// </summary>
+        protected void AddTypes(List<string> typeNames)
+        {
+            if (typeNames != null && typeNames.Count > 0)
+            {
+                AddParameter("types", string.Join(",", typeNames));
+            }
+        }
+
+        /// <summary>
         /// serilize is not needed: Refit hands a string answer over as it came.
         /// </summary>
         public async Task<RequestResult<T>> Execute<TRequest>(bool serilize = true) where TRequest : class
