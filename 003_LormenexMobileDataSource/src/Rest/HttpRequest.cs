@@ -68,13 +68,14 @@ namespace Lormenex.Mobile.DataSource.Rest
                 result.Status = ex.StatusCode;
                 result.Errors = ReadErrors(ex.Content);
             }
-            catch (OperationCanceledException ex)
+            catch (Exception ex) when (ex is OperationCanceledException || ex.InnerException is OperationCanceledException)
             {
-                // The caller's token means a cancel; otherwise HttpClient.Timeout ran out.
+                // Refit wraps transport failures in an ApiRequestException. The caller's token
+                // means a cancel; otherwise HttpClient.Timeout ran out.
                 result.Exception = ex;
                 result.Status = ct.IsCancellationRequested ? (HttpStatusCode)RequestStatus.Canceled : HttpStatusCode.RequestTimeout;
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex) when (ex is HttpRequestException || ex.InnerException is HttpRequestException)
             {
                 result.Exception = ex;
                 result.Status = HttpStatusCode.ServiceUnavailable;
