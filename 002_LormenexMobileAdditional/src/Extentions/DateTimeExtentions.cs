@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Lormenex.Mobile.Additional.Extentions;
 
 /// <summary>
@@ -14,4 +16,9 @@ public static class DateTimeExtentions
     public static string ToShortReportString(this DateTime date) => date.ToString("dd.MM HH:mm");
 
     public static string ToMySqlDateTimeString(this DateTime date) => date.ToString("yyyy-MM-dd HH:mm:ss");
+
+    /// <summary>
+    /// UTC date as ISO 8601 to the second, e.g. 2024-05-01T00:00:00Z, as the API's paths and queries take it.
+    /// </summary>
+    public static string ToISOFormat(this DateTime date) => date.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 }

@@ -1,3 +1,4 @@
+using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.DataSource.Rest.Interfaces;
