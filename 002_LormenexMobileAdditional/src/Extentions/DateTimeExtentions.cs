@@ -14,4 +14,11 @@ public static class DateTimeExtentions
     public static string ToShortReportString(this DateTime date) => date.ToString("dd.MM HH:mm");
 
     public static string ToMySqlDateTimeString(this DateTime date) => date.ToString("yyyy-MM-dd HH:mm:ss");
+
+    public static string ToDayMonthString(this DateTime date) => date.ToString("dd.MM");
+
+    /// <summary>Whole hours past a day stay hours: 26 h 5 min 3 s gives "26:05:03".</summary>
+    public static string ToReportDurationString(this TimeSpan span) => $"{(int)span.TotalHours:00}:{span.Minutes:00}:{span.Seconds:00}";
+
+    public static string ToSmallDurationString(this TimeSpan span) => $"{(int)span.TotalHours}:{span.Minutes:00}";
 }
