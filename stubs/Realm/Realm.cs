@@ -16,10 +16,10 @@ public class PrimaryKeyAttribute : Attribute
 
 public class RealmConfiguration
 {
-    /// <summary>A relative path lands in the local application data folder.</summary>
+    /// <summary>A relative path lands in the app's data folder.</summary>
     public RealmConfiguration(string optionalPath)
     {
-        DatabasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), optionalPath);
+        DatabasePath = Path.Combine(FileSystem.AppDataDirectory, optionalPath);
     }
 
     public string DatabasePath { get; }

@@ -1,9 +1,6 @@
 using Lormenex.Mobile.DataSource.Rest.Interfaces;
 using Lormenex.Mobile.DataSource.Rest;
-using Lormenex.Mobile.Common.Constants;
-using Lormenex.Mobile.Common.Util;
-using Lormenex.Mobile.Core.Services.DataService;
-using Lormenex.Mobile.Core.Settings;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.Rest.Enums;
 using System.Threading.Tasks;
 using System;

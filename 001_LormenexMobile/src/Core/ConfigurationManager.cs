@@ -36,7 +36,7 @@ public static class ConfigurationManager
     public const int CarLostConnetionTime = 1800;
     public const string CarIconsFolderName = "CarIcons";
 
-    public static string ApplicationLocalFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+    public static string ApplicationLocalFolder => FileSystem.AppDataDirectory;
 
     public static TimeSpan Offset => DateManager.GetOffset();
 

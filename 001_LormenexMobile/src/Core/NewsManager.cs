@@ -50,7 +50,7 @@ public static class NewsManager
             TillDate = newsDataDataDTO.Attributes.TillDate,
             Unclosable = newsDataDataDTO.Attributes.Unclosable,
             Level = newsDataDataDTO.Attributes.Level,
-            Status = newsDataDataDTO.Attributes.Status.Equals("new") ? NewsStatus.New : NewsStatus.Closed
+            Status = newsDataDataDTO.Attributes.Status.Equals("new") ? NewsStatus.New : NewsStatus.Read
         };
     }
 

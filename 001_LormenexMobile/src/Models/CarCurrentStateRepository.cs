@@ -1,5 +1,5 @@
 using System.Collections.Concurrent;
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.DataSource.DTO;

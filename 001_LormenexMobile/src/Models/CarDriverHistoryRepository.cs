@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Concurrent;
 
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.DataSource;

@@ -1,5 +1,4 @@
 using Lormenex.Mobile.Models.Entitys;
-using Utils.Interval;
 
 namespace Lormenex.Mobile.Models
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.Core;
 
 namespace Lormenex.Mobile.Models

@@ -1,11 +1,10 @@
 using System.Collections;
 using System.Collections.Concurrent;
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Models.Entitys;
-using Lormenex.Mobile.Services;
 
 namespace Lormenex.Mobile.Models;
 
@@ -62,7 +61,7 @@ public class CarRepository : IEnumerable<Car>
     {
 
         // Asks for a single record only to read the total count.
-        var countResponse = await DataService.ObjectsDataService.Cars(AccountManager.GetInstance().AccountId,limit:1,ct:cancellationToken);
+        var countResponse = await DataService.ObjectsDataService.Cars(AccountManager.GetInstance().AccountId, null, 1, cancellationToken);
         var carAnswers = new ConcurrentBag<List<Car>>();
         
         if (countResponse.IsValid)
@@ -85,7 +84,7 @@ public class CarRepository : IEnumerable<Car>
 
                 }
                 while (objectCount > counter);
-                var bWork = new Lormenex.Mobile.Additional.BackgroundWorker.BackgroundWorker();
+                var bWork = new BackgroundWorker();
                  carAnswers = await bWork.Work(iteratinos, ConfigurationManager.MaxThreadCount, (CancellationToken) cancellationToken);
                 
                 // A ConcurrentBag is unordered, so the cached list is not in page order.
@@ -106,7 +105,7 @@ public class CarRepository : IEnumerable<Car>
     
     private static async Task<List<Car>> GetCars(int offset,CancellationToken token)
     {
-        var response = await DataService.ObjectsDataService.Cars(AccountManager.GetInstance().AccountId,offset: offset, limit:ConfigurationManager.PaginationLimit,ct:token);
+        var response = await DataService.ObjectsDataService.Cars(AccountManager.GetInstance().AccountId, offset, ConfigurationManager.PaginationLimit, token);
 
         var cars = new List<Car>();
         // An invalid page response adds no vehicles.

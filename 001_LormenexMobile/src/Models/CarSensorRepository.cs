@@ -3,7 +3,7 @@ namespace Lormenex.Mobile.Models;
 using System.Collections;
 using System.Threading;
 using Lormenex.Mobile.Core.Services;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;

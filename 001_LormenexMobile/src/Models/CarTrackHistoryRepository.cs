@@ -1,7 +1,6 @@
 using Lormenex.Mobile.Additional.Helpers;
-using Lormenex.Mobile.Common.MAUIController;
 using Lormenex.Mobile.Core;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Models.Entitys;
 using Plugin.Maui.Calendar.Models;

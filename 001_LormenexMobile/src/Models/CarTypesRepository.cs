@@ -1,7 +1,7 @@
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;
@@ -46,7 +46,7 @@ namespace Lormenex.Mobile.Models
         /// </summary>
         public static async Task<bool> Download(CancellationToken cancellationToken)
         {
-            var response = await ObjectsDataService.CarTypes(cancellationToken);
+            var response = await DataService.ObjectsDataService.CarTypes(cancellationToken);
             if (response.IsValid)
             {
                 try

@@ -1,13 +1,10 @@
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Additional;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using CommunityToolkit.Mvvm.Messaging;
 using Lormenex.Mobile.DataSource.DTO;
-using Lormenex.Mobile.Additional.Constants;
 using Lormenex.Mobile.Additional.Helpers;
-using Lormenex.Mobile.Additional.MessageAssests;
 using Lormenex.Mobile.Models.Entitys;
-using Lormenex.Mobile.Models.Entitys.Zones;
 using CommunityToolkit.Maui.Core.Views;
 using SyroNex.VirtualizeListView;
 using static Lormenex.Mobile.Models.Entitys.EventType;

@@ -1,5 +1,5 @@
 using Lormenex.Mobile.Core;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;

@@ -1,7 +1,7 @@
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Models.Entitys;
 using System.Collections;

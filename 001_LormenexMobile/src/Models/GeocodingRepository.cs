@@ -5,7 +5,7 @@ using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.DataSource.DTO;
 using System.Collections;
 using System.Threading;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.Core;
 
 namespace Lormenex.Mobile.Models

@@ -2,7 +2,7 @@ using Lormenex.Mobile.Additional.Extensions;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Services;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;
@@ -60,7 +60,7 @@ namespace Lormenex.Mobile.Models
         /// </summary>
         public static async Task<bool> Download(CancellationToken cancellationToken)
         {
-            var response = await CommonDataService.GetGroupData(AccountManager.GetInstance().GetAuthToken(), AccountManager.GetInstance().AccountId, cancellationToken);
+            var response = await DataService.CommonDataService.GetGroupData(AccountManager.GetInstance().GetAuthToken(), AccountManager.GetInstance().AccountId, cancellationToken);
             if (response.IsValid)
             {
                 try

@@ -1,9 +1,9 @@
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Additional.Extensions;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Exceptions;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;

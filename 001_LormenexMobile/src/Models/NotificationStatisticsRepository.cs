@@ -1,6 +1,6 @@
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Models.Entitys;
 using System;
@@ -16,7 +16,7 @@ public class NotificationStatisticsRepository
     {
         // Unread counts are always for the account currently held by AccountManager; no account id
         // is taken as a parameter.
-        var unread = await NotificationDataService.GetNotificationUnreadStatistics(AccountManager.GetInstance().AccountId,token: cts);
+        var unread = await NotificationDataService.GetNotificationUnreadStatistics(AccountManager.GetInstance().AccountId,cts);
         if (unread.IsValid)
         {
             return new NotificationUnreadStatistics(
@@ -37,7 +37,7 @@ public class NotificationStatisticsRepository
     public static async Task<List<NotificationStatisticsEntity>> GetNotificationStatistics(DateTimeRange rangeUTC, CancellationToken cts)
     {
         var notificationStatisticsEntities = new List<NotificationStatisticsEntity>();
-        var result = await NotificationDataService.GetNotificationStatistics(AccountManager.GetInstance().AccountId, rangeUTC.DateFrom, rangeUTC.DateTo, token: cts);
+        var result = await NotificationDataService.GetNotificationStatistics(AccountManager.GetInstance().AccountId, rangeUTC.DateFrom, rangeUTC.DateTo, cts);
         if (result.IsValid)
             notificationStatisticsEntities = Map(result.Data);
         return notificationStatisticsEntities;

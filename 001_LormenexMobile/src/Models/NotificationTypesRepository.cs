@@ -1,6 +1,5 @@
-using Lormenex.Mobile.Core.ConfigurationApp.Storages;
 using Lormenex.Mobile.Core.Services;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Localization;
 using Lormenex.Mobile.Models.Entitys;
@@ -63,7 +62,7 @@ public class NotificationTypesRepository
     /// </summary>
     public static async Task<bool> Download(CancellationToken token)
     {
-        var data = await NotificationDataService.GetNotificationTypes(token: token);
+        var data = await NotificationDataService.GetNotificationTypes(null, null, token);
         if (data.IsValid)
         {
             var notificationEvents = Map(data.Data.Data);

@@ -1,6 +1,6 @@
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;
@@ -120,7 +120,7 @@ public class OlapDataRepository
             }
             while (counter < carIds.Count());
 
-            var backgroundWorker = new Additional.BackgroundWorker.BackgroundWorker();
+            var backgroundWorker = new MAUIVM.Core.BaseObjects.BackgroundWorker();
             var result = new ConcurrentBag<List<OlapDataValue>>();
             result = await backgroundWorker.Work(vals, ConfigurationManager.MaxThreadCount, cts);
 
@@ -139,7 +139,7 @@ public class OlapDataRepository
     private async Task<List<OlapDataValue>> GetCarsOlapData(int[] tmpCarIds, int[] indicatorIds, int[] olapPeriodsIds, CancellationToken cancellationToken)
     {
         var tmpResultValues = new List<OlapDataValue>();
-        var data = await ObjectsDataService.GetOlapPeriodData(AccountManager.GetInstance().AccountId, olapPeriodsIds, indicatorIds, tmpCarIds, includes: true, token: cancellationToken);
+        var data = await ObjectsDataService.GetOlapPeriodData(AccountManager.GetInstance().AccountId, olapPeriodsIds, indicatorIds, tmpCarIds, null, null, true, cancellationToken);
 
         if (data.IsValid && data.Data != null)
         {

@@ -1,4 +1,3 @@
-using Lormenex.Mobile.Core.ViewModels.SubViewModels.ToolsTravel;
 using Lormenex.Mobile.DataSource.DTO.Enums;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.Concurrent;

@@ -71,7 +71,7 @@ namespace Lormenex.Mobile.Core.Map
             {
                 // 20 is the padding around the fitted bounds, as also used for CurrentMapRegion
                 // and tracks.
-                MoveCamera(CameraUpdateFactory.NewBounds(Bounds.FromPositions(resPos), 20));
+                MoveCamera(CameraUpdateFactory.NewBounds(Maui.GoogleMaps.Bounds.FromPositions(resPos), 20));
             }
         }
 

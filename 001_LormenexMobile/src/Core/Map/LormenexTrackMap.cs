@@ -161,7 +161,7 @@ namespace Lormenex.Mobile.Core.Map
             ClearDirectionPins();
             // The camera moves before the arrows are placed. If the fit changes the zoom,
             // ZoomChanged rebuilds the arrows at the new spacing.
-            MoveCamera(CameraUpdateFactory.NewBounds(Bounds.FromPositions(polyline.Positions), 20));
+            MoveCamera(CameraUpdateFactory.NewBounds(Maui.GoogleMaps.Bounds.FromPositions(polyline.Positions), 20));
             SetDirectionPins(CurrentZoom);
         }
 

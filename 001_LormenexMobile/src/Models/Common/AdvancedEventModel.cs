@@ -1,4 +1,3 @@
-using Lormenex.Mobile.Models.Interfaces;
 using System;
 
 namespace Lormenex.Mobile.Models.Common

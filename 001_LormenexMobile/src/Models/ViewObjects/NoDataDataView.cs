@@ -1,4 +1,3 @@
-using Lormenex.Mobile.ViewModels.Appearance.Additional;
 using System;
 
 namespace Lormenex.Mobile.Models.ViewObjects
