@@ -1,7 +1,6 @@
 using Lormenex.Mobile.DataSource.Rest.Interfaces;
 using Lormenex.Mobile.DataSource.Rest;
 using static Lormenex.Mobile.Core.Services.DataService;
-using Lormenex.Mobile.DataSource.Rest.Enums;
 using System.Threading.Tasks;
 using System;
 using System.Linq;

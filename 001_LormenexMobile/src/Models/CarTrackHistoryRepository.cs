@@ -3,7 +3,6 @@ using Lormenex.Mobile.Core;
 using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Models.Entitys;
-using Plugin.Maui.Calendar.Models;
 using Realms;
 using System.Collections;
 

@@ -5,10 +5,8 @@ using CommunityToolkit.Mvvm.Messaging;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Models.Entitys;
-using CommunityToolkit.Maui.Core.Views;
 using SyroNex.VirtualizeListView;
 using static Lormenex.Mobile.Models.Entitys.EventType;
-using DevExpress.Maui.Editors;
 
 
 namespace Lormenex.Mobile.Models

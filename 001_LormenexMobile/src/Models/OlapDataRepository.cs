@@ -148,9 +148,9 @@ public class OlapDataRepository
                 var value = val.Attributes.Value;
                 // This throws KeyNotFoundException if the response references a period that is not
                 // loaded, for example when the periods were reloaded mid-request.
-                var olapPeriod = _olapPeriodB[Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
-                var carId = Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Object.OlapDataObject.Id);
-                OlapIndicators indicator = (OlapIndicators)Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Indicator.OlapDataIndicator.Id);
+                var olapPeriod = _olapPeriodB[Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
+                var carId = Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Object.OlapDataObject.Id);
+                OlapIndicators indicator = (OlapIndicators)Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Indicator.OlapDataIndicator.Id);
                 var olapDataValue = new OlapDataValue(carId, ObjectType.Car, olapPeriod, indicator, value);
                 tmpResultValues.Add(olapDataValue);
             }

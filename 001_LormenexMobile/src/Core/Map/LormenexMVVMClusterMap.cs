@@ -1,4 +1,3 @@
-using Lormenex.Mobile.DataSource.DTO.Enums;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.Concurrent;
 using System.ComponentModel;

@@ -24,7 +24,7 @@ public class GeocodingDataService : IGeocodingDataService
     {
         // Geocoding uses its own request configuration, separate from the main one, while sharing
         // the same token storage.
-        var geocoding = new Geocoding(accountId, coordinates, ConfigurationManager.GeocodingRequestConfiguration, ConfigurationManager.AuthorizationTokenStorage, cts);
+        var geocoding = new DataSource.API.Geocoding(accountId, coordinates, ConfigurationManager.GeocodingRequestConfiguration, ConfigurationManager.AuthorizationTokenStorage, cts);
         var result = await geocoding.Execute<ICommonData>();
 
         return result;

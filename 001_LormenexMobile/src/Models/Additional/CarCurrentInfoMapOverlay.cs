@@ -1,5 +1,4 @@
 using Lormenex.Mobile.Models.Entitys;
-using DevExpress.Maui.Core;
 
 namespace Lormenex.Mobile.Models.Additional
 {

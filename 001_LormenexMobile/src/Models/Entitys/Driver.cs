@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Extensions;
 using HtmlAgilityPack;
 
 namespace Lormenex.Mobile.Models.Entitys
