@@ -7,7 +7,7 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using SkiaSharp;
-using SkiaSharp.Extended.Svg;
+using Svg.Skia;
 using SkiaSharp.Views.Maui;
 using SkiaSharp.Views.Maui.Controls;
 
@@ -119,7 +119,7 @@ public class SVGIcon : ContentView
             // and 2.08, so the scale is 2.08 and the icon is drawn 50x50 in the centre.
             canvas.Translate(newImageInfo.Width / 2f, newImageInfo.Height / 2f);
 
-            var viewBox = svg.ViewBox;
+            var viewBox = svg.Picture.CullRect;
             float xRatio = newImageInfo.Width / viewBox.Width;
             float yRatio = newImageInfo.Height / viewBox.Height;
             var ratio = Math.Min(xRatio, yRatio);
