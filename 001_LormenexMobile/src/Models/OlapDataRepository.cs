@@ -1,6 +1,6 @@
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
-using Lormenex.Mobile.Core.Services.DataService;
+using static Lormenex.Mobile.Core.Services.DataService;
 using Lormenex.Mobile.DataSource.DTO;
 using Lormenex.Mobile.DataSource.Rest;
 using Lormenex.Mobile.Models.Entitys;
@@ -120,7 +120,7 @@ public class OlapDataRepository
             }
             while (counter < carIds.Count());
 
-            var backgroundWorker = new Additional.BackgroundWorker.BackgroundWorker();
+            var backgroundWorker = new MAUIVM.Core.BaseObjects.BackgroundWorker();
             var result = new ConcurrentBag<List<OlapDataValue>>();
             result = await backgroundWorker.Work(vals, ConfigurationManager.MaxThreadCount, cts);
 
@@ -139,7 +139,7 @@ public class OlapDataRepository
     private async Task<List<OlapDataValue>> GetCarsOlapData(int[] tmpCarIds, int[] indicatorIds, int[] olapPeriodsIds, CancellationToken cancellationToken)
     {
         var tmpResultValues = new List<OlapDataValue>();
-        var data = await ObjectsDataService.GetOlapPeriodData(AccountManager.GetInstance().AccountId, olapPeriodsIds, indicatorIds, tmpCarIds, includes: true, token: cancellationToken);
+        var data = await ObjectsDataService.GetOlapPeriodData(AccountManager.GetInstance().AccountId, olapPeriodsIds, indicatorIds, tmpCarIds, null, null, true, cancellationToken);
 
         if (data.IsValid && data.Data != null)
         {
@@ -148,9 +148,9 @@ public class OlapDataRepository
                 var value = val.Attributes.Value;
                 // This throws KeyNotFoundException if the response references a period that is not
                 // loaded, for example when the periods were reloaded mid-request.
-                var olapPeriod = _olapPeriodB[Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
-                var carId = Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Object.OlapDataObject.Id);
-                OlapIndicators indicator = (OlapIndicators)Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Indicator.OlapDataIndicator.Id);
+                var olapPeriod = _olapPeriodB[Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
+                var carId = Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Object.OlapDataObject.Id);
+                OlapIndicators indicator = (OlapIndicators)Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Indicator.OlapDataIndicator.Id);
                 var olapDataValue = new OlapDataValue(carId, ObjectType.Car, olapPeriod, indicator, value);
                 tmpResultValues.Add(olapDataValue);
             }

@@ -21,4 +21,11 @@ public static class DateTimeExtentions
     /// UTC date as ISO 8601 to the second, e.g. 2024-05-01T00:00:00Z, as the API's paths and queries take it.
     /// </summary>
     public static string ToISOFormat(this DateTime date) => date.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+
+    public static string ToDayMonthString(this DateTime date) => date.ToString("dd.MM");
+
+    /// <summary>Whole hours past a day stay hours: 26 h 5 min 3 s gives "26:05:03".</summary>
+    public static string ToReportDurationString(this TimeSpan span) => $"{(int)span.TotalHours:00}:{span.Minutes:00}:{span.Seconds:00}";
+
+    public static string ToSmallDurationString(this TimeSpan span) => $"{(int)span.TotalHours}:{span.Minutes:00}";
 }
