@@ -39,10 +39,11 @@ public class MainLoop : IDispatcher, IDispatcherProvider
 
     /// <summary>
     /// A failing piece of work is reported and the loop goes on, so one fault does not stop the
-    /// phone.
+    /// phone. Awaits on the loop resume on it, as they resume on a phone's UI thread.
     /// </summary>
     private void Run()
     {
+        SynchronizationContext.SetSynchronizationContext(new LoopContext(this));
         foreach (var action in _queue.GetConsumingEnumerable())
         {
             try
@@ -54,6 +55,17 @@ public class MainLoop : IDispatcher, IDispatcherProvider
                 Console.Error.WriteLine($"phone: main thread fault: {ex}");
             }
         }
+    }
+
+    private sealed class LoopContext : SynchronizationContext
+    {
+        private readonly MainLoop _loop;
+
+        public LoopContext(MainLoop loop) => _loop = loop;
+
+        public override void Post(SendOrPostCallback d, object state) => _loop.Dispatch(() => d(state));
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 
     private sealed class LoopTimer : IDispatcherTimer

@@ -1,0 +1,377 @@
+// Stand-in for the phone's screen and touch: shows the top dialog, popup or page as text lines, numbering what a finger can use.
+using System.Collections;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Controls.UserDialogs.Maui;
+using SyroNex.Popups;
+
+namespace PhoneHost;
+
+public class Screen
+{
+    private static readonly MethodInfo SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    private readonly IWindow _window;
+    private readonly List<string> _lines = new();
+    private readonly List<Item> _items = new();
+    private readonly ConditionalWeakTable<Element, Dictionary<object, Element>> _rows = new();
+    private Page _shown;
+    private ToastConfig _toast;
+
+    /// <summary>
+    /// Looks at the top page often, as a phone's renderer shows each new page at once.
+    /// </summary>
+    public Screen(IWindow window)
+    {
+        _window = window;
+        var timer = Platform.MainLoop.CreateTimer();
+        timer.Interval = TimeSpan.FromMilliseconds(100);
+        timer.Tick += (_, _) => Appear();
+        timer.Start();
+    }
+
+    private sealed record Item(string Text, Action Tap, Action<string> Type);
+
+    /// <summary>
+    /// Runs one command on the main thread and returns what the phone answers. Names are read
+    /// afresh from the screen, so a number from the last show still names the same thing.
+    /// </summary>
+    public string Run(string verb, string rest)
+    {
+        Read();
+        var result = verb switch
+        {
+            "show" => Show(),
+            "tap" => Act(rest, item => item.Tap, (item, act) => { act(); return $"tapped {item.Text}"; }),
+            "type" => Type(rest),
+            "answer" => UserDialogs.Instance.Dialogs.Count == 0 ? "no dialog is open"
+                : UserDialogs.Instance.Answer(rest) ? $"answered {rest}" : $"the dialog has no button {rest}",
+            "back" => Back(),
+            "wait" => "waited",
+            _ => $"unknown command {verb}; commands: show, type <name> <text>, tap <name>, answer <button>, back, wait [seconds], quit"
+        };
+        Read();
+        return result;
+    }
+
+    private string Type(string rest)
+    {
+        var quoted = rest.StartsWith('"') && rest.IndexOf('"', 1) > 0;
+        var end = quoted ? rest.IndexOf('"', 1) + 1 : rest.IndexOf(' ') is var space and > 0 ? space : rest.Length;
+        var text = rest[end..].Trim();
+        return Act(rest[..end].Trim('"'), item => item.Type, (item, type) => { type(text); return $"typed into {item.Text}"; });
+    }
+
+    /// <summary>
+    /// Finds the named thing by its number or its text and does what it takes.
+    /// </summary>
+    private string Act<T>(string name, Func<Item, T> action, Func<Item, T, string> act) where T : Delegate
+    {
+        var named = int.TryParse(name, out var n) && n >= 1 && n <= _items.Count ? new[] { _items[n - 1] }
+            : _items.Where(i => i.Text.Contains($"\"{name}\"", StringComparison.OrdinalIgnoreCase))
+                .Concat(_items.Where(i => i.Text.Contains(name, StringComparison.OrdinalIgnoreCase))).ToArray();
+        if (named.Length == 0)
+            return $"nothing named {name} on the screen";
+        var item = named.FirstOrDefault(i => action(i) != null);
+        return item == null ? $"{named[0].Text} does not take that" : act(item, action(item));
+    }
+
+    /// <summary>
+    /// The phone's back key: a dialog waits for its answer, a popup may keep it or is hidden,
+    /// otherwise the window passes it to its modal or page.
+    /// </summary>
+    private string Back()
+    {
+        if (UserDialogs.Instance.Dialogs.Count > 0)
+            return "a dialog is open: answer it";
+        if (PopupService.Current.PopupStack.LastOrDefault() is { } popup)
+        {
+            if (!popup.SendBackButtonPressed())
+                PopupService.Current.HidePopupAsync();
+            return "back";
+        }
+        return _window.BackButtonClicked() ? "back" : "back: the app would close";
+    }
+
+    private string Show()
+    {
+        var lines = new List<string>(_lines);
+        if (UserDialogs.Instance.LastToast is { } toast && toast != _toast)
+            lines.Add($"toast: {(_toast = toast).Message}");
+        if (UserDialogs.Instance.Hud is { } hud)
+            lines.Add($"loading: {hud}");
+        return string.Join(Environment.NewLine, lines);
+    }
+
+    /// <summary>
+    /// The page on top is told it appeared, and the one before it that it disappeared.
+    /// </summary>
+    private Page Appear()
+    {
+        var page = TopPage();
+        if (page != _shown)
+        {
+            _shown?.SendDisappearing();
+            (_shown = page)?.SendAppearing();
+        }
+        return page;
+    }
+
+    /// <summary>
+    /// Reads the top of the screen into lines and numbered items.
+    /// </summary>
+    private void Read()
+    {
+        _lines.Clear();
+        _items.Clear();
+        var page = Appear();
+        if (UserDialogs.Instance.Dialogs.LastOrDefault() is { } dialog)
+        {
+            _lines.Add($"dialog{Title(dialog.Title)}");
+            _lines.AddRange((dialog.Message ?? "").Split('\n').Where(m => m.Length > 0).Select(m => "  " + m));
+            foreach (var button in dialog.Buttons)
+                Add(1, "button", button, () => UserDialogs.Instance.Answer(button));
+            return;
+        }
+        if (PopupService.Current.PopupStack.LastOrDefault() is { } popup)
+        {
+            _lines.Add($"popup {popup.GetType().Name}{Title(popup.Title)}");
+            if (popup.BackgroundClickedCommand != null)
+                Add(1, "background", "", popup.SendBackgroundClicked);
+            Walk(popup, 1);
+            return;
+        }
+        if (page == null)
+        {
+            _lines.Add("no page is shown");
+            return;
+        }
+        _lines.Add($"page {page.GetType().Name}{Title(page.Title)}");
+        if (_window.Content is Shell shell && shell.Navigation.ModalStack.Count == 0)
+            Flyout(shell);
+        foreach (var tool in page.ToolbarItems)
+            Add(1, "toolbar", tool.Text ?? ImageName(tool.IconImageSource), () => ((IMenuItemController)tool).Activate());
+        Walk(page, 1);
+    }
+
+    private static string Title(string title) => string.IsNullOrEmpty(title) ? "" : $" \"{title}\"";
+
+    /// <summary>
+    /// The page on top: the top modal, else the window's page, down through shell, navigation,
+    /// flyout and tab pages. A shell content not yet shown gets its page made, as its renderer would.
+    /// </summary>
+    private Page TopPage()
+    {
+        var page = _window.Content as Page;
+        page = page?.Navigation.ModalStack.LastOrDefault() ?? page;
+        while (true)
+        {
+            var inner = page switch
+            {
+                Shell shell => shell.CurrentPage ?? (shell.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent(),
+                NavigationPage navigation => navigation.CurrentPage,
+                FlyoutPage flyout => flyout.Detail,
+                TabbedPage tabs => tabs.CurrentPage,
+                _ => null
+            };
+            if (inner == null)
+                return page;
+            page = inner;
+        }
+    }
+
+    /// <summary>
+    /// The shell's flyout entries (items and menu items as the flyout lists them), then the tabs
+    /// of the shown item and section.
+    /// </summary>
+    private void Flyout(Shell shell)
+    {
+        var controller = (IShellController)shell;
+        if (shell.FlyoutBehavior != FlyoutBehavior.Disabled)
+            foreach (var entry in controller.GenerateFlyoutGrouping().SelectMany(g => g))
+                Add(1, "flyout", entry is MenuItem menu ? menu.Text : ((BaseShellItem)entry).Title, () => controller.OnFlyoutItemSelected(entry));
+        var item = shell.CurrentItem;
+        if (item?.Items.Count > 1)
+            foreach (var section in item.Items)
+                Add(1, "tab", section.Title, () => item.CurrentItem = section);
+        if (item?.CurrentItem is { Items.Count: > 1 } current)
+            foreach (var content in current.Items)
+                Add(1, "tab", content.Title, () => current.CurrentItem = content);
+    }
+
+    /// <summary>
+    /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
+    /// things numbered, list rows made from their templates, map pins and chart series read by name.
+    /// Labels inside a tappable thing or a row are said once on its line.
+    /// </summary>
+    private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
+    {
+        if (element is VisualElement { IsVisible: false })
+            return;
+        if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && tap != skip && element is not Button)
+        {
+            Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
+            said = true;
+        }
+        switch (element)
+        {
+            case Label label:
+                if (!said && Text(label) is { Length: > 0 } text)
+                    _lines.Add($"{Indent(depth)}label \"{text}\"");
+                return;
+            case Button button:
+                Add(depth, "button", button.Text ?? ImageName(button.ImageSource), button.SendClicked);
+                return;
+            case ImageButton imageButton:
+                Add(depth, "button", ImageName(imageButton.Source), ((IButtonController)imageButton).SendClicked);
+                return;
+            case SearchBar search:
+                Input(depth, "search", search.Placeholder, search.Text, t => { search.Text = t; search.OnSearchButtonPressed(); });
+                return;
+            case InputView input:
+                Input(depth, "entry", input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
+                return;
+            case CheckBox check:
+                Add(depth, "check", check.IsChecked ? "[x]" : "[ ]", () => check.IsChecked = !check.IsChecked);
+                return;
+            case Switch toggle:
+                Add(depth, "switch", toggle.IsToggled ? "on" : "off", () => toggle.IsToggled = !toggle.IsToggled);
+                return;
+            case DatePicker date:
+                Input(depth, "date", "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t));
+                return;
+            case Picker picker:
+                Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
+                return;
+            case RefreshView refresh:
+                Add(depth, "refresh", "", () => refresh.IsRefreshing = true);
+                break;
+            case ListView list:
+                Rows(list, list.ItemsSource, list.ItemTemplate, list.IsGroupingEnabled, list.GroupHeaderTemplate, depth,
+                    (group, index, row) => list.NotifyRowTapped(group, index, row as Cell));
+                return;
+            case ItemsView items:
+                var selectable = items as SelectableItemsView;
+                Rows(items, items.ItemsSource, items.ItemTemplate, (items as GroupableItemsView)?.IsGrouped == true, (items as GroupableItemsView)?.GroupHeaderTemplate, depth,
+                    selectable is { SelectionMode: not SelectionMode.None } ? (_, _, row) => selectable.SelectedItem = row.BindingContext : null);
+                return;
+        }
+        if (Found(element) is { } value)
+        {
+            Extra(element, value, depth);
+            return;
+        }
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
+            Walk(child, depth, said, skip);
+    }
+
+    /// <summary>
+    /// Stand-ins this phone does not reference, found by their members: a map's pins, a chart's
+    /// series, a drop-down's items.
+    /// </summary>
+    private static object Found(Element element) =>
+        element.GetType().GetProperty("Pins")?.GetValue(element) as IEnumerable
+        ?? element.GetType().GetProperty("Series")?.GetValue(element) as IEnumerable
+        ?? (object)(element is View && element.GetType().GetProperty("SelectedItem") != null ? element.GetType().GetProperty("ItemsSource")?.GetValue(element) as IList ?? Array.Empty<object>() : null);
+
+    private void Extra(Element element, object value, int depth)
+    {
+        var type = element.GetType();
+        if (type.GetMethod("SendPinClicked") is { } click)
+            foreach (var pin in (IEnumerable)value)
+                Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
+                    Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
+        else if (type.GetProperty("Series") != null)
+            foreach (var series in (IEnumerable)value)
+                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
+        else
+        {
+            var items = ((IList)value).Cast<object>().ToList();
+            var selected = type.GetProperty("SelectedItem");
+            Choice(depth, $"{Get(element, "LabelText")}", items.Select(i => $"{i}").ToList(), items.IndexOf(selected.GetValue(element)), i => selected.SetValue(element, items[i]));
+        }
+    }
+
+    private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);
+
+    /// <summary>
+    /// A list's rows, each made once from its template with its item as binding context and the list
+    /// as parent, as a list's cell is. A row is tapped by selecting it, else through its tap gesture.
+    /// </summary>
+    private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
+    {
+        var made = _rows.GetOrCreateValue(list);
+        var shown = new Dictionary<object, Element>();
+        var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
+        for (var g = 0; g < groups?.Count; g++)
+        {
+            if (grouped)
+                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+            var index = 0;
+            foreach (var item in (IEnumerable)groups[g])
+            {
+                var row = Row(made, shown, list, template, item);
+                var (group, at) = (g, index++);
+                var tap = FirstTap(row as View ?? (row as ViewCell)?.View);
+                Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
+                    : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
+                Walk(row as View ?? (row as ViewCell)?.View ?? new ContentView(), depth + 1, true, tap?.Tap);
+            }
+        }
+        _rows.AddOrUpdate(list, shown);
+    }
+
+    /// <summary>
+    /// Rows of items no longer listed are let go.
+    /// </summary>
+    private static Element Row(Dictionary<object, Element> made, Dictionary<object, Element> shown, Element list, DataTemplate template, object item)
+    {
+        if (made.TryGetValue(item, out var row))
+            return shown[item] = row;
+        row = (template is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : template)?.CreateContent() as Element ?? new Label { Text = $"{item}" };
+        row.BindingContext = item;
+        row.Parent = list;
+        return shown[item] = row;
+    }
+
+    private static (TapGestureRecognizer Tap, View View)? FirstTap(View view) =>
+        view == null ? null
+        : view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap ? (tap, view)
+        : ((IVisualTreeElement)view).GetVisualChildren().OfType<View>().Select(FirstTap).FirstOrDefault(t => t != null);
+
+    private static string Texts(Element element)
+    {
+        var texts = new List<string>();
+        void Collect(Element e)
+        {
+            if (e is VisualElement { IsVisible: false })
+                return;
+            texts.AddRange(new[] { (e as Label is { } label ? Text(label) : (e as Button)?.Text), (e as TextCell)?.Text, (e as TextCell)?.Detail }.Where(t => t?.Length > 0));
+            foreach (var child in ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>())
+                Collect(child);
+        }
+        Collect(element is ViewCell cell ? cell.View : element);
+        return string.Join(" | ", texts);
+    }
+
+    private static string Text(Label label) =>
+        label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text?.Replace("\n", " ");
+
+    private static string ImageName(ImageSource source) => (source as FileImageSource)?.File ?? "";
+
+    private void Input(int depth, string kind, string placeholder, string text, Action<string> type) =>
+        Add(depth, kind, placeholder ?? "", null, type, $" = \"{text}\"");
+
+    private void Choice(int depth, string title, List<string> items, int selected, Action<int> select) =>
+        Add(depth, "choice", title ?? "", null, t => select(items.FindIndex(i => string.Equals(i, t, StringComparison.OrdinalIgnoreCase)) is var i and >= 0 ? i
+            : throw new ArgumentException($"no choice {t}; choices: {string.Join(", ", items)}")),
+            $" = \"{(selected >= 0 && selected < items.Count ? items[selected] : "")}\" of {string.Join(" / ", items)}");
+
+    private void Add(int depth, string kind, string text, Action tap, Action<string> type = null, string after = "")
+    {
+        _items.Add(new Item($"{kind} \"{text}\"", tap, type));
+        _lines.Add($"{Indent(depth)}[{_items.Count}] {kind} \"{text}\"{after}");
+    }
+
+    private static string Indent(int depth) => new(' ', depth * 2);
+}
