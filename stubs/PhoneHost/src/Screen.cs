@@ -1,5 +1,6 @@
 // Stand-in for the phone's screen and touch: shows the top dialog, popup or page as text lines, numbering what a finger can use.
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Controls.UserDialogs.Maui;
@@ -15,18 +16,18 @@ public class Screen
     private readonly List<string> _lines = new();
     private readonly List<Item> _items = new();
     private readonly ConditionalWeakTable<Element, Dictionary<object, Element>> _rows = new();
-    private Page _shown;
     private ToastConfig _toast;
 
     /// <summary>
-    /// Looks at the top page often, as a phone's renderer shows each new page at once.
+    /// Looks for the top page often, as a phone's renderer shows each new page at once: a shell
+    /// content's page is made then, and MAUI tells it that it appears.
     /// </summary>
     public Screen(IWindow window)
     {
         _window = window;
         var timer = Platform.MainLoop.CreateTimer();
         timer.Interval = TimeSpan.FromMilliseconds(100);
-        timer.Tick += (_, _) => Appear();
+        timer.Tick += (_, _) => TopPage();
         timer.Start();
     }
 
@@ -39,7 +40,7 @@ public class Screen
     public string Run(string verb, string rest)
     {
         Read();
-        var result = verb switch
+        return verb switch
         {
             "show" => Show(),
             "tap" => Act(rest, item => item.Tap, (item, act) => { act(); return $"tapped {item.Text}"; }),
@@ -50,8 +51,6 @@ public class Screen
             "wait" => "waited",
             _ => $"unknown command {verb}; commands: show, type <name> <text>, tap <name>, answer <button>, back, wait [seconds], quit"
         };
-        Read();
-        return result;
     }
 
     private string Type(string rest)
@@ -104,27 +103,13 @@ public class Screen
     }
 
     /// <summary>
-    /// The page on top is told it appeared, and the one before it that it disappeared.
-    /// </summary>
-    private Page Appear()
-    {
-        var page = TopPage();
-        if (page != _shown)
-        {
-            _shown?.SendDisappearing();
-            (_shown = page)?.SendAppearing();
-        }
-        return page;
-    }
-
-    /// <summary>
     /// Reads the top of the screen into lines and numbered items.
     /// </summary>
     private void Read()
     {
         _lines.Clear();
         _items.Clear();
-        var page = Appear();
+        var page = TopPage();
         if (UserDialogs.Instance.Dialogs.LastOrDefault() is { } dialog)
         {
             _lines.Add($"dialog{Title(dialog.Title)}");
@@ -220,7 +205,7 @@ public class Screen
                     _lines.Add($"{Indent(depth)}label \"{text}\"");
                 return;
             case Button button:
-                Add(depth, "button", button.Text ?? ImageName(button.ImageSource), button.SendClicked);
+                Add(depth, "button", button.Text ?? ImageName(button.ImageSource), button.SendClicked, null, button.IsEnabled ? "" : " (disabled)");
                 return;
             case ImageButton imageButton:
                 Add(depth, "button", ImageName(imageButton.Source), ((IButtonController)imageButton).SendClicked);
@@ -238,7 +223,7 @@ public class Screen
                 Add(depth, "switch", toggle.IsToggled ? "on" : "off", () => toggle.IsToggled = !toggle.IsToggled);
                 return;
             case DatePicker date:
-                Input(depth, "date", "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t));
+                Input(depth, "date", "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
                 return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
@@ -296,7 +281,8 @@ public class Screen
 
     /// <summary>
     /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is. A row is tapped by selecting it, else through its tap gesture.
+    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
+    /// selecting it, else through its tap gesture.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
@@ -315,15 +301,13 @@ public class Screen
                 var tap = FirstTap(row as View ?? (row as ViewCell)?.View);
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
-                Walk(row as View ?? (row as ViewCell)?.View ?? new ContentView(), depth + 1, true, tap?.Tap);
+                if ((row as View ?? (row as ViewCell)?.View) is { } content)
+                    Walk(content, depth + 1, true, tap?.Tap);
             }
         }
         _rows.AddOrUpdate(list, shown);
     }
 
-    /// <summary>
-    /// Rows of items no longer listed are let go.
-    /// </summary>
     private static Element Row(Dictionary<object, Element> made, Dictionary<object, Element> shown, Element list, DataTemplate template, object item)
     {
         if (made.TryGetValue(item, out var row))
