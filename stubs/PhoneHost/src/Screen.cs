@@ -208,13 +208,13 @@ public class Screen
                 Add(depth, "button", button.Text ?? ImageName(button.ImageSource), button.SendClicked, null, button.IsEnabled ? "" : " (disabled)");
                 return;
             case ImageButton imageButton:
-                Add(depth, "button", ImageName(imageButton.Source), ((IButtonController)imageButton).SendClicked);
+                Add(depth, "button", Texts(imageButton), ((IButtonController)imageButton).SendClicked);
                 return;
             case SearchBar search:
-                Input(depth, "search", search.Placeholder, search.Text, t => { search.Text = t; search.OnSearchButtonPressed(); });
+                Input(depth, "search", search, search.Placeholder, search.Text, t => { search.Text = t; search.OnSearchButtonPressed(); });
                 return;
             case InputView input:
-                Input(depth, "entry", input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
+                Input(depth, "entry", input, input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
                 return;
             case CheckBox check:
                 Add(depth, "check", check.IsChecked ? "[x]" : "[ ]", () => check.IsChecked = !check.IsChecked);
@@ -223,7 +223,7 @@ public class Screen
                 Add(depth, "switch", toggle.IsToggled ? "on" : "off", () => toggle.IsToggled = !toggle.IsToggled);
                 return;
             case DatePicker date:
-                Input(depth, "date", "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
+                Input(depth, "date", date, "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
                 return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
@@ -323,19 +323,24 @@ public class Screen
         : view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap ? (tap, view)
         : ((IVisualTreeElement)view).GetVisualChildren().OfType<View>().Select(FirstTap).FirstOrDefault(t => t != null);
 
+    /// <summary>
+    /// The texts shown in an element; with none, its name in the XAML or the images it shows.
+    /// </summary>
     private static string Texts(Element element)
     {
         var texts = new List<string>();
+        var images = new List<string>();
         void Collect(Element e)
         {
             if (e is VisualElement { IsVisible: false })
                 return;
             texts.AddRange(new[] { (e as Label is { } label ? Text(label) : (e as Button)?.Text), (e as TextCell)?.Text, (e as TextCell)?.Detail }.Where(t => t?.Length > 0));
+            images.Add(ImageName((e as IImageSourcePart)?.Source as ImageSource));
             foreach (var child in ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>())
                 Collect(child);
         }
         Collect(element is ViewCell cell ? cell.View : element);
-        return string.Join(" | ", texts);
+        return string.Join(" | ", texts.Count > 0 ? texts : new[] { element.StyleId ?? element.AutomationId }.Where(n => n != null).DefaultIfEmpty(string.Join(" ", images.Where(i => i.Length > 0))));
     }
 
     private static string Text(Label label) =>
@@ -343,8 +348,11 @@ public class Screen
 
     private static string ImageName(ImageSource source) => (source as FileImageSource)?.File ?? "";
 
-    private void Input(int depth, string kind, string placeholder, string text, Action<string> type) =>
-        Add(depth, kind, placeholder ?? "", null, type, $" = \"{text}\"");
+    /// <summary>
+    /// An input is named by its placeholder, else by its name in the XAML.
+    /// </summary>
+    private void Input(int depth, string kind, Element input, string placeholder, string text, Action<string> type) =>
+        Add(depth, kind, string.IsNullOrEmpty(placeholder) ? input.StyleId ?? "" : placeholder, null, type, $" = \"{text}\"");
 
     private void Choice(int depth, string title, List<string> items, int selected, Action<int> select) =>
         Add(depth, "choice", title ?? "", null, t => select(items.FindIndex(i => string.Equals(i, t, StringComparison.OrdinalIgnoreCase)) is var i and >= 0 ? i
