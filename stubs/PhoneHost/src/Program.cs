@@ -12,7 +12,7 @@ public static class Program
         Platform.Install();
         var window = OnMain(Start);
         var screen = new Screen(window);
-        Console.WriteLine("phone: started; commands: show, type <name> <text>, tap <name>, answer <button>, back, wait [seconds], quit");
+        Console.WriteLine($"phone: started; {Screen.Commands}");
         for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";)
         {
             var verb = line.Split(' ', 2)[0];

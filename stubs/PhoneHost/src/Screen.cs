@@ -31,6 +31,8 @@ public class Screen
         timer.Start();
     }
 
+    public const string Commands = "commands: show, type <name> <text>, tap <name>, answer <button>, back, wait [seconds], quit";
+
     private sealed record Item(string Text, Action Tap, Action<string> Type);
 
     /// <summary>
@@ -49,7 +51,7 @@ public class Screen
                 : UserDialogs.Instance.Answer(rest) ? $"answered {rest}" : $"the dialog has no button {rest}",
             "back" => Back(),
             "wait" => "waited",
-            _ => $"unknown command {verb}; commands: show, type <name> <text>, tap <name>, answer <button>, back, wait [seconds], quit"
+            _ => $"unknown command {verb}; {Commands}"
         };
     }
 
