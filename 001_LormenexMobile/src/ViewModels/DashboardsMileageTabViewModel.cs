@@ -248,7 +248,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues,
                 Fill = new SolidColorPaint(ColorConstants.Instance["StandartDashboardColor"].ToSKColor()),
                 XToolTipLabelFormatter = chartPoint => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} км",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} км",
                 Rx = 5,
                 Ry = 5,
                 DataLabelsSize = 12,

@@ -45,7 +45,7 @@ namespace Lormenex.Mobile.ViewModels
             RadioOption<ServerElement> newServerElement = new RadioOption<ServerElement>
                                                               (
                                                                     newServerData.ServerName,
-                                                                    group: "Серверы",
+                                                                    groupName: "Серверы",
                                                                     isSelected: false,
                                                                     editableRadioOption.IsEditable,
                                                                     editableRadioOption
@@ -75,7 +75,7 @@ namespace Lormenex.Mobile.ViewModels
                 var newServerElement = new RadioOption<ServerElement>
                                            (
                                                 item.ServerName,
-                                                group: "Серверы",
+                                                groupName: "Серверы",
                                                 isSelected: false,
                                                 item.IsEditable,
                                                 item

@@ -238,7 +238,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues.Select(val => val.Mileage).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["StandartDashboardColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{ chartPoint.PrimaryValue} км",
+                YToolTipLabelFormatter = (chartPoint) => $"{ chartPoint.Coordinate.PrimaryValue} км",
                 DataLabelsSize = 12,
                 DataPadding = new LvcPoint(0, 0),
                 DataLabelsPosition = DataLabelsPosition.Bottom
@@ -283,7 +283,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues.Select(val => (int)val.MovementConsumption).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelMovementConsumptionColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} л",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                 DataLabelsSize = 12,
                 DataPadding = new LvcPoint(0, 0),
                 DataLabelsPosition = DataLabelsPosition.Bottom
@@ -296,7 +296,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues.Select(val => (int)val.IdleConsumption).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelIdleConsumptionColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} л",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                 DataLabelsSize = 12,
                 DataPadding = new LvcPoint(0, 0),
                 DataLabelsPosition = DataLabelsPosition.Bottom
@@ -308,7 +308,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues.Select(val => (int)val.Drain).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelDrainColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} л",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                 DataPadding = new LvcPoint(0, 0),
                 DataLabelsSize = 12,
                 DataLabelsPosition = DataLabelsPosition.Bottom
@@ -350,7 +350,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = fuelDashboardValues.Select(val => (int)val.ConsumptionPer100km).ToObservableCollection(),
                 Fill = new SolidColorPaint(SkiaSharp.Views.Maui.Extensions.ToSKColor(Color.FromHex("#A2A2D0"))),
                 XToolTipLabelFormatter = (chartPoint) => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} л",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                 DataLabelsSize = 12,
                 DataPadding = new LvcPoint(0, 0),
                 DataLabelsPosition = DataLabelsPosition.Bottom

@@ -62,7 +62,7 @@ namespace Lormenex.Mobile.ViewModels
             _car = null;
             _currentExpandedGroup = null;
 
-            _carCurrentStateRepository = new(needUpdateGeocoding: true);
+            _carCurrentStateRepository = new(useCache: true);
             _driverRepository = new();
             _carDriverHistoryRepository = new();
             _carSensorRepository = new();

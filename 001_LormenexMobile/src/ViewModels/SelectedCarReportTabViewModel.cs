@@ -61,7 +61,7 @@ namespace Lormenex.Mobile.ViewModels
         /// </summary>
         public DateTimeRange BorderRange
         {
-            get => Get<DateTimeRange>(null, nameof(BorderRange));
+            get => Get<DateTimeRange>(default, nameof(BorderRange));
             set => Set(value, nameof(BorderRange));
         }
 
@@ -163,7 +163,7 @@ namespace Lormenex.Mobile.ViewModels
             // The local day range is converted with the configured offset before it reaches the
             // manager.
             await _carEventDataManager.Initialize(_car, _range.DateFrom.ToUtcTimeZone(ConfigurationManager.Offset), _range.DateTo.ToUtcTimeZone(ConfigurationManager.Offset), _currentEventTypes,
-                ct: cts);
+                token: cts);
             var carsInWorkIndicators = new OlapIndicators[]
             {
                 OlapIndicators.FuelConsumptionPer100Km
@@ -172,9 +172,9 @@ namespace Lormenex.Mobile.ViewModels
 
             // The OLAP period is keyed by CurrentDate, not _range, so the two must describe the
             // same day or the fuel row reads a different day.
-            await _olapDataRepository.LoadOlapPeriods(CurrentDate.Date.ToRange(), OlapPeriodType.Day, ct:cts);
+            await _olapDataRepository.LoadOlapPeriods(CurrentDate.Date.ToRange(), OlapPeriodType.Day, cts:cts);
             // Only the single indicator above is requested, for this car only.
-            await _olapDataRepository.LoadOlapData(new int[] { _car.Id }, carsInWorkIndicators, ct: cts);
+            await _olapDataRepository.LoadOlapData(new int[] { _car.Id }, carsInWorkIndicators, cts: cts);
 
             try
             {

@@ -7,7 +7,7 @@ namespace Lormenex.Mobile.Views;
 
 public partial class DashboardsCarsInWorkTabView : BaseContentPageView
 {
-    public DashboardsCarsInWorkTabView(DashboardsCarsInWorkVM vm)
+    public DashboardsCarsInWorkTabView(DashboardsCarsInWorkTabViewModel vm)
     {
         InitializeComponent();
         BindingContext = vm;
