@@ -1,8 +1,8 @@
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
 using Lormenex.Mobile.Core.Map;
 using Lormenex.Mobile.Localization;
 using Lormenex.Mobile.MAUIVM.Dialogs;
+using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Additional;
 using Lormenex.Mobile.Models.Entitys;

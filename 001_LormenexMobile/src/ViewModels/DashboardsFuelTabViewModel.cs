@@ -11,7 +11,6 @@ using Lormenex.Mobile.MAUIVM.UI;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Lormenex.Mobile.Views.PopupViews;
 using CommunityToolkit.Mvvm.Input;
-using DevExpress.Maui.CollectionView;
 using System.Collections.ObjectModel;
 using System.Text.Json;
 using System.Windows.Input;
@@ -27,7 +26,6 @@ using LiveChartsCore.SkiaSharpView.Drawing.Geometries;
 using LiveChartsCore.SkiaSharpView.VisualElements;
 using Lormenex.Mobile.Additional.Helpers;
 
-using Lormenex.Mobile.Core.CustomDataTypes;
 using Talriza.PinView;
 using SkiaSharp;
 using System;
@@ -314,7 +312,7 @@ namespace Lormenex.Mobile.ViewModels
                 {
                     Name = "Расход в движении",
                     Values = fuelDashboardValues,
-                    Fill = new SolidColorPaint(ColorConstants.Instance[nameof(Core.Additional.ColorConstants.FuelMovementConsumptionColor)].ToSKColor()),
+                    Fill = new SolidColorPaint(ColorConstants.Instance["FuelMovementConsumptionColor"].ToSKColor()),
                     XToolTipLabelFormatter = chartPoint => "",
                     YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                     DataLabelsSize = 12,
@@ -329,7 +327,7 @@ namespace Lormenex.Mobile.ViewModels
                 {
                     Name = "Расход при Х/Х",
                     Values = fuelDashboardValues,
-                    Fill = new SolidColorPaint(ColorConstants.Instance[nameof(Core.Additional.ColorConstants.FuelIdleConsumptionColor)].ToSKColor()),
+                    Fill = new SolidColorPaint(ColorConstants.Instance["FuelIdleConsumptionColor"].ToSKColor()),
                     XToolTipLabelFormatter = (chartPoint) => "",
                     YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                     DataLabelsSize = 12,
@@ -344,7 +342,7 @@ namespace Lormenex.Mobile.ViewModels
                 {
                     Name = "Слив",
                     Values = fuelDashboardValues,
-                    Fill = new SolidColorPaint(ColorConstants.Instance[nameof(Core.Additional.ColorConstants.FuelDrainColor)].ToSKColor()),
+                    Fill = new SolidColorPaint(ColorConstants.Instance["FuelDrainColor"].ToSKColor()),
                     XToolTipLabelFormatter = (chartPoint) => "",
                     YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
                     DataPadding = new(0f, 0f),

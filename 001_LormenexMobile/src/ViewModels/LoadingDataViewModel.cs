@@ -11,11 +11,10 @@ using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Lormenex.Mobile.Views;
 using Lormenex.Mobile.Views.PopupViews;
 using System.Collections.Concurrent;
-using Lormenex.Mobile.Core.Helpers;
 using Maui.GoogleMaps;
 using Microsoft.Extensions.Logging;
 using Lormenex.Mobile.MAUIVM.Core;
-using InstMobGCHelperMAUI;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects.Enums;
 
 namespace Lormenex.Mobile.ViewModels;
 

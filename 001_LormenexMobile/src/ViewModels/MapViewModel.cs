@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Lormenex.Mobile.Additional.BackgroundWorker;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.Additional.Helpers.Extentions;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Map;
@@ -11,14 +11,11 @@ using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Additional;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.Models.PopupResult;
-using Lormenex.Mobile.Renderers.SegmentedControl;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Lormenex.Mobile.Views;
 using Lormenex.Mobile.Views.PopupViews;
-using DevExpress.Maui.Editors;
 using Microsoft.Maui.Graphics;
 using Maui.GoogleMaps;
-using Maui.GoogleMaps.Clustering.Logics;
 using Lormenex.Mobile.Additional.Helpers;
 
 namespace Lormenex.Mobile.ViewModels

@@ -16,7 +16,6 @@ using Lormenex.Mobile.Models.ViewObjects;
 using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.MAUIVM.Dialogs;
 using Lormenex.Mobile.MAUIVM.Navigation;
-using Lormenex.Mobile.Models.Entitys.RealmEntitys.Observability;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Lormenex.Mobile.Views;
 using Lormenex.Mobile.Views.PopupViews;

@@ -8,6 +8,9 @@ using Microsoft.Maui.Graphics;
 using SkiaSharp.Views.Maui;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Lormenex.Mobile.MAUIVM.Dialogs;
+using Lormenex.Mobile.Additional.Extentions;
+using Lormenex.Mobile.Additional.Helpers.Extentions;
 
 public class SelectedCarEventHistoryViewModel : BaseViewModels.BasePageViewModel
 {

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Alerts;
 using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;

@@ -8,6 +8,7 @@ using Lormenex.Mobile.ViewModels.BaseViewModels;
 using CommunityToolkit.Mvvm.Input;
 using Maui.GoogleMaps;
 using Lormenex.Mobile.MAUIVM.Dialogs;
+using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.MAUIVM.Core.BaseObjects.Enums;
@@ -18,7 +19,6 @@ using Lormenex.Mobile.Additional.Extentions;
 using System.Threading;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Additional.Helpers.Extentions;
-using Lormenex.Mobile.Additional.DataFormat;
 
 namespace Lormenex.Mobile.ViewModels
 {

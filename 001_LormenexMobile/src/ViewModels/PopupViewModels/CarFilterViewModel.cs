@@ -1,10 +1,8 @@
 using Lormenex.Mobile.Additional.Helpers.Extentions;
 using Lormenex.Mobile.Core.Additional;
-using Lormenex.Mobile.Core.Dialogs;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.Models.FiltrationElements;
-using Lormenex.Mobile.Services;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using CommunityToolkit.Mvvm.Input;
 using SyroNex.VirtualizeListView;

@@ -12,12 +12,8 @@ using Lormenex.Mobile.MAUIVM.Dialogs;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
-using CommunityToolkit.Maui.Alerts;
-using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using DevExpress.Maui.CollectionView;
-using DevExpress.Maui.Controls;
 
 namespace Lormenex.Mobile.ViewModels.PopupViewModels;
 
