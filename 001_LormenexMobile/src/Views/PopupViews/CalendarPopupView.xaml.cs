@@ -66,13 +66,13 @@ public class CalendarPopupView : BasePopupView
 
         #region Binding//Для Дат
 
-        rangedCalendar.SetBinding(Calendar.DayTappedCommandProperty, "DayTappedCommand");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.DayTappedCommandProperty, "DayTappedCommand");
         rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedEndDateProperty, "SelectedEndDateField");
         rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedStartDateProperty, "SelectedStartDateField");
-        rangedCalendar.SetBinding(Calendar.ShownDateProperty, "ShownDate");
-        rangedCalendar.SetBinding(Calendar.SelectedDatesProperty, "SelectedDaysField");
-        rangedCalendar.SetBinding(Calendar.MinimumDateProperty, "MinimumDateField");
-        rangedCalendar.SetBinding(Calendar.MaximumDateProperty, "MaximumDateField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.ShownDateProperty, "ShownDate");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedDatesProperty, "SelectedDaysField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.MinimumDateProperty, "MinimumDateField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.MaximumDateProperty, "MaximumDateField");
 
         #endregion
 

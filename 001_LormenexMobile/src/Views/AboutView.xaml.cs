@@ -1,0 +1,9 @@
+namespace Lormenex.Mobile.Views;
+
+public partial class AboutView : BaseViews.BaseContentPageView
+{
+    public AboutView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,26 @@
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
+
+namespace Lormenex.Mobile.Views.BaseViews
+{
+    /// <summary>
+    /// Content view for parts of a page. It inherits the page's binding context and touches that
+    /// view model only when a lazy host calls it as IBaseView (load on first appearing) or
+    /// disposes it.
+    /// </summary>
+    public class BaseContentView : ContentView, IBaseView, IDisposable
+    {
+        private readonly ViewModelDriver _driver = new();
+
+        protected BaseViewModel BaseViewModel => BindingContext as BaseViewModel;
+
+        public void OnAppearing()
+        {
+            _driver.Load(BaseViewModel);
+            BaseViewModel?.OnPageAppearing();
+        }
+
+        public void OnDisAppearing() => BaseViewModel?.OnPageDisappearing();
+
+        public void Dispose() => _driver.Dispose();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Lormenex.Mobile.Views;
+
+public partial class ObjectsTimelineView : BaseViews.BaseContentPageView
+{
+    public ObjectsTimelineView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Lormenex.Mobile.Views.BaseViews;
+
+namespace Lormenex.Mobile.Views;
+
+public partial class SelectedCarEventHistoryView : LazzyContentView
+{
+    public SelectedCarEventHistoryView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Lormenex.Mobile.Views.BaseViews;
+
+namespace Lormenex.Mobile.Views;
+
+public partial class SelectedCarTimelineView : LazzyContentView
+{
+    public SelectedCarTimelineView()
+    {
+        InitializeComponent();
+    }
+}
