@@ -27,20 +27,11 @@ public partial class DashboardsCarsInWorkTabView : BaseContentPageView {
     public DashboardsCarsInWorkTabView() {
         InitializeComponent();
 
-        // The handler touches views, so it marshals onto the main thread; both period components
-        // must exist, which holds because InitializeComponent runs first.
-        WeakReferenceMessenger.Default.Register<HideSpinner>(this, async (r, m) => {
-            Device.BeginInvokeOnMainThread(async () => {
-                await periodTypeComponent.HideSpinnerAsync();
-                await periodSercher.HideSpinnerAsync();
-            });
-        });
     }
 
     protected override void OnSizeAllocated(double width, double height) {
         base.OnSizeAllocated(width, height);
 
-        SetFontSize(width, height);
     }
 
     /// <summary>

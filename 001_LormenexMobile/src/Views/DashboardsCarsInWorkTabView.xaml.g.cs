@@ -19,7 +19,7 @@ namespace Lormenex.Mobile.Views
 			{
 				foreach (var parent in parentValues)
 				{
-					if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+					if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
 						return value;
 				}
 				if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var appValue))

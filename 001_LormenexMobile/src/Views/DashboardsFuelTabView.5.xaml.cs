@@ -6,7 +6,6 @@ using Lormenex.Mobile.Core.Additional.Tools;
 using Lormenex.Mobile.ViewModels;
 using Lormenex.Mobile.Views.BaseViews;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class DashboardsFuelTab : BaseContentPageView
 {
     private DataTemplate CreateFillCellTemplate()

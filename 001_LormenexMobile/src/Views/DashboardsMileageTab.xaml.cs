@@ -26,10 +26,6 @@ public partial class DashboardsMileageTab : BaseViews.BaseContentPageView
 
     private void CartesianChart_ChartPointPointerDown(LiveChartsCore.Kernel.Sketches.IChartView chart, LiveChartsCore.Kernel.ChartPoint? chartPoint)
     {
-        // A press that hits no bar gives a null point, which is ignored.
-        if (chartPoint != null)
-        {
-            DashboardClickCommand?.Execute(chartPoint);
-        }
+        // Taps reach the view model through the bound ChartPointPointerDownCommand.
     }
 }

@@ -1,0 +1,35 @@
+using Lormenex.Mobile.Views.BaseViews;
+using Lormenex.Mobile.Views.VisualComponents;
+using LiveChartsCore.Kernel;
+using LiveChartsCore.Kernel.Sketches;
+using Maui.DataGrid;
+
+namespace Lormenex.Mobile.Views;
+
+public partial class DashboardsFuelTab : BaseContentPageView
+{
+    private PeriodChangerVisualComponent periodTypeComponent;
+    private PeriodNextPreviewVisualComponent periodSercher;
+    private DataGrid grid;
+
+    /// <summary>
+    /// Left empty; chart taps reach the view model through the bound DashboardClickCommand.
+    /// </summary>
+    private void CartesianChart_ChartPointPointerDown(IChartView chart, ChartPoint? point) { }
+
+    /// <summary>
+    /// Cell loaders of the detail table's columns; each builds one cell from the page's cell
+    /// templates (licence plate, movement, idle, fill, drain).
+    /// </summary>
+    private abstract class CellLoader
+    {
+        internal DashboardsFuelTab root;
+        internal object[] parentValues;
+    }
+
+    private sealed class bt : CellLoader { internal object LoadDataTemplate() => root.CreateLicencePlateCellTemplate().CreateContent(); }
+    private sealed class bu : CellLoader { internal object LoadDataTemplate() => root.CreateMovementConsumptionTemplate().CreateContent(); }
+    private sealed class bv : CellLoader { internal object LoadDataTemplate() => root.LoadDataTemplate(); }
+    private sealed class bw : CellLoader { internal object LoadDataTemplate() => root.CreateFillCellTemplate().CreateContent(); }
+    private sealed class bx : CellLoader { internal object LoadDataTemplate() => new DrainCellTemplate().LoadDataTemplate(); }
+}
