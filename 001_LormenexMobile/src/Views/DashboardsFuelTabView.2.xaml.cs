@@ -2,7 +2,6 @@ namespace Lormenex.Mobile.Views;
 
 using Lormenex.Mobile.ViewModels;
 using Lormenex.Mobile.Views.BaseViews;
-using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;

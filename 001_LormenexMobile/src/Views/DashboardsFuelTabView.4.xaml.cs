@@ -1,12 +1,8 @@
-using Lormenex.Mobile.Additional.Loaders;
-using Lormenex.Mobile.DataSource.APIData.DashBoards;
-using Lormenex.Mobile.MAUIVM.DashBoards;
 using Lormenex.Mobile.Views.BaseViews;
 using DevExpress.Maui.Controls;
 using DevExpress.Maui.Editors;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using SyroNex.MauiKit;
 
 
 namespace Lormenex.Mobile.Views;

@@ -1,8 +1,5 @@
 namespace Lormenex.Mobile.Views;
 
-using Lormenex.Mobile.Additional.Interface;
-using Lormenex.Mobile.Additional.Models;
-using Lormenex.Mobile.Core.Additional.Tools;
 using Lormenex.Mobile.ViewModels;
 using Lormenex.Mobile.Views.BaseViews;
 

@@ -3,7 +3,6 @@ using Lormenex.Mobile.ViewModels;
 
 using Microsoft.Maui.Controls.Shapes;
 using Lormenex.Mobile.Views.VisualComponents;
-using CommunityToolkit.Maui.Core.Extensions;
 using Binding = Microsoft.Maui.Controls.Binding;
 using Lormenex.Mobile.Core;
 using SyroNex.Popups;

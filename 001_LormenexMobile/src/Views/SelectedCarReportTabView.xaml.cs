@@ -1,5 +1,4 @@
 using Lormenex.Mobile.Core.Interfaces;
-using Lormenex.Mobile.Core.Models;
 using Lormenex.Mobile.ViewModels;
 using Microsoft.Maui.Controls;
 

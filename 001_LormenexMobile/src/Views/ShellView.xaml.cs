@@ -1,5 +1,4 @@
 using Lormenex.Mobile.Core.Additional;
-using Lormenex.Mobile.MAUIModel.BaseClasses;
 using Lormenex.Mobile.ViewModels;
 using Lormenex.Mobile.Views.BaseViews;
 using Microsoft.Maui;

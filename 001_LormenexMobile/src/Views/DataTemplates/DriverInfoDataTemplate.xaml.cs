@@ -1,4 +1,3 @@
-using Lormenex.Mobile.Additional.Dynamic;
 using Lormenex.Mobile.Core.Additional;
 using Lormenex.Mobile.Models.ViewObjects;
 using CommunityToolkit.Maui.Views;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Animations;
 using Lormenex.Mobile.Core.Additional;
 using Lormenex.Mobile.ViewModels.PopupViewModels;
 using Lormenex.Mobile.Views.BaseViews;

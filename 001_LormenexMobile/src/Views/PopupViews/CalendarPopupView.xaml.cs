@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using CommunityToolkit.Maui.Core;
 using Plugin.Maui.Calendar.Controls;
 using Lormenex.Mobile.Core.Additional;
 using Lormenex.Mobile.ViewModels.PopupViewModels;

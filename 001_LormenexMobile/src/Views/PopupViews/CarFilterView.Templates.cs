@@ -1,5 +1,6 @@
 using Lormenex.Mobile.Core.CustomElements;
 using Lormenex.Mobile.ViewModels.PopupViewModels;
+using Microsoft.Maui.Controls.Internals;
 using Lormenex.Mobile.Views.BaseViews;
 using SyroNex.VirtualizeListView;
 

@@ -1,6 +1,5 @@
 using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.Additional.Helpers;
-using Lormenex.Mobile.Additional.Managers;
 using Lormenex.Mobile.Core.Enums;
 using Lormenex.Mobile.Views.BaseViews;
 using System.Windows.Input;
