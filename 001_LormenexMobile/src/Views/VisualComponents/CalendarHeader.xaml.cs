@@ -1,9 +1,9 @@
 namespace Lormenex.Mobile.Views.VisualComponents;
 
 /// <summary>
-/// Calendar header: the month and year of the calendar's shown date.
+/// Calendar header: the month and year the calendar shows.
 /// </summary>
-public partial class CalendarHeader : DataTemplate
+public partial class CalendarHeader : ContentView
 {
     public CalendarHeader()
     {

@@ -188,7 +188,7 @@ namespace Lormenex.Mobile.Views.VisualComponents
             switch (value)
             {
                 case DateTimeRangeNavigationTypes.ByDay:
-                    ranges.Add(new DateTimeRange(dateTimeFrom: startPoint.AddDays(-1).AddSeconds(1), dateTimeTo: startPoint));
+                    ranges.Add(new DateTimeRange(dateFrom: startPoint.AddDays(-1).AddSeconds(1), dateTo: startPoint));
                     break;
                 // The newest day comes first. A point of day D at 23:59:59 with PeriodsCount 3
                 // gives D, D-1 and D-2, each from 00:00:00 to 23:59:59.
@@ -196,7 +196,7 @@ namespace Lormenex.Mobile.Views.VisualComponents
                     DateTime point1 = startPoint;
                     for (int i = 0; i < this.PeriodsCount; i++)
                     {
-                        ranges.Add(new DateTimeRange(dateTimeFrom: point1.AddDays(-1).AddSeconds(1), dateTimeTo: point1));
+                        ranges.Add(new DateTimeRange(dateFrom: point1.AddDays(-1).AddSeconds(1), dateTo: point1));
                         point1 = point1.AddDays(-1)    ;
                     }
                     break;
@@ -207,7 +207,7 @@ namespace Lormenex.Mobile.Views.VisualComponents
                     for (int i = 0; i < this.PeriodsCount; i++)
                     {
                         DateTime range = point2.AddDays(-7).AddSeconds(1);
-                        ranges.Add(new DateTimeRange(dateTimeFrom: range, dateTimeTo: point2));
+                        ranges.Add(new DateTimeRange(dateFrom: range, dateTo: point2));
                         point2 = point2.AddDays(-7);
                     }
                     break;
