@@ -6,7 +6,6 @@ using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Additional;
 using Lormenex.Mobile.Models.Entitys;
-using Lormenex.Mobile.Views.Map;
 using Lormenex.Mobile.Views.PopupViews;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Maui.GoogleMaps;

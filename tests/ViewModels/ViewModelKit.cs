@@ -1,0 +1,36 @@
+using System.Reflection;
+using CommunityToolkit.Mvvm.Input;
+using Lormenex.Mobile.MAUIVM.Core;
+using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
+
+namespace Lormenex.Mobile.Tests.ViewModels;
+
+internal static class ViewModelKit
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+
+    /// <summary>
+    /// Hands the view model its navigation parameters, as the opener does, and awaits its loading.
+    /// </summary>
+    internal static async Task<T> Load<T>(T vm, Dictionary<string, object> parameters = null) where T : BaseViewModel
+    {
+        ParametersService.Set(new ParametersInfo(typeof(T).Name, parameters ?? new()));
+        await (Task)typeof(BaseViewModel).GetMethod("LoadDataAsync", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(vm, null)!;
+        await MainThread.InvokeOnMainThreadAsync(() => { });
+        return vm;
+    }
+
+    internal static Task Run(System.Windows.Input.ICommand command, object parameter = null) =>
+        ((IAsyncRelayCommand)command).ExecuteAsync(parameter);
+
+    internal static async Task Until(Func<bool> condition)
+    {
+        var end = DateTime.UtcNow + Wait;
+        while (!condition())
+        {
+            if (DateTime.UtcNow > end)
+                throw new TimeoutException();
+            await Task.Delay(20);
+        }
+    }
+}
