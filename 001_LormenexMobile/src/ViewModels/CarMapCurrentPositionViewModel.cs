@@ -1,12 +1,11 @@
-using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
 using Lormenex.Mobile.Core.Map;
 using Lormenex.Mobile.Localization;
 using Lormenex.Mobile.MAUIVM.Dialogs;
+using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Additional;
 using Lormenex.Mobile.Models.Entitys;
-using Lormenex.Mobile.Views.Map;
 using Lormenex.Mobile.Views.PopupViews;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using Maui.GoogleMaps;

@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Lormenex.Mobile.Additional;
 using Lormenex.Mobile.Additional.Extentions;
-using Lormenex.Mobile.Additional.Helpers.Converters;
-using Lormenex.Mobile.Models.Dashboard;
 using Lormenex.Mobile.ViewModels.BaseViewModels;
 using LiveChartsCore;
 using LiveChartsCore.SkiaSharpView;
@@ -25,6 +23,7 @@ using System.Threading.Tasks;
 using LiveChartsCore.SkiaSharpView.Drawing;
 using LiveChartsCore.Kernel;
 using LiveChartsCore.Kernel.Drawing;
+using LiveChartsCore.Drawing;
 using Microsoft.Maui.Controls;
 using Lormenex.Mobile.Additional.Helpers.Extentions;
 using Lormenex.Mobile.Models;
@@ -248,7 +247,7 @@ namespace Lormenex.Mobile.ViewModels
                 Values = mileageDashboardValues,
                 Fill = new SolidColorPaint(ColorConstants.Instance["StandartDashboardColor"].ToSKColor()),
                 XToolTipLabelFormatter = chartPoint => "",
-                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.PrimaryValue} км",
+                YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} км",
                 Rx = 5,
                 Ry = 5,
                 DataLabelsSize = 12,

@@ -3,7 +3,6 @@ using Lormenex.Mobile.ViewModels;
 
 using Microsoft.Maui.Controls.Shapes;
 using Lormenex.Mobile.Views.VisualComponents;
-using CommunityToolkit.Maui.Core.Extensions;
 using Binding = Microsoft.Maui.Controls.Binding;
 using Lormenex.Mobile.Core;
 using SyroNex.Popups;
@@ -26,10 +25,6 @@ public partial class DashboardsMileageTab : BaseViews.BaseContentPageView
 
     private void CartesianChart_ChartPointPointerDown(LiveChartsCore.Kernel.Sketches.IChartView chart, LiveChartsCore.Kernel.ChartPoint? chartPoint)
     {
-        // A press that hits no bar gives a null point, which is ignored.
-        if (chartPoint != null)
-        {
-            DashboardClickCommand?.Execute(chartPoint);
-        }
+        // Taps reach the view model through the bound ChartPointPointerDownCommand.
     }
 }

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using CommunityToolkit.Maui.Core;
 using Plugin.Maui.Calendar.Controls;
 using Lormenex.Mobile.Core.Additional;
 using Lormenex.Mobile.ViewModels.PopupViewModels;
@@ -66,13 +65,13 @@ public class CalendarPopupView : BasePopupView
 
         #region Binding//Для Дат
 
-        rangedCalendar.SetBinding(Calendar.DayTappedCommandProperty, "DayTappedCommand");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.DayTappedCommandProperty, "DayTappedCommand");
         rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedEndDateProperty, "SelectedEndDateField");
         rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedStartDateProperty, "SelectedStartDateField");
-        rangedCalendar.SetBinding(Calendar.ShownDateProperty, "ShownDate");
-        rangedCalendar.SetBinding(Calendar.SelectedDatesProperty, "SelectedDaysField");
-        rangedCalendar.SetBinding(Calendar.MinimumDateProperty, "MinimumDateField");
-        rangedCalendar.SetBinding(Calendar.MaximumDateProperty, "MaximumDateField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.ShownDateProperty, "ShownDate");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.SelectedDatesProperty, "SelectedDaysField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.MinimumDateProperty, "MinimumDateField");
+        rangedCalendar.SetBinding(RangeSelectionCalendar.MaximumDateProperty, "MaximumDateField");
 
         #endregion
 
