@@ -12,7 +12,12 @@ namespace Lormenex.Mobile.Tests.MAUIVM;
 internal static class PhoneSupply
 {
     [ModuleInitializer]
-    internal static void Install() => PhoneHost.Platform.Install();
+    internal static void Install()
+    {
+        // Each run gets a phone of its own, so runs and a user's phone share no stored sign-in or server.
+        Environment.SetEnvironmentVariable("PHONEHOST_DATA", Directory.CreateTempSubdirectory("phone-tests").FullName);
+        PhoneHost.Platform.Install();
+    }
 
     /// <summary>
     /// Waits until the work posted to the main thread so far has run.

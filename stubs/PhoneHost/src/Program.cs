@@ -34,7 +34,7 @@ public static class Program
     /// What the platform does at launch: builds the app from its MauiProgram, has its services make
     /// the Application, asks it for its window and tells the window it was created and is active.
     /// </summary>
-    private static IWindow Start()
+    public static IWindow Start()
     {
         var mauiApp = CreateMauiApp();
         var context = new MauiContext(mauiApp.Services);
@@ -47,11 +47,7 @@ public static class Program
         return window;
     }
 
-    /// <summary>
-    /// The app's own start, found by name so that the phone builds before and apart from the app.
-    /// </summary>
-    private static MauiApp CreateMauiApp() =>
-        (MauiApp)Type.GetType("Lormenex.Mobile.MauiProgram, Lormenex.Mobile", true)!.GetMethod("CreateMauiApp")!.Invoke(null, null);
+    private static MauiApp CreateMauiApp() => Lormenex.Mobile.MauiProgram.CreateMauiApp();
 
     /// <summary>
     /// Gives an element the app's context (its services), as the platform's handlers do; it draws
