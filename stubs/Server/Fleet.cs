@@ -106,7 +106,8 @@ public class Fleet
                 {
                     odometer += km / minutes;
                     fuel -= km / minutes * (double)car["fuelPer100"] / 100;
-                    Add(start.AddMinutes(2 + i), lat1 + (lat2 - lat1) * i / minutes, lon1 + (lon2 - lon1) * i / minutes, km / minutes * 60, dir, true);
+                    // A moving fix lies short of the place: only a standing car reports the place itself.
+                    Add(start.AddMinutes(2 + i), lat1 + (lat2 - lat1) * (i - 0.5) / minutes, lon1 + (lon2 - lon1) * (i - 0.5) / minutes, km / minutes * 60, dir, true);
                 }
                 Add(start.AddMinutes(3 + minutes), lat2, lon2, 0, dir, false);
             }

@@ -30,6 +30,10 @@ public sealed class FleetServer : IAsyncLifetime
         Assert.True(await CarRepository.Download(default));
         Assert.True(await GroupsRepository.Download(default));
         Assert.True(await CarTypesRepository.Download(default));
+        Assert.True(await CarSensorRepository.Download(default));
+        Assert.True(await DriverRepository.Download(default));
+        Assert.True(await CarDriverHistoryRepository.Download(default));
+        Assert.True(await new CarCurrentStateRepository(false).Download(default));
     }
 
     /// <summary>The selected server is set back, so the app on this machine keeps its own.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the phone's other apps (browser, clipboard, dialer): prints what they were asked to do.
+// Stand-in for the phone's other apps (browser, clipboard, dialer, maps): prints what they were asked to do.
 namespace PhoneHost;
 
 public class PrintingLauncher : ILauncher
@@ -11,7 +11,7 @@ public class PrintingLauncher : ILauncher
 
     public Task<bool> TryOpenAsync(Uri uri) => OpenAsync(uri);
 
-    private static Task<bool> Print(string line)
+    internal static Task<bool> Print(string line)
     {
         Console.WriteLine(line);
         return Task.FromResult(true);
@@ -42,4 +42,17 @@ public class PrintingPhoneDialer : IPhoneDialer
     public bool IsSupported => true;
 
     public void Open(string number) => Console.WriteLine($"phone: call {number}");
+}
+
+public class PrintingMap : IMap
+{
+    public Task OpenAsync(double latitude, double longitude, MapLaunchOptions options) => TryOpenAsync(latitude, longitude, options);
+
+    public Task OpenAsync(Placemark placemark, MapLaunchOptions options) => TryOpenAsync(placemark, options);
+
+    public Task<bool> TryOpenAsync(double latitude, double longitude, MapLaunchOptions options) =>
+        PrintingLauncher.Print($"phone: map at {latitude}, {longitude} \"{options?.Name}\"");
+
+    public Task<bool> TryOpenAsync(Placemark placemark, MapLaunchOptions options) =>
+        PrintingLauncher.Print($"phone: map at {placemark?.Thoroughfare} \"{options?.Name}\"");
 }

@@ -43,6 +43,7 @@ public static class Platform
             CallInternal(typeof(Launcher), "SetDefault", new PrintingLauncher());
             CallInternal(typeof(Clipboard), "SetDefault", new PrintingClipboard());
             CallInternal(typeof(PhoneDialer), "SetDefault", new PrintingPhoneDialer());
+            CallInternal(typeof(Map), "SetDefault", new PrintingMap());
             DependencyService.RegisterSingleton<IFontNamedSizeService>(new NamedSizes());
             _installed = true;
         }

@@ -266,7 +266,7 @@ public class Screen
         var type = element.GetType();
         if (type.GetMethod("SendPinClicked") is { } click)
             foreach (var pin in (IEnumerable)value)
-                Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
+                Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         else if (type.GetProperty("Series") != null)
             foreach (var series in (IEnumerable)value)
@@ -284,7 +284,7 @@ public class Screen
     /// <summary>
     /// A list's rows, each made once from its template with its item as binding context and the list
     /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
-    /// selecting it, else through its tap gesture.
+    /// selecting it, else through its tap gesture; a selectable row's own taps are numbered too.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
@@ -293,8 +293,11 @@ public class Screen
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
-            if (grouped)
-                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+            var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
+            if (FirstTap(head as View) is { } headTap)
+                Add(depth, "group", Texts(head), () => SendTapped.Invoke(headTap.Tap, new object[] { headTap.View, null }));
+            else if (grouped)
+                _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
@@ -304,7 +307,7 @@ public class Screen
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
                 if ((row as View ?? (row as ViewCell)?.View) is { } content)
-                    Walk(content, depth + 1, true, tap?.Tap);
+                    Walk(content, depth + 1, true, select == null ? tap?.Tap : null);
             }
         }
         _rows.AddOrUpdate(list, shown);

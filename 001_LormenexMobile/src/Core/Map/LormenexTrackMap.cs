@@ -141,6 +141,7 @@ namespace Lormenex.Mobile.Core.Map
             // Removes every polyline on the map, not only a previous track.
             _polylineDots.Clear();
             Polylines.Clear();
+            ClearDirectionPins();
             if (_polylineDots == null || lines == null || lines.Count == 0) return;
 
             Polyline polyline = new Polyline()
@@ -158,7 +159,6 @@ namespace Lormenex.Mobile.Core.Map
             }
 
             Polylines.Add(polyline);
-            ClearDirectionPins();
             // The camera moves before the arrows are placed. If the fit changes the zoom,
             // ZoomChanged rebuilds the arrows at the new spacing.
             MoveCamera(CameraUpdateFactory.NewBounds(Maui.GoogleMaps.Bounds.FromPositions(polyline.Positions), 20));

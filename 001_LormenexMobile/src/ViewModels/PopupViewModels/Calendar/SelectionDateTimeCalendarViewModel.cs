@@ -78,12 +78,12 @@ public class SelectionDateTimeCalendarViewModel : BasePopupViewModel
         InvokeInMainThread
         (() =>
             {
+                MaximumDateField = border.DateTo;
+                MinimumDateField = border.DateFrom;
                 SelectedDate = currDate;
                 ShownDate = currDate;
                 TimeFrom = from;
                 TimeTo = to;
-                MaximumDateField = border.DateTo;
-                MinimumDateField = border.DateFrom;
             }
         );
     }

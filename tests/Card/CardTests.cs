@@ -1,0 +1,142 @@
+using Lormenex.Mobile.Additional.Helpers;
+using Lormenex.Mobile.Core;
+using Lormenex.Mobile.Core.Map;
+using Lormenex.Mobile.Models;
+using Lormenex.Mobile.Models.Entitys;
+using Lormenex.Mobile.Models.ViewObjects;
+using Lormenex.Mobile.Tests.Core;
+using Lormenex.Mobile.ViewModels;
+using Lormenex.Mobile.ViewModels.PopupViewModels;
+using SyroNex.Popups;
+using static Lormenex.Mobile.Tests.ViewModels.ViewModelKit;
+
+namespace Lormenex.Mobile.Tests.Card;
+
+/// <summary>
+/// The vehicle card's tabs as the journal opens them: each tab's view model gets the car and loads
+/// from the server.
+/// </summary>
+[Collection("FleetServer")]
+public class CardTests
+{
+    private readonly Car _car;
+
+    public CardTests(FleetServer server)
+    {
+        var cars = new CarRepository();
+        cars.Init();
+        _car = cars[101];
+    }
+
+    private Dictionary<string, object> Card => new() { ["Car"] = _car };
+
+    private static DateTimeRange Day(int back) => new(DateTime.Today.AddDays(-back), DateTime.Today.AddDays(1 - back).AddSeconds(-1));
+
+    [Fact]
+    public async Task InfoTabShowsTheStateWithItsAddressAndTheDriversWithTheirPhones()
+    {
+        var vm = await Load(new SelectedCarInfoTabViewModel(), Card);
+        await Until(() => vm.ValuesListField.Count == 3);
+
+        Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
+        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
+        await Until(() => vm.ValuesListField[1].Count > 0);
+        Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
+        Assert.Contains(vm.ValuesListField[1], row => row is PhoneDataView);
+    }
+
+    [Fact]
+    public async Task TimelineTabShowsOneTimelineADayForTheWeek()
+    {
+        var vm = await Load(new SelectedCarTimelineViewModel(), Card);
+        await Until(() => vm.WorkChartList.Count == 7);
+
+        Assert.Equal(Enumerable.Range(0, 7).Select(back => DateTime.Today.AddDays(back - 6)), vm.WorkChartList.Select(day => day.Range.DateFrom));
+        Assert.Contains(vm.WorkChartList, day => day.TimeLine.Count > 0);
+    }
+
+    [Fact]
+    public async Task DashboardsTabChartsTheVehiclesDays()
+    {
+        var vm = await Load(new SelectedCarDashboardsTabViewModel(), Card);
+
+        await Run(vm.CurrentRangesChangeCommand, new List<DateTimeRange> { Day(1), Day(2) });
+        await Until(() => vm.MileageSeries.Length > 0 && vm.ConsumptionPer100KMSeries.Length > 0);
+
+        Assert.Equal(3, vm.FuelSeries.Length);
+    }
+
+    [Fact]
+    public async Task TrackTabPinsStartEndAndStopsAndAStopPinOpensItsEvent()
+    {
+        new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
+        var vm = await Load(new SelectedCarTrackTabViewModel(), Card);
+
+        await Run(vm.PeriodChangedCommand, new DateTimeRangeContainer(Day(1)));
+        await Until(() => vm.Locations.Count > 2);
+
+        Assert.Equal(new[] { "route_from.png", "route_to.png", "parking.png" }, vm.Locations.Select(pin => pin.Icon.BundleName).Distinct());
+        var open = Run(vm.PinClickCommand, vm.Locations.First(pin => pin.ObjectLocationId == 2));
+        await Until(() => PopupService.Current.PopupStack.Any());
+        var popup = (CarTrackEventViewModel)PopupService.Current.PopupStack.Last().BindingContext;
+        await Until(() => popup.StartEventDate != null);
+        Assert.NotEqual(popup.StartEventDate, popup.EndEventDate);
+        await Run(popup.CancelCommand);
+        await open;
+    }
+
+    [Fact]
+    public async Task EventHistoryFilterKeepsItsChoiceForTheNextCard()
+    {
+        new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
+        var vm = await Load(new SelectedCarEventHistoryViewModel(), Card);
+        try
+        {
+            var choose = Run(vm.SetCarFilterCommand);
+            await Until(() => PopupService.Current.PopupStack.Any());
+            var popup = (EventHistoryFilterPopupViewModel)PopupService.Current.PopupStack.Last().BindingContext;
+            await Until(() => popup.EventSelectionField.Count > 0);
+            foreach (var type in popup.EventSelectionField)
+                type.IsSelected = type.EventType == EventType.Moving;
+            await Run(popup.OkCommand);
+            await choose;
+
+            var next = await Load(new SelectedCarEventHistoryViewModel(), Card);
+            await Until(() => next.EventHistoryField.Count > 0);
+            Assert.All(next.EventHistoryField, row => Assert.Equal("motion", row.Name));
+        }
+        finally
+        {
+            ConfigurationManager.EventTypeFilterValues = new();
+        }
+    }
+
+    [Fact]
+    public async Task TheStarSavesTheVehicleAsFavourite()
+    {
+        FavouriteCarManager.Initialize(true);
+        var vm = await Load(new SelectedCarTabbedViewModel(), new() { ["Car"] = _car, ["favourite"] = false });
+        try
+        {
+            await Run(vm.FavouriteIconClickCommand);
+
+            Assert.Equal("favourite_on.png", vm.FavoriteIconField);
+            Assert.True(FavouriteCarManager.Instance[_car.Id]);
+        }
+        finally
+        {
+            await FavouriteCarManager.SetValue(_car.Id, false);
+        }
+    }
+
+    [Fact]
+    public void TrackMapDropsItsArrowsWithAnEmptyTrack()
+    {
+        var map = new LormenexTrackMap { CarTrack = new List<LormenexTrackPoint> { new(55.0, 37.0, 0), new(55.1, 37.1, 0), new(55.2, 37.2, 0) } };
+        Assert.NotEmpty(map.Pins);
+
+        map.CarTrack = new List<LormenexTrackPoint>();
+
+        Assert.Empty(map.Pins);
+    }
+}
