@@ -227,6 +227,9 @@ public class Screen
             case DatePicker date:
                 Input(depth, "date", date, "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
                 return;
+            case TimePicker time:
+                Input(depth, "time", time, "", $"{time.Time:hh\\:mm}", t => time.Time = TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+                return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
                 return;
