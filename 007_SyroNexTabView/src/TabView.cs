@@ -115,7 +115,18 @@ public class TabView : TemplatedView
         _contentContainer.Children.Clear();
         foreach (var tab in Tabs)
             _contentContainer.Children.Add(tab);
+        OnBindingContextChanged();
         ShowSelection();
+    }
+
+    /// <summary>
+    /// The tabs sit in the template, which does not take the control's binding context: they get it here.
+    /// </summary>
+    protected override void OnBindingContextChanged()
+    {
+        base.OnBindingContextChanged();
+        foreach (var tab in Tabs)
+            SetInheritedBindingContext(tab, BindingContext);
     }
 
     /// <summary>

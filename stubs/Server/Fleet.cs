@@ -31,7 +31,26 @@ public class Fleet
 
     private readonly Dictionary<int, List<Point>> _tracks = new();
 
-    public Fleet(string path) => Data = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+    /// <summary>
+    /// A car with "copies" stands for that many more of its kind, each with the next id and its day
+    /// shifted by an even share of 24 hours, so a long list pages and some car is always on the road.
+    /// </summary>
+    public Fleet(string path)
+    {
+        Data = JsonNode.Parse(File.ReadAllText(path)).AsObject();
+        var cars = Data["cars"].AsArray();
+        foreach (var car in cars.Where(c => c["copies"] != null).ToList())
+            for (int k = 1, n = (int)car["copies"]; k <= n; k++)
+            {
+                var copy = car.DeepClone().AsObject();
+                copy.Remove("copies");
+                copy["id"] = (int)car["id"] + k;
+                copy["shift"] = k * 1440 / (n + 1);
+                foreach (var key in new[] { "regNumber", "vin", "inventoryNumber" })
+                    copy[key] = ((string)car[key]).Replace($"{car["id"]}", $"{copy["id"]}");
+                cars.Add(copy);
+            }
+    }
 
     public DateTime At(string relative)
     {
@@ -90,7 +109,7 @@ public class Fleet
         for (var day = 1 - (int)Data["trackDays"]; day <= 0; day++)
             foreach (var trip in car["trips"].AsArray())
             {
-                var start = Today.AddDays(day).Add(TimeSpan.Parse((string)trip[0], CultureInfo.InvariantCulture));
+                var start = Today.AddDays(day).Add(TimeSpan.Parse((string)trip[0], CultureInfo.InvariantCulture)).AddMinutes((int?)car["shift"] ?? 0);
                 int minutes = (int)trip[1];
                 var from = places[(int)trip[2]];
                 var to = places[(int)trip[3]];

@@ -40,6 +40,15 @@ public class TabViewTests
     }
 
     [Fact]
+    public void TabsBindToTheControlsBindingContext()
+    {
+        var tabs = Create();
+        tabs.BindingContext = "model";
+
+        Assert.All(tabs.Tabs, tab => Assert.Equal("model", tab.Content.BindingContext));
+    }
+
+    [Fact]
     public void HeaderTapSelectsItsTab()
     {
         var tabs = Create();

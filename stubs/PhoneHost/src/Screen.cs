@@ -241,6 +241,8 @@ public class Screen
                 var selectable = items as SelectableItemsView;
                 Rows(items, items.ItemsSource, items.ItemTemplate, (items as GroupableItemsView)?.IsGrouped == true, (items as GroupableItemsView)?.GroupHeaderTemplate, depth,
                     selectable is { SelectionMode: not SelectionMode.None } ? (_, _, row) => selectable.SelectedItem = row.BindingContext : null);
+                if (items.RemainingItemsThreshold >= 0)
+                    Add(depth, "scroll", "to the end", items.SendRemainingItemsThresholdReached);
                 return;
         }
         if (Found(element) is { } value)
@@ -293,8 +295,11 @@ public class Screen
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
+            var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
             if (grouped)
-                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+                _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
+            if ((head as View ?? (head as ViewCell)?.View) is { } headContent)
+                Walk(headContent, depth + 1, true);
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
