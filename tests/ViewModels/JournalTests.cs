@@ -1,3 +1,4 @@
+using Lormenex.Mobile.Core.Additional;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.Tests.Core;
@@ -64,5 +65,19 @@ public class JournalTests
 
         Assert.False(group.IsChecked);
         Assert.False(vm.AllCarSelected);
+    }
+
+    [Fact]
+    public async Task The_work_schedule_draws_each_vehicles_day_and_follows_the_chosen_day()
+    {
+        var vm = await Load(new ObjectsTimelineViewModel());
+        await Until(() => vm.WorkChartList.Count == 4);
+
+        await Run(vm.CurrentDateChangeCommand, DateTime.Today.AddDays(-1));
+        await Until(() => vm.WorkChartList.Count == 4 && vm.WorkChartList[0].Range.DateFrom == DateTime.Today.AddDays(-1));
+
+        var colours = new[] { "MotionColor", "IdleColor", "ParkingColor" }.Select(name => ColorConstants.Instance[name]);
+        Assert.All(vm.WorkChartList, row => Assert.All(colours, colour => Assert.Contains(row.TimeLine, part => part.ElementColor == colour)));
+        Assert.All(vm.WorkChartList, row => Assert.True(row.MovingTime > TimeSpan.Zero));
     }
 }

@@ -256,11 +256,12 @@ public class Screen
 
     /// <summary>
     /// Stand-ins this phone does not reference, found by their members: a map's pins, a chart's
-    /// series, a drop-down's items.
+    /// series, a timeline's parts, a drop-down's items.
     /// </summary>
     private static object Found(Element element) =>
         element.GetType().GetProperty("Pins")?.GetValue(element) as IEnumerable
         ?? element.GetType().GetProperty("Series")?.GetValue(element) as IEnumerable
+        ?? element.GetType().GetProperty("TimelineElements")?.GetValue(element) as IEnumerable
         ?? (object)(element is View && element.GetType().GetProperty("SelectedItem") != null ? element.GetType().GetProperty("ItemsSource")?.GetValue(element) as IList ?? Array.Empty<object>() : null);
 
     private void Extra(Element element, object value, int depth)
@@ -273,6 +274,8 @@ public class Screen
         else if (type.GetProperty("Series") != null)
             foreach (var series in (IEnumerable)value)
                 _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
+        else if (type.GetProperty("TimelineElements") != null)
+            _lines.Add($"{Indent(depth)}timeline: {string.Join(", ", ((IEnumerable)value).Cast<object>().Select(e => $"{Get(Get(e, "Range"), "DateFrom"):HH:mm}-{Get(Get(e, "Range"), "DateTo"):HH:mm} {(Get(e, "ElementColor") as Color)?.ToArgbHex()}"))}");
         else
         {
             var items = ((IList)value).Cast<object>().ToList();
@@ -281,7 +284,8 @@ public class Screen
         }
     }
 
-    private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);
+    private static object Get(object target, string property) =>
+        target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
 
     /// <summary>
     /// A list's rows, each made once from its template with its item as binding context and the list
