@@ -288,14 +288,15 @@ public class Screen
         target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
 
     /// <summary>
-    /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
+    /// A list's rows, each made once from its template for the very item (not an equal one) with it
+    /// as binding context and the list as parent, as a list's cell is; rows of items no longer listed
+    /// are let go. A row is tapped by
     /// selecting it, else through its tap gesture.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
-        var made = _rows.GetOrCreateValue(list);
-        var shown = new Dictionary<object, Element>();
+        var made = _rows.GetValue(list, _ => new(ReferenceEqualityComparer.Instance));
+        var shown = new Dictionary<object, Element>(ReferenceEqualityComparer.Instance);
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
@@ -313,7 +314,7 @@ public class Screen
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
                 if ((row as View ?? (row as ViewCell)?.View) is { } content)
-                    Walk(content, depth + 1, true, tap?.Tap);
+                    Walk(content, depth + 1, true, select == null ? tap?.Tap : null);
             }
         }
         _rows.AddOrUpdate(list, shown);
