@@ -278,6 +278,7 @@ public static class Program
             });
         });
 
+        // A period ends one second before the next one starts, as the app's ranges do.
         api.MapGet("/v2.1/user/{account:int}/olap/periods", (int account, HttpRequest req) =>
         {
             var filter = req.Query["filter[olapPeriod]"].ToString();
@@ -290,7 +291,7 @@ public static class Program
             for (var start = PeriodStart(type, from); start <= to && start <= DateTime.UtcNow; start = PeriodEnd(type, start))
                 if (start >= from)
                     periods.Add(Item(Array.IndexOf(PeriodTypes, type) * 100000 + (start - Epoch).Days, "olapPeriod",
-                        new { dateFrom = start, dateTo = PeriodEnd(type, start), periodType = type, dateOfCreation = start }));
+                        new { dateFrom = start, dateTo = PeriodEnd(type, start).AddSeconds(-1), periodType = type, dateOfCreation = start }));
             return Json(new { data = periods });
         });
 

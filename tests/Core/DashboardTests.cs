@@ -15,7 +15,7 @@ public class DashboardTests
     {
         _cars.Init();
         var today = DateTime.UtcNow.Date;
-        _days = Enumerable.Range(1, 3).Select(back => new DateTimeRange(today.AddDays(-back), today.AddDays(1 - back))).ToList();
+        _days = Enumerable.Range(1, 3).Select(back => new DateTimeRange(today.AddDays(-back), today.AddDays(1 - back).AddSeconds(-1))).ToList();
     }
 
     private int[] CarIds => _cars.Select(car => car.Id).ToArray();

@@ -118,11 +118,12 @@ public class DashboardsCarsInWorkTabViewModel : BasePageViewModel
 
     protected override Task LoadDataAsync()
     {
+        // The cars are read before the period control asks for the first chart.
+        _carRepository.Init();
         // Starts in daily mode with 7 periods, matching the ByDays case in
         // NavigationTypeChangedCommandMethod.
         PeriodsCountField = DAYS_PRIOD_COUNT;
         NavigationTypeField = DateTimeRangeNavigationTypes.ByDays;
-        _carRepository.Init();
         _groupsRepository.Init();
         _carTypesRepository.Init();
         return Task.FromResult(0);

@@ -140,9 +140,10 @@ namespace Lormenex.Mobile.ViewModels
 
         protected override Task LoadDataAsync()
         {
+            // The cars are read before the period control asks for the first chart.
+            _carRepository.Init();
             PeriodsCountField = DAYS_PRIOD_COUNT;
             NavigationTypeField = DateTimeRangeNavigationTypes.ByDays;
-            _carRepository.Init();
             _groupsRepository.Init();
             _carTypesRepository.Init();
 

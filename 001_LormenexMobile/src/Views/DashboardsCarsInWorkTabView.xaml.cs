@@ -27,17 +27,38 @@ public partial class DashboardsCarsInWorkTabView : BaseContentPageView {
     public DashboardsCarsInWorkTabView() {
         InitializeComponent();
 
+        // The handler touches views, so it marshals onto the main thread; both period components
+        // must exist, which holds because InitializeComponent runs first.
+        WeakReferenceMessenger.Default.Register<HideSpinner>(this, async (r, m) => {
+            Device.BeginInvokeOnMainThread(async () => {
+                await periodTypeComponent.HideSpinnerAsync();
+                await periodSercher.HideSpinnerAsync();
+            });
+        });
     }
 
     protected override void OnSizeAllocated(double width, double height) {
         base.OnSizeAllocated(width, height);
 
+        SetFontSize(width, height);
     }
 
     /// <summary>
-    /// Left empty; chart taps reach the view model through the bound DashboardClickCommand.
+    /// The detail rows made from now on get text sized to the page's width: a page narrower than
+    /// the screen gets a proportionally smaller caption size. An unmeasured page changes nothing.
     /// </summary>
-    private async void CartesianChart_ChartPointPointerDown(IChartView chart, ChartPoint? point) { }
+    private void SetFontSize(double width, double height) {
+        if (width > 0 && Resources["tableDataStyle"] is Style style) {
+            style.Setters.First(s => s.Property == Label.FontSizeProperty).Value = Device.GetNamedSize(NamedSize.Caption, typeof(Label)) * Math.Min(1, width / ScreenSize.Width);
+        }
+    }
+
+    private async void CartesianChart_ChartPointPointerDown(IChartView chart, ChartPoint? point) {
+        // A press that hits no bar gives a null point, which is ignored.
+        if (point != null) {
+            (BindingContext as DashboardsCarsInWorkTabViewModel)?.DashboardClickCommand?.Execute(point);
+        }
+    }
 
     private void InitializeComponent() {
         var labelStyle = new Style(typeof(Label));

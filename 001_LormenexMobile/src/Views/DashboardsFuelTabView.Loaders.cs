@@ -13,9 +13,13 @@ public partial class DashboardsFuelTab : BaseContentPageView
     private DataGrid grid;
 
     /// <summary>
-    /// Left empty; chart taps reach the view model through the bound DashboardClickCommand.
+    /// A press on a bar fills the detail rows; a press that hits no bar gives a null point, which is ignored.
     /// </summary>
-    private void CartesianChart_ChartPointPointerDown(IChartView chart, ChartPoint? point) { }
+    private void CartesianChart_ChartPointPointerDown(IChartView chart, ChartPoint? point)
+    {
+        if (point != null)
+            (BindingContext as ViewModels.DashboardsFuelTabViewModel)?.DashboardClickCommand?.Execute(point);
+    }
 
     /// <summary>
     /// Cell loaders of the detail table's columns; each builds one cell from the page's cell

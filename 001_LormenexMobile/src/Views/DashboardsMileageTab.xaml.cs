@@ -25,6 +25,10 @@ public partial class DashboardsMileageTab : BaseViews.BaseContentPageView
 
     private void CartesianChart_ChartPointPointerDown(LiveChartsCore.Kernel.Sketches.IChartView chart, LiveChartsCore.Kernel.ChartPoint? chartPoint)
     {
-        // Taps reach the view model through the bound ChartPointPointerDownCommand.
+        // A press that hits no bar gives a null point, which is ignored.
+        if (chartPoint != null)
+        {
+            (BindingContext as DashboardsMileageTabViewModel)?.DashboardClickCommand?.Execute(chartPoint);
+        }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for LiveChartsCore.SkiaSharpView.Maui's CartesianChart: keeps its series, axes and point command, and draws nothing.
+// Stand-in for LiveChartsCore.SkiaSharpView.Maui's CartesianChart: keeps its series, axes and point command, draws nothing, and takes presses on its points.
 using System.Windows.Input;
+using LiveChartsCore.Kernel;
 using LiveChartsCore.Kernel.Events;
 using LiveChartsCore.Kernel.Sketches;
+using LiveChartsCore.SkiaSharpView.SKCharts;
 
 namespace LiveChartsCore.SkiaSharpView.Maui;
 
@@ -20,7 +22,7 @@ public class CartesianChart : ContentView
         BindableProperty.Create(nameof(ChartPointPointerDownCommand), typeof(ICommand), typeof(CartesianChart));
 
     /// <summary>
-    /// Raised when a point is pressed; a chart that draws nothing is never pressed.
+    /// Raised when a point is pressed (SendChartPointPointerDown).
     /// </summary>
     public event ChartPointHandler ChartPointPointerDown;
 
@@ -46,5 +48,26 @@ public class CartesianChart : ContentView
     {
         get => (ICommand)GetValue(ChartPointPointerDownCommandProperty);
         set => SetValue(ChartPointPointerDownCommandProperty, value);
+    }
+
+    /// <summary>
+    /// The points of the series as an off-screen chart of the same series and axes lays them out;
+    /// each point's Context.DataSource is the value it was made from.
+    /// </summary>
+    public IEnumerable<ChartPoint> ChartPoints()
+    {
+        var chart = new SKCartesianChart { Series = Series ?? [], XAxes = XAxes ?? [], YAxes = YAxes ?? [], Width = 400, Height = 400 };
+        chart.GetImage().Dispose();
+        return chart.Series.SelectMany(series => series.Fetch(chart.CoreChart)).ToList();
+    }
+
+    /// <summary>
+    /// A press on a point: raises ChartPointPointerDown and runs ChartPointPointerDownCommand with it.
+    /// </summary>
+    public void SendChartPointPointerDown(ChartPoint point)
+    {
+        ChartPointPointerDown?.Invoke(point.Context.Chart, point);
+        if (ChartPointPointerDownCommand?.CanExecute(point) == true)
+            ChartPointPointerDownCommand.Execute(point);
     }
 }

@@ -269,14 +269,32 @@ public class Screen
                 Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         else if (type.GetProperty("Series") != null)
+        {
             foreach (var series in (IEnumerable)value)
                 _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
+            if (type.GetMethod("SendChartPointPointerDown") is { } press)
+                foreach (var point in (IEnumerable)type.GetMethod("ChartPoints").Invoke(element, null))
+                    Add(depth, "bar", Bar(element, point), () => press.Invoke(element, new[] { point }));
+        }
         else
         {
             var items = ((IList)value).Cast<object>().ToList();
             var selected = type.GetProperty("SelectedItem");
             Choice(depth, $"{Get(element, "LabelText")}", items.Select(i => $"{i}").ToList(), items.IndexOf(selected.GetValue(element)), i => selected.SetValue(element, items[i]));
         }
+    }
+
+    /// <summary>
+    /// A chart point named by its series (when there are several), its label on the first x axis and its value.
+    /// </summary>
+    private static string Bar(Element chart, object point)
+    {
+        var at = Get(point, "Coordinate");
+        var labels = Get((Get(chart, "XAxes") as IEnumerable)?.Cast<object>().FirstOrDefault(), "Labels") as IList;
+        var index = Convert.ToInt32(Get(at, "SecondaryValue"));
+        var label = labels != null && index < labels.Count ? $"{labels[index]}".Replace(Environment.NewLine, " ") : $"{index}";
+        var series = (Get(chart, "Series") as IEnumerable)?.Cast<object>().Count() > 1 ? $"{Get(Get(Get(point, "Context"), "Series"), "Name")} " : "";
+        return $"{series}{label}: {Get(at, "PrimaryValue")}";
     }
 
     private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);

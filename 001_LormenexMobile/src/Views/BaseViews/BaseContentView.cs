@@ -22,5 +22,15 @@ namespace Lormenex.Mobile.Views.BaseViews
         public void OnDisAppearing() => BaseViewModel?.OnPageDisappearing();
 
         public void Dispose() => _driver.Dispose();
+
+        /// <summary>
+        /// Stops the busy indicators shown inside this view.
+        /// </summary>
+        public Task HideSpinnerAsync()
+        {
+            foreach (var spinner in this.GetVisualTreeDescendants().OfType<ActivityIndicator>())
+                spinner.IsRunning = false;
+            return Task.CompletedTask;
+        }
     }
 }
