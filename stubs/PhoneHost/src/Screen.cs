@@ -270,9 +270,10 @@ public class Screen
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         else if (type.GetProperty("Series") != null)
         {
+            var press = type.GetMethod("SendChartPointPointerDown");
             foreach (var series in (IEnumerable)value)
-                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
-            if (type.GetMethod("SendChartPointPointerDown") is { } press)
+                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\"" + (press != null ? "" : $": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}"));
+            if (press != null)
                 foreach (var point in (IEnumerable)type.GetMethod("ChartPoints").Invoke(element, null))
                     Add(depth, "bar", Bar(element, point), () => press.Invoke(element, new[] { point }));
         }
