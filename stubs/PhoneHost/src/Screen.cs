@@ -244,6 +244,8 @@ public class Screen
                 var selectable = items as SelectableItemsView;
                 Rows(items, items.ItemsSource, items.ItemTemplate, (items as GroupableItemsView)?.IsGrouped == true, (items as GroupableItemsView)?.GroupHeaderTemplate, depth,
                     selectable is { SelectionMode: not SelectionMode.None } ? (_, _, row) => selectable.SelectedItem = row.BindingContext : null);
+                if (items.RemainingItemsThreshold >= 0)
+                    Add(depth, "scroll", "to the end", items.SendRemainingItemsThresholdReached);
                 return;
         }
         if (Found(element) is { } value)
@@ -257,11 +259,12 @@ public class Screen
 
     /// <summary>
     /// Stand-ins this phone does not reference, found by their members: a map's pins, a chart's
-    /// series, a drop-down's items.
+    /// series, a timeline's parts, a drop-down's items.
     /// </summary>
     private static object Found(Element element) =>
         element.GetType().GetProperty("Pins")?.GetValue(element) as IEnumerable
         ?? element.GetType().GetProperty("Series")?.GetValue(element) as IEnumerable
+        ?? element.GetType().GetProperty("TimelineElements")?.GetValue(element) as IEnumerable
         ?? (object)(element is View && element.GetType().GetProperty("SelectedItem") != null ? element.GetType().GetProperty("ItemsSource")?.GetValue(element) as IList ?? Array.Empty<object>() : null);
 
     private void Extra(Element element, object value, int depth)
@@ -272,8 +275,16 @@ public class Screen
                 Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         else if (type.GetProperty("Series") != null)
+        {
+            var press = type.GetMethod("SendChartPointPointerDown");
             foreach (var series in (IEnumerable)value)
-                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
+                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\"" + (press != null ? "" : $": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}"));
+            if (press != null)
+                foreach (var point in (IEnumerable)type.GetMethod("ChartPoints").Invoke(element, null))
+                    Add(depth, "bar", Bar(element, point), () => press.Invoke(element, new[] { point }));
+        }
+        else if (type.GetProperty("TimelineElements") != null)
+            _lines.Add($"{Indent(depth)}timeline: {string.Join(", ", ((IEnumerable)value).Cast<object>().Select(e => $"{Get(Get(e, "Range"), "DateFrom"):HH:mm}-{Get(Get(e, "Range"), "DateTo"):HH:mm} {(Get(e, "ElementColor") as Color)?.ToArgbHex()}"))}");
         else
         {
             var items = ((IList)value).Cast<object>().ToList();
@@ -282,25 +293,40 @@ public class Screen
         }
     }
 
-    private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);
+    /// <summary>
+    /// A chart point named by its series (when there are several), its label on the first x axis and its value.
+    /// </summary>
+    private static string Bar(Element chart, object point)
+    {
+        var at = Get(point, "Coordinate");
+        var labels = Get((Get(chart, "XAxes") as IEnumerable)?.Cast<object>().FirstOrDefault(), "Labels") as IList;
+        var index = Convert.ToInt32(Get(at, "SecondaryValue"));
+        var label = labels != null && index < labels.Count ? $"{labels[index]}".Replace(Environment.NewLine, " ") : $"{index}";
+        var series = (Get(chart, "Series") as IEnumerable)?.Cast<object>().Count() > 1 ? $"{Get(Get(Get(point, "Context"), "Series"), "Name")} " : "";
+        return $"{series}{label}: {Get(at, "PrimaryValue")}";
+    }
+
+    private static object Get(object target, string property) =>
+        target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
 
     /// <summary>
-    /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
-    /// selecting it, else through its tap gesture; a selectable row's own taps are numbered too.
+    /// A list's rows, each made once from its template for the very item (not an equal one) with it
+    /// as binding context and the list as parent, as a list's cell is; rows of items no longer listed
+    /// are let go. A row is tapped by
+    /// selecting it, else through its tap gesture.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
-        var made = _rows.GetOrCreateValue(list);
-        var shown = new Dictionary<object, Element>();
+        var made = _rows.GetValue(list, _ => new(ReferenceEqualityComparer.Instance));
+        var shown = new Dictionary<object, Element>(ReferenceEqualityComparer.Instance);
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
             var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
-            if (FirstTap(head as View) is { } headTap)
-                Add(depth, "group", Texts(head), () => SendTapped.Invoke(headTap.Tap, new object[] { headTap.View, null }));
-            else if (grouped)
+            if (grouped)
                 _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
+            if ((head as View ?? (head as ViewCell)?.View) is { } headContent)
+                Walk(headContent, depth + 1, true);
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
