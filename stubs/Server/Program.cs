@@ -30,7 +30,7 @@ public static class Program
         return app;
     }
 
-    /// <summary>Settings: HttpPort, HttpsPort + CertFile/KeyFile (PEM), DataFile; from the command line or the environment.</summary>
+    /// <summary>Settings: HttpPort, HttpsPort + CertFile/KeyFile (PEM), DataFile, TokenLifetime/RefreshLifetime (seconds, else data.json's); from the command line or the environment.</summary>
     public static WebApplication BuildApp(string[] args)
     {
         var builder = WebApplication.CreateBuilder(args);
@@ -88,11 +88,11 @@ public static class Program
             }
             else
                 return Error(400, "unsupported_grant_type", "The grant type must be password or refresh_token.");
-            var lifetime = (int)fleet.Data["tokenLifetime"];
+            var lifetime = app.Configuration.GetValue("TokenLifetime", (int)fleet.Data["tokenLifetime"]);
             var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             var newRefresh = Base64Url.EncodeToString(RandomNumberGenerator.GetBytes(32));
             lock (refreshTokens)
-                refreshTokens[newRefresh] = (account, DateTime.UtcNow.AddSeconds((int)fleet.Data["refreshLifetime"]));
+                refreshTokens[newRefresh] = (account, DateTime.UtcNow.AddSeconds(app.Configuration.GetValue("RefreshLifetime", (int)fleet.Data["refreshLifetime"])));
             return Json(new { accessToken = Sign(key, new { accountId = account, iat = now, exp = now + lifetime }), refreshToken = newRefresh, expiresIn = lifetime, tokenType = "Bearer" });
         });
 

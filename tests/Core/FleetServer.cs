@@ -3,6 +3,7 @@ using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.BindableElements;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
 
 namespace Lormenex.Mobile.Tests.Core;
 
@@ -17,6 +18,9 @@ public sealed class FleetServer : IAsyncLifetime
 
     public string Address { get; private set; }
 
+    /// <summary>The server's settings, read at each request (token lifetimes).</summary>
+    public IConfiguration Settings => _server.Configuration;
+
     public async Task InitializeAsync()
     {
         PhoneHost.Platform.Install();
@@ -30,6 +34,7 @@ public sealed class FleetServer : IAsyncLifetime
         Assert.True(await CarRepository.Download(default));
         Assert.True(await GroupsRepository.Download(default));
         Assert.True(await CarTypesRepository.Download(default));
+        Assert.True(await NotificationTypesRepository.Download(default));
     }
 
     /// <summary>The selected server is set back, so the app on this machine keeps its own.</summary>

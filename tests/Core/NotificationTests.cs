@@ -46,6 +46,20 @@ public class NotificationTests
     }
 
     [Fact]
+    public async Task Priority_and_status_together_keep_the_groups_of_both()
+    {
+        var groups = await new NotificationManager().GetNotificationGroups(Week, default);
+        NotificationFilterManager.Initialize();
+        var filter = NotificationFilterManager.GetInstance();
+
+        filter.SetFilter(NotificatonType.Warning, NotificationStatus.New, Week);
+
+        Assert.NotEmpty(groups.Where(filter.FilterPredicateGroup));
+        Assert.Equal(groups.Where(g => g.Count > 0 && g.NotificationType == NotificatonType.Warning && g.Status == NotificationStatus.New), groups.Where(filter.FilterPredicateGroup));
+        NotificationFilterManager.Reset();
+    }
+
+    [Fact]
     public async Task Marking_an_unknown_notification_read_reports_the_servers_errors()
     {
         var (done, message) = await new NotificationManager().SetNotificationAsRead(999999, "checked", default);

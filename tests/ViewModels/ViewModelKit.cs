@@ -23,9 +23,9 @@ internal static class ViewModelKit
     internal static Task Run(System.Windows.Input.ICommand command, object parameter = null) =>
         ((IAsyncRelayCommand)command).ExecuteAsync(parameter);
 
-    internal static async Task Until(Func<bool> condition)
+    internal static async Task Until(Func<bool> condition, TimeSpan? wait = null)
     {
-        var end = DateTime.UtcNow + Wait;
+        var end = DateTime.UtcNow + (wait ?? Wait);
         while (!condition())
         {
             if (DateTime.UtcNow > end)

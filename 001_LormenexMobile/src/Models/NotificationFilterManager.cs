@@ -143,8 +143,7 @@ namespace Lormenex.Mobile.Models
         }
 
         /// <summary>
-        /// When both type and status are set, no branch sets the flag, so every group is rejected;
-        /// empty groups are always rejected.
+        /// Empty groups are always rejected.
         /// </summary>
         public bool FilterPredicateGroup(NotificationGroup group)
         {
@@ -164,6 +163,10 @@ namespace Lormenex.Mobile.Models
             if(FilterValues.NotificationType != NotificatonType.All && FilterValues.Status == NotificationStatus.All)
             {
                 if (group.NotificationType == FilterValues.NotificationType) test = true;
+            }
+            if(FilterValues.NotificationType != NotificatonType.All && FilterValues.Status != NotificationStatus.All)
+            {
+                if (group.NotificationType == FilterValues.NotificationType && group.Status == FilterValues.Status) test = true;
             }
             return test;
         }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Controls.UserDialogs.Maui;
 using SyroNex.Popups;
 
@@ -168,12 +169,14 @@ public class Screen
     }
 
     /// <summary>
-    /// The shell's flyout entries (items and menu items as the flyout lists them), then the tabs
+    /// The shell's flyout header and entries (items and menu items as the flyout lists them), then the tabs
     /// of the shown item and section.
     /// </summary>
     private void Flyout(Shell shell)
     {
         var controller = (IShellController)shell;
+        if (shell.FlyoutHeader is Element header)
+            _lines.Add($"{Indent(1)}flyout header \"{Texts(header)}\"");
         if (shell.FlyoutBehavior != FlyoutBehavior.Disabled)
             foreach (var entry in controller.GenerateFlyoutGrouping().SelectMany(g => g))
                 Add(1, "flyout", entry is MenuItem menu ? menu.Text : ((BaseShellItem)entry).Title, () => controller.OnFlyoutItemSelected(entry));
@@ -188,7 +191,8 @@ public class Screen
 
     /// <summary>
     /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
-    /// things numbered, list rows made from their templates, map pins and chart series read by name.
+    /// things numbered, list rows made from their templates, map pins and chart series read by name,
+    /// a web view's page as its text and links.
     /// Labels inside a tappable thing or a row are said once on its line.
     /// </summary>
     private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
@@ -229,6 +233,10 @@ public class Screen
                 return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
+                return;
+            case WebView web:
+                var html = (web.Source as HtmlWebViewSource)?.Html ?? (web.Source as UrlWebViewSource)?.Url ?? "";
+                _lines.Add($"{Indent(depth)}web \"{Regex.Replace(Regex.Replace(html, "(?s)<style.*?</style>|<(?!a )[^>]*>", " "), @"\s+", " ").Trim()}\"");
                 return;
             case RefreshView refresh:
                 Add(depth, "refresh", "", () => refresh.IsRefreshing = true);
@@ -284,7 +292,7 @@ public class Screen
     /// <summary>
     /// A list's rows, each made once from its template with its item as binding context and the list
     /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
-    /// selecting it, else through its tap gesture.
+    /// selecting it, else through its tap gesture; a selectable row's own taps are numbered too.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
@@ -293,8 +301,11 @@ public class Screen
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
-            if (grouped)
-                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+            var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
+            if (FirstTap(head as View) is { } headTap)
+                Add(depth, "group", Texts(head), () => SendTapped.Invoke(headTap.Tap, new object[] { headTap.View, null }));
+            else if (grouped)
+                _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
@@ -304,7 +315,7 @@ public class Screen
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
                 if ((row as View ?? (row as ViewCell)?.View) is { } content)
-                    Walk(content, depth + 1, true, tap?.Tap);
+                    Walk(content, depth + 1, true, select == null ? tap?.Tap : null);
             }
         }
         _rows.AddOrUpdate(list, shown);
