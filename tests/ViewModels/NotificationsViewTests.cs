@@ -1,3 +1,5 @@
+using Lormenex.Mobile.Additional.Extentions;
+using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.Models;
@@ -72,5 +74,18 @@ public class NotificationsViewTests : IClassFixture<FleetServer>
         await Until(() => vm.NotificationGroupsField is [{ ItemsCount: 1 }]);
         vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         Assert.Contains("km/h", Assert.Single(vm.NotificationGroupsField[0]).Text);
+    }
+
+    [Fact]
+    public async Task Overlapping_reloads_of_a_period_count_each_notification_once()
+    {
+        var vm = await Load(new NotificationsViewModel());
+        var month = new DateTimeRange(DateTime.Today.AddDays(-10), DateTime.Today.AddDays(1).AddSeconds(-1));
+
+        // A new period reloads through the range control and through the filter event at once, on the main thread.
+        await MainThread.InvokeOnMainThreadAsync(() => Task.WhenAll(Run(vm.CurrentRangeChangeCommand, month), Run(vm.CurrentRangeChangeCommand, month)));
+
+        var served = await new NotificationManager().GetNotifications(month.ToUTCRange(ConfigurationManager.Offset), default);
+        Assert.Equal(served.Values.Sum(list => list.Count), vm.NotificationGroupsField.Sum(g => g.ItemsCount));
     }
 }

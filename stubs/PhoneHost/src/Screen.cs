@@ -192,7 +192,7 @@ public class Screen
     /// <summary>
     /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
     /// things numbered, list rows made from their templates, map pins and chart series read by name,
-    /// a web view's page as its text and links.
+    /// a web view's page as its text and links, swipe gestures numbered by their direction.
     /// Labels inside a tappable thing or a row are said once on its line.
     /// </summary>
     private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
@@ -204,6 +204,9 @@ public class Screen
             Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
             said = true;
         }
+        if (element is View swiped)
+            foreach (var swipe in swiped.GestureRecognizers.OfType<SwipeGestureRecognizer>())
+                Add(depth, "swipe", $"{swipe.Direction}".ToLowerInvariant(), () => swipe.SendSwiped(swiped, swipe.Direction));
         switch (element)
         {
             case Label label:
@@ -291,13 +294,13 @@ public class Screen
 
     /// <summary>
     /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
+    /// as parent, as a list's cell is (per item object, not per equal item); rows of items no longer listed are let go. A row is tapped by
     /// selecting it, else through its tap gesture; a selectable row's own taps are numbered too.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
-        var made = _rows.GetOrCreateValue(list);
-        var shown = new Dictionary<object, Element>();
+        var made = _rows.GetValue(list, _ => new Dictionary<object, Element>(ReferenceEqualityComparer.Instance));
+        var shown = new Dictionary<object, Element>(ReferenceEqualityComparer.Instance);
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {

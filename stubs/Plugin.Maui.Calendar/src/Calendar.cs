@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Maui.Calendar's Calendar: a month of day buttons between a minimum and a maximum date; a tapped day becomes the selection.
+// Stand-in for Plugin.Maui.Calendar's Calendar: a month of day buttons between a minimum and a maximum date; a tapped day becomes the selection, a swipe shows the next or previous month.
 using System.Globalization;
 using System.Windows.Input;
 
@@ -163,7 +163,8 @@ public class Calendar : ContentView
 
     /// <summary>
     /// A row of weekday names, then one button per day of the shown month in its weekday's column;
-    /// days outside the minimum and maximum dates cannot be tapped.
+    /// days outside the minimum and maximum dates cannot be tapped. Swiping left shows the next month,
+    /// right the previous one.
     /// </summary>
     private void Draw()
     {
@@ -193,6 +194,8 @@ public class Calendar : ContentView
             days.Add(button, cell % 7, cell / 7 + 1);
         }
 
+        days.GestureRecognizers.Add(new SwipeGestureRecognizer { Direction = SwipeDirection.Left, Command = new Command(() => ShownDate = ShownDate.AddMonths(1)) });
+        days.GestureRecognizers.Add(new SwipeGestureRecognizer { Direction = SwipeDirection.Right, Command = new Command(() => ShownDate = ShownDate.AddMonths(-1)) });
         _layout.Clear();
         if (HeaderSectionTemplate != null)
         {
