@@ -3,6 +3,7 @@ using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.BindableElements;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Configuration;
 
 namespace Lormenex.Mobile.Tests.Core;
 
@@ -16,6 +17,9 @@ public sealed class FleetServer : IAsyncLifetime
     private string _savedBaseAddress;
 
     public string Address { get; private set; }
+
+    /// <summary>The server's settings, read at each request (token lifetimes).</summary>
+    public IConfiguration Settings => _server.Configuration;
 
     public async Task InitializeAsync()
     {
@@ -34,6 +38,7 @@ public sealed class FleetServer : IAsyncLifetime
         Assert.True(await DriverRepository.Download(default));
         Assert.True(await CarDriverHistoryRepository.Download(default));
         Assert.True(await new CarCurrentStateRepository(false).Download(default));
+        Assert.True(await NotificationTypesRepository.Download(default));
     }
 
     /// <summary>The selected server is set back, so the app on this machine keeps its own.</summary>

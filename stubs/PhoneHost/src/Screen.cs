@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Controls.UserDialogs.Maui;
 using SyroNex.Popups;
 
@@ -168,12 +169,14 @@ public class Screen
     }
 
     /// <summary>
-    /// The shell's flyout entries (items and menu items as the flyout lists them), then the tabs
+    /// The shell's flyout header and entries (items and menu items as the flyout lists them), then the tabs
     /// of the shown item and section.
     /// </summary>
     private void Flyout(Shell shell)
     {
         var controller = (IShellController)shell;
+        if (shell.FlyoutHeader is Element header)
+            _lines.Add($"{Indent(1)}flyout header \"{Texts(header)}\"");
         if (shell.FlyoutBehavior != FlyoutBehavior.Disabled)
             foreach (var entry in controller.GenerateFlyoutGrouping().SelectMany(g => g))
                 Add(1, "flyout", entry is MenuItem menu ? menu.Text : ((BaseShellItem)entry).Title, () => controller.OnFlyoutItemSelected(entry));
@@ -188,7 +191,8 @@ public class Screen
 
     /// <summary>
     /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
-    /// things numbered, list rows made from their templates, map pins and chart series read by name.
+    /// things numbered, list rows made from their templates, map pins and chart series read by name,
+    /// a web view's page as its text and links, swipe gestures numbered by their direction.
     /// Labels inside a tappable thing or a row are said once on its line.
     /// </summary>
     private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
@@ -200,6 +204,9 @@ public class Screen
             Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
             said = true;
         }
+        if (element is View swiped)
+            foreach (var swipe in swiped.GestureRecognizers.OfType<SwipeGestureRecognizer>())
+                Add(depth, "swipe", $"{swipe.Direction}".ToLowerInvariant(), () => swipe.SendSwiped(swiped, swipe.Direction));
         switch (element)
         {
             case Label label:
@@ -232,6 +239,10 @@ public class Screen
                 return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
+                return;
+            case WebView web:
+                var html = (web.Source as HtmlWebViewSource)?.Html ?? (web.Source as UrlWebViewSource)?.Url ?? "";
+                _lines.Add($"{Indent(depth)}web \"{Regex.Replace(Regex.Replace(html, "(?s)<style.*?</style>|<(?!a )[^>]*>", " "), @"\s+", " ").Trim()}\"");
                 return;
             case RefreshView refresh:
                 Add(depth, "refresh", "", () => refresh.IsRefreshing = true);
