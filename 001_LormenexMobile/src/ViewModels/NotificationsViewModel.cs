@@ -204,15 +204,16 @@ namespace Lormenex.Mobile.ViewModels
 
         private async Task DownloadNotificationData(DateTimeRange range, CancellationToken cts)
         {
-            // Both collections are replaced, so a new range or search does not add to the earlier
-            // data; the map is cleared once the answers are in, so two overlapping loads (a new
-            // period reloads through the range control and the filter event) do not add up.
-            _notificationGroups.Clear();
-
             // The local range is moved to UTC with the configured offset before both requests, so
             // groups and alerts cover the same instants.
-            _notificationGroups = await _notificationManager.GetNotificationGroups(range.ToUTCRange(ConfigurationManager.Offset), cts);
+            var groups = await _notificationManager.GetNotificationGroups(range.ToUTCRange(ConfigurationManager.Offset), cts);
             var notifications = await _notificationManager.GetNotifications(range.ToUTCRange(ConfigurationManager.Offset), cts);
+
+            // Both collections are replaced once both answers are in, so a new range or search does
+            // not add to the earlier data, and two overlapping loads (a new period reloads through
+            // the range control and the filter event) neither add up nor pair one load's alerts
+            // with the other's groups.
+            _notificationGroups = groups;
             _notificationMap.Clear();
 
             foreach (var notification in notifications)
