@@ -15,5 +15,8 @@ public class AppStartTests
 
         var navigation = Assert.IsType<NavigationPage>(window.Page);
         Assert.IsType<LoginView>(navigation.CurrentPage);
+        // No store or server tells of a newer version, so the check a second after start asks nothing.
+        await Task.Delay(1500);
+        Assert.DoesNotContain(SyroNex.Popups.PopupService.Current.PopupStack, popup => popup is Lormenex.Mobile.Views.PopupViews.QuestionPopupView);
     }
 }

@@ -41,6 +41,7 @@ public class PinTests
         await entry;
 
         Assert.Equal("0", LormenexSecureStorage.Get<string>("PINEntryCount"));
+        Assert.Null(LormenexSecureStorage.Get<string>("PINField"));
         Assert.Equal("True", ParametersService.Get(typeof(LoginViewModel))["DropAll"]);
     }
 

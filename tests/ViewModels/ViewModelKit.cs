@@ -2,6 +2,7 @@ using System.Reflection;
 using CommunityToolkit.Mvvm.Input;
 using Lormenex.Mobile.MAUIVM.Core;
 using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
+using SyroNex.Popups;
 
 namespace Lormenex.Mobile.Tests.ViewModels;
 
@@ -23,9 +24,26 @@ internal static class ViewModelKit
     internal static Task Run(System.Windows.Input.ICommand command, object parameter = null) =>
         ((IAsyncRelayCommand)command).ExecuteAsync(parameter);
 
-    internal static async Task Until(Func<bool> condition)
+    /// <summary>The view model of the popup on top, once one of type T is shown.</summary>
+    internal static async Task<T> Popup<T>(TimeSpan? wait = null) where T : class
     {
-        var end = DateTime.UtcNow + Wait;
+        T vm = null;
+        await Until(() => (vm = PopupService.Current.PopupStack.LastOrDefault()?.BindingContext as T) != null, wait);
+        return vm;
+    }
+
+    /// <summary>The view model of the page the app shows, once it is of type T.</summary>
+    internal static async Task<T> Shown<T>(TimeSpan? wait = null) where T : class
+    {
+        T vm = null;
+        await Until(() => Application.Current.MainPage is { } main
+            && (vm = (main.Navigation.ModalStack.LastOrDefault() ?? (main as NavigationPage)?.CurrentPage ?? main).BindingContext as T) != null, wait);
+        return vm;
+    }
+
+    internal static async Task Until(Func<bool> condition, TimeSpan? wait = null)
+    {
+        var end = DateTime.UtcNow + (wait ?? Wait);
         while (!condition())
         {
             if (DateTime.UtcNow > end)

@@ -130,6 +130,7 @@ namespace Lormenex.Mobile.ViewModels
 
             SetServersList();
             SetElementCheckedStatus();
+            SelectedItem = RadioDataField.FirstOrDefault(x => x.IsSelected);
 
             return Task.CompletedTask;
         }

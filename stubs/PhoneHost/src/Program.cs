@@ -36,6 +36,9 @@ public static class Program
     /// </summary>
     public static IWindow Start()
     {
+        // The phone holds every assembly the app ships with; its XAML names some only by xmlns URI.
+        foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.Maui.dll"))
+            System.Reflection.Assembly.LoadFrom(file);
         var mauiApp = CreateMauiApp();
         var context = new MauiContext(mauiApp.Services);
         var app = mauiApp.Services.GetRequiredService<IApplication>();

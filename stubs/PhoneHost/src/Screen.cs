@@ -174,6 +174,8 @@ public class Screen
     private void Flyout(Shell shell)
     {
         var controller = (IShellController)shell;
+        if (shell.FlyoutHeader is Element header)
+            Walk(header, 1);
         if (shell.FlyoutBehavior != FlyoutBehavior.Disabled)
             foreach (var entry in controller.GenerateFlyoutGrouping().SelectMany(g => g))
                 Add(1, "flyout", entry is MenuItem menu ? menu.Text : ((BaseShellItem)entry).Title, () => controller.OnFlyoutItemSelected(entry));
@@ -217,6 +219,11 @@ public class Screen
                 return;
             case InputView input:
                 Input(depth, "entry", input, input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
+                if (input is DevExpress.Maui.Editors.TextEdit { HasError: true } edit)
+                    _lines.Add($"{Indent(depth + 1)}error \"{edit.ErrorText}\"");
+                return;
+            case WebView { Source: HtmlWebViewSource html }:
+                _lines.Add($"{Indent(depth)}web \"{html.Html}\"");
                 return;
             case CheckBox check:
                 Add(depth, "check", check.IsChecked ? "[x]" : "[ ]", () => check.IsChecked = !check.IsChecked);

@@ -105,6 +105,7 @@ namespace Lormenex.Mobile.ViewModels.PinPad
                             Message = $"Вы не верно ввели ПИН-код {MAX_PIN_ENTRY_COUNT} раз.{Environment.NewLine}Учетные данные будут удалены.",
                             Cancel = "Ок"
                         });
+                    DriopPin();
                     await NavigateToLoginPageAndDropAccountData();
                 }
                 else
