@@ -30,7 +30,7 @@ public static class Program
         return app;
     }
 
-    /// <summary>Settings: HttpPort, HttpsPort + CertFile/KeyFile (PEM), DataFile; from the command line or the environment.</summary>
+    /// <summary>Settings: HttpPort, HttpsPort + CertFile/KeyFile (PEM), DataFile, TokenLifetime/RefreshLifetime (seconds, else data.json's); from the command line or the environment.</summary>
     public static WebApplication BuildApp(string[] args)
     {
         var builder = WebApplication.CreateBuilder(args);
@@ -88,11 +88,11 @@ public static class Program
             }
             else
                 return Error(400, "unsupported_grant_type", "The grant type must be password or refresh_token.");
-            var lifetime = (int)fleet.Data["tokenLifetime"];
+            var lifetime = app.Configuration.GetValue("TokenLifetime", (int)fleet.Data["tokenLifetime"]);
             var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             var newRefresh = Base64Url.EncodeToString(RandomNumberGenerator.GetBytes(32));
             lock (refreshTokens)
-                refreshTokens[newRefresh] = (account, DateTime.UtcNow.AddSeconds((int)fleet.Data["refreshLifetime"]));
+                refreshTokens[newRefresh] = (account, DateTime.UtcNow.AddSeconds(app.Configuration.GetValue("RefreshLifetime", (int)fleet.Data["refreshLifetime"])));
             return Json(new { accessToken = Sign(key, new { accountId = account, iat = now, exp = now + lifetime }), refreshToken = newRefresh, expiresIn = lifetime, tokenType = "Bearer" });
         });
 
@@ -278,6 +278,7 @@ public static class Program
             });
         });
 
+        // A period ends one second before the next one starts, as the app's ranges do.
         api.MapGet("/v2.1/user/{account:int}/olap/periods", (int account, HttpRequest req) =>
         {
             var filter = req.Query["filter[olapPeriod]"].ToString();
@@ -290,7 +291,7 @@ public static class Program
             for (var start = PeriodStart(type, from); start <= to && start <= DateTime.UtcNow; start = PeriodEnd(type, start))
                 if (start >= from)
                     periods.Add(Item(Array.IndexOf(PeriodTypes, type) * 100000 + (start - Epoch).Days, "olapPeriod",
-                        new { dateFrom = start, dateTo = PeriodEnd(type, start), periodType = type, dateOfCreation = start }));
+                        new { dateFrom = start, dateTo = PeriodEnd(type, start).AddSeconds(-1), periodType = type, dateOfCreation = start }));
             return Json(new { data = periods });
         });
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Controls.UserDialogs.Maui;
 using SyroNex.Popups;
 
@@ -168,14 +169,14 @@ public class Screen
     }
 
     /// <summary>
-    /// The shell's flyout entries (items and menu items as the flyout lists them), then the tabs
+    /// The shell's flyout header and entries (items and menu items as the flyout lists them), then the tabs
     /// of the shown item and section.
     /// </summary>
     private void Flyout(Shell shell)
     {
         var controller = (IShellController)shell;
         if (shell.FlyoutHeader is Element header)
-            Walk(header, 1);
+            _lines.Add($"{Indent(1)}flyout header \"{Texts(header)}\"");
         if (shell.FlyoutBehavior != FlyoutBehavior.Disabled)
             foreach (var entry in controller.GenerateFlyoutGrouping().SelectMany(g => g))
                 Add(1, "flyout", entry is MenuItem menu ? menu.Text : ((BaseShellItem)entry).Title, () => controller.OnFlyoutItemSelected(entry));
@@ -190,7 +191,8 @@ public class Screen
 
     /// <summary>
     /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
-    /// things numbered, list rows made from their templates, map pins and chart series read by name.
+    /// things numbered, list rows made from their templates, map pins and chart series read by name,
+    /// a web view's page as its text and links, swipe gestures numbered by their direction.
     /// Labels inside a tappable thing or a row are said once on its line.
     /// </summary>
     private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
@@ -202,6 +204,9 @@ public class Screen
             Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
             said = true;
         }
+        if (element is View swiped)
+            foreach (var swipe in swiped.GestureRecognizers.OfType<SwipeGestureRecognizer>())
+                Add(depth, "swipe", $"{swipe.Direction}".ToLowerInvariant(), () => swipe.SendSwiped(swiped, swipe.Direction));
         switch (element)
         {
             case Label label:
@@ -222,9 +227,6 @@ public class Screen
                 if (input is DevExpress.Maui.Editors.TextEdit { HasError: true } edit)
                     _lines.Add($"{Indent(depth + 1)}error \"{edit.ErrorText}\"");
                 return;
-            case WebView { Source: HtmlWebViewSource html }:
-                _lines.Add($"{Indent(depth)}web \"{html.Html}\"");
-                return;
             case CheckBox check:
                 Add(depth, "check", check.IsChecked ? "[x]" : "[ ]", () => check.IsChecked = !check.IsChecked);
                 return;
@@ -234,8 +236,15 @@ public class Screen
             case DatePicker date:
                 Input(depth, "date", date, "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
                 return;
+            case TimePicker time:
+                Input(depth, "time", time, "", $"{time.Time:hh\\:mm}", t => time.Time = TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+                return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
+                return;
+            case WebView web:
+                var html = (web.Source as HtmlWebViewSource)?.Html ?? (web.Source as UrlWebViewSource)?.Url ?? "";
+                _lines.Add($"{Indent(depth)}web \"{Regex.Replace(Regex.Replace(html, "(?s)<style.*?</style>|<(?!a )[^>]*>", " "), @"\s+", " ").Trim()}\"");
                 return;
             case RefreshView refresh:
                 Add(depth, "refresh", "", () => refresh.IsRefreshing = true);
@@ -248,6 +257,8 @@ public class Screen
                 var selectable = items as SelectableItemsView;
                 Rows(items, items.ItemsSource, items.ItemTemplate, (items as GroupableItemsView)?.IsGrouped == true, (items as GroupableItemsView)?.GroupHeaderTemplate, depth,
                     selectable is { SelectionMode: not SelectionMode.None } ? (_, _, row) => selectable.SelectedItem = row.BindingContext : null);
+                if (items.RemainingItemsThreshold >= 0)
+                    Add(depth, "scroll", "to the end", items.SendRemainingItemsThresholdReached);
                 return;
         }
         if (Found(element) is { } value)
@@ -261,11 +272,12 @@ public class Screen
 
     /// <summary>
     /// Stand-ins this phone does not reference, found by their members: a map's pins, a chart's
-    /// series, a drop-down's items.
+    /// series, a timeline's parts, a drop-down's items.
     /// </summary>
     private static object Found(Element element) =>
         element.GetType().GetProperty("Pins")?.GetValue(element) as IEnumerable
         ?? element.GetType().GetProperty("Series")?.GetValue(element) as IEnumerable
+        ?? element.GetType().GetProperty("TimelineElements")?.GetValue(element) as IEnumerable
         ?? (object)(element is View && element.GetType().GetProperty("SelectedItem") != null ? element.GetType().GetProperty("ItemsSource")?.GetValue(element) as IList ?? Array.Empty<object>() : null);
 
     private void Extra(Element element, object value, int depth)
@@ -273,11 +285,19 @@ public class Screen
         var type = element.GetType();
         if (type.GetMethod("SendPinClicked") is { } click)
             foreach (var pin in (IEnumerable)value)
-                Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
+                Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         else if (type.GetProperty("Series") != null)
+        {
+            var press = type.GetMethod("SendChartPointPointerDown");
             foreach (var series in (IEnumerable)value)
-                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
+                _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\"" + (press != null ? "" : $": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}"));
+            if (press != null)
+                foreach (var point in (IEnumerable)type.GetMethod("ChartPoints").Invoke(element, null))
+                    Add(depth, "bar", Bar(element, point), () => press.Invoke(element, new[] { point }));
+        }
+        else if (type.GetProperty("TimelineElements") != null)
+            _lines.Add($"{Indent(depth)}timeline: {string.Join(", ", ((IEnumerable)value).Cast<object>().Select(e => $"{Get(Get(e, "Range"), "DateFrom"):HH:mm}-{Get(Get(e, "Range"), "DateTo"):HH:mm} {(Get(e, "ElementColor") as Color)?.ToArgbHex()}"))}");
         else
         {
             var items = ((IList)value).Cast<object>().ToList();
@@ -286,22 +306,40 @@ public class Screen
         }
     }
 
-    private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);
+    /// <summary>
+    /// A chart point named by its series (when there are several), its label on the first x axis and its value.
+    /// </summary>
+    private static string Bar(Element chart, object point)
+    {
+        var at = Get(point, "Coordinate");
+        var labels = Get((Get(chart, "XAxes") as IEnumerable)?.Cast<object>().FirstOrDefault(), "Labels") as IList;
+        var index = Convert.ToInt32(Get(at, "SecondaryValue"));
+        var label = labels != null && index < labels.Count ? $"{labels[index]}".Replace(Environment.NewLine, " ") : $"{index}";
+        var series = (Get(chart, "Series") as IEnumerable)?.Cast<object>().Count() > 1 ? $"{Get(Get(Get(point, "Context"), "Series"), "Name")} " : "";
+        return $"{series}{label}: {Get(at, "PrimaryValue")}";
+    }
+
+    private static object Get(object target, string property) =>
+        target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
 
     /// <summary>
-    /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
+    /// A list's rows, each made once from its template for the very item (not an equal one) with it
+    /// as binding context and the list as parent, as a list's cell is; rows of items no longer listed
+    /// are let go. A row is tapped by
     /// selecting it, else through its tap gesture.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
-        var made = _rows.GetOrCreateValue(list);
-        var shown = new Dictionary<object, Element>();
+        var made = _rows.GetValue(list, _ => new(ReferenceEqualityComparer.Instance));
+        var shown = new Dictionary<object, Element>(ReferenceEqualityComparer.Instance);
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
+            var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
             if (grouped)
-                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+                _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
+            if ((head as View ?? (head as ViewCell)?.View) is { } headContent)
+                Walk(headContent, depth + 1, true);
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
@@ -311,7 +349,7 @@ public class Screen
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
                 if ((row as View ?? (row as ViewCell)?.View) is { } content)
-                    Walk(content, depth + 1, true, tap?.Tap);
+                    Walk(content, depth + 1, true, select == null ? tap?.Tap : null);
             }
         }
         _rows.AddOrUpdate(list, shown);
