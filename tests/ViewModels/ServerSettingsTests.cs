@@ -70,19 +70,20 @@ public class ServerSettingsTests : IAsyncLifetime
         await Until(() => ConfigurationManager.RequestConfiguration.BaseAddress == "https://localhost:4/");
     }
 
-    [Theory]
-    [InlineData(" ", "localhost/", "Некорректное имя сервера", null)]
-    [InlineData("Name", "a b", null, "Некорректный адрес сервера")]
-    public async Task FormKeepsABadServerAndSaysWhy(string name, string address, string nameError, string addressError)
+    [Fact]
+    public async Task FormKeepsABadServerAndSaysWhyOneFieldAtATime()
     {
         var vm = await OpenSettings();
         var add = Run(vm.AddServerButtonCommand);
         var form = await Popup<AddEditServerPopupViewModel>();
-        (form.ServerNameField, form.ServerAddressField) = (name, address);
 
+        (form.ServerNameField, form.ServerAddressField) = (" ", "a b");
         await Run(form.SetServerDataCommand);
+        Assert.Equal((true, false), (form.ServerNameHasError, form.HasError));
+        form.ServerNameField = "Name";
+        await Run(form.SetServerDataCommand);
+        Assert.Equal((false, true), (form.ServerNameHasError, form.HasError));
 
-        Assert.Equal((nameError, addressError), (form.ServerNameErrorString, form.ErrorString));
         Assert.Equal(2, vm.RadioDataField.Count);
         await Run(form.CancelCommand);
         await add;

@@ -83,6 +83,7 @@ namespace Lormenex.Mobile.ViewModels.PopupViewModels
                 ServerNameHasError = true;
                 return Task.CompletedTask;
             }
+            ServerNameHasError = false;
 
             string urlString = $"https://{ServerAddressField}";
             bool isCheckUrl = Uri.TryCreate(urlString, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
