@@ -224,6 +224,8 @@ public class Screen
                 return;
             case InputView input:
                 Input(depth, "entry", input, input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
+                if (input is DevExpress.Maui.Editors.TextEdit { HasError: true } edit)
+                    _lines.Add($"{Indent(depth + 1)}error \"{edit.ErrorText}\"");
                 return;
             case CheckBox check:
                 Add(depth, "check", check.IsChecked ? "[x]" : "[ ]", () => check.IsChecked = !check.IsChecked);
