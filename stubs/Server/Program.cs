@@ -258,7 +258,7 @@ public static class Program
                 data = Item(car, "carTrack", new
                 {
                     events,
-                    records = records.Select(p => new { recordId = p.Id, lat = p.Lat, lon = p.Lon, recordDate = p.Time, sensors = Sensors(p), direction = p.Direction, velocity = p.Velocity })
+                    records = records.Select(p => new { recordId = p.Id, lat = p.Lat, lon = p.Lon, recordDate = p.Time, sensors = Sensors(p, c), direction = p.Direction, velocity = p.Velocity })
                 })
             });
         });
@@ -455,8 +455,10 @@ public static class Program
         }, new { car = Ref(car["id"], "car") });
     }
 
-    private static object[] Sensors(Point p) =>
-        new object[] { new { id = 1, value = p.Ignition ? 1.0 : 0.0 }, new { id = 2, value = p.Fuel }, new { id = 3, value = p.Odometer } };
+    /// <summary>A car with a "battery" (nominal volts) also reports sensor 79: charging while the ignition is on.</summary>
+    private static object[] Sensors(Point p, JsonObject car) =>
+        new object[] { new { id = 1, value = p.Ignition ? 1.0 : 0.0 }, new { id = 2, value = p.Fuel }, new { id = 3, value = p.Odometer } }
+            .Concat(car["battery"] is { } volts ? new object[] { new { id = 79, value = Math.Round((double)volts * (p.Ignition ? 1.17 : 1.05), 1) } } : []).ToArray();
 
     /// <summary>The car's state from its latest point; a car still reporting was last heard now.</summary>
     private static object State(Fleet fleet, JsonObject car)
@@ -466,7 +468,7 @@ public static class Program
         var heard = car["offlineFrom"] == null ? DateTime.UtcNow : p.Time;
         return Item(car["id"], "carState", new
         {
-            lon = p.Lon, lat = p.Lat, velocity = p.Velocity, lattestConnectionTime = heard, lattestGpsDate = p.Time, direction = p.Direction, sensors = Sensors(p)
+            lon = p.Lon, lat = p.Lat, velocity = p.Velocity, lattestConnectionTime = heard, lattestGpsDate = p.Time, direction = p.Direction, sensors = Sensors(p, car)
         }, new { car = Ref(car["id"], "car") });
     }
 

@@ -30,6 +30,7 @@ public sealed class FleetServer : IAsyncLifetime
         Assert.True(await CarRepository.Download(default));
         Assert.True(await GroupsRepository.Download(default));
         Assert.True(await CarTypesRepository.Download(default));
+        Assert.True(await CarSensorRepository.Download(default));
     }
 
     /// <summary>The selected server is set back, so the app on this machine keeps its own.</summary>

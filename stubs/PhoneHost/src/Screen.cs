@@ -265,9 +265,13 @@ public class Screen
     {
         var type = element.GetType();
         if (type.GetMethod("SendPinClicked") is { } click)
+        {
+            if (Get(element, "CameraPosition") is { } camera)
+                _lines.Add($"{Indent(depth)}map {Get(element, "MapType")} at {Get(Get(camera, "Target"), "Latitude"):0.####}, {Get(Get(camera, "Target"), "Longitude"):0.####}, zoom {Get(camera, "Zoom"):0.#}");
             foreach (var pin in (IEnumerable)value)
                 Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
+        }
         else if (type.GetProperty("Series") != null)
             foreach (var series in (IEnumerable)value)
                 _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}");
