@@ -227,6 +227,9 @@ public class Screen
             case DatePicker date:
                 Input(depth, "date", date, "", $"{date.Date:yyyy-MM-dd}", t => date.Date = DateTime.Parse(t, CultureInfo.InvariantCulture));
                 return;
+            case TimePicker time:
+                Input(depth, "time", time, "", $"{time.Time:hh\\:mm}", t => time.Time = TimeSpan.Parse(t, CultureInfo.InvariantCulture));
+                return;
             case Picker picker:
                 Choice(depth, picker.Title, picker.Items.ToList(), picker.SelectedIndex, i => picker.SelectedIndex = i);
                 return;
@@ -241,6 +244,8 @@ public class Screen
                 var selectable = items as SelectableItemsView;
                 Rows(items, items.ItemsSource, items.ItemTemplate, (items as GroupableItemsView)?.IsGrouped == true, (items as GroupableItemsView)?.GroupHeaderTemplate, depth,
                     selectable is { SelectionMode: not SelectionMode.None } ? (_, _, row) => selectable.SelectedItem = row.BindingContext : null);
+                if (items.RemainingItemsThreshold >= 0)
+                    Add(depth, "scroll", "to the end", items.SendRemainingItemsThresholdReached);
                 return;
         }
         if (Found(element) is { } value)
@@ -254,11 +259,12 @@ public class Screen
 
     /// <summary>
     /// Stand-ins this phone does not reference, found by their members: a map's pins, a chart's
-    /// series, a drop-down's items.
+    /// series, a timeline's parts, a drop-down's items.
     /// </summary>
     private static object Found(Element element) =>
         element.GetType().GetProperty("Pins")?.GetValue(element) as IEnumerable
         ?? element.GetType().GetProperty("Series")?.GetValue(element) as IEnumerable
+        ?? element.GetType().GetProperty("TimelineElements")?.GetValue(element) as IEnumerable
         ?? (object)(element is View && element.GetType().GetProperty("SelectedItem") != null ? element.GetType().GetProperty("ItemsSource")?.GetValue(element) as IList ?? Array.Empty<object>() : null);
 
     private void Extra(Element element, object value, int depth)
@@ -269,7 +275,7 @@ public class Screen
             if (Get(element, "CameraPosition") is { } camera)
                 _lines.Add($"{Indent(depth)}map {Get(element, "MapType")} at {Get(Get(camera, "Target"), "Latitude"):0.####}, {Get(Get(camera, "Target"), "Longitude"):0.####}, zoom {Get(camera, "Zoom"):0.#}");
             foreach (var pin in (IEnumerable)value)
-                Add(depth, "pin", $"{Get(pin, "Label")}", () => click.Invoke(element, new[] { pin }), null,
+                Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
         }
         else if (type.GetProperty("Series") != null)
@@ -281,6 +287,8 @@ public class Screen
                 foreach (var point in (IEnumerable)type.GetMethod("ChartPoints").Invoke(element, null))
                     Add(depth, "bar", Bar(element, point), () => press.Invoke(element, new[] { point }));
         }
+        else if (type.GetProperty("TimelineElements") != null)
+            _lines.Add($"{Indent(depth)}timeline: {string.Join(", ", ((IEnumerable)value).Cast<object>().Select(e => $"{Get(Get(e, "Range"), "DateFrom"):HH:mm}-{Get(Get(e, "Range"), "DateTo"):HH:mm} {(Get(e, "ElementColor") as Color)?.ToArgbHex()}"))}");
         else
         {
             var items = ((IList)value).Cast<object>().ToList();
@@ -302,22 +310,27 @@ public class Screen
         return $"{series}{label}: {Get(at, "PrimaryValue")}";
     }
 
-    private static object Get(object target, string property) => target?.GetType().GetProperty(property)?.GetValue(target);
+    private static object Get(object target, string property) =>
+        target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
 
     /// <summary>
-    /// A list's rows, each made once from its template with its item as binding context and the list
-    /// as parent, as a list's cell is; rows of items no longer listed are let go. A row is tapped by
+    /// A list's rows, each made once from its template for the very item (not an equal one) with it
+    /// as binding context and the list as parent, as a list's cell is; rows of items no longer listed
+    /// are let go. A row is tapped by
     /// selecting it, else through its tap gesture.
     /// </summary>
     private void Rows(Element list, IEnumerable source, DataTemplate template, bool grouped, DataTemplate header, int depth, Action<int, int, Element> select)
     {
-        var made = _rows.GetOrCreateValue(list);
-        var shown = new Dictionary<object, Element>();
+        var made = _rows.GetValue(list, _ => new(ReferenceEqualityComparer.Instance));
+        var shown = new Dictionary<object, Element>(ReferenceEqualityComparer.Instance);
         var groups = grouped ? source?.Cast<object>().ToList() : source == null ? new List<object>() : new List<object> { source };
         for (var g = 0; g < groups?.Count; g++)
         {
+            var head = grouped && header != null ? Row(made, shown, list, header, groups[g]) : null;
             if (grouped)
-                _lines.Add($"{Indent(depth)}group \"{(header == null ? $"{groups[g]}" : Texts(Row(made, shown, list, header, groups[g])))}\"");
+                _lines.Add($"{Indent(depth)}group \"{(head == null ? $"{groups[g]}" : Texts(head))}\"");
+            if ((head as View ?? (head as ViewCell)?.View) is { } headContent)
+                Walk(headContent, depth + 1, true);
             var index = 0;
             foreach (var item in (IEnumerable)groups[g])
             {
@@ -327,7 +340,7 @@ public class Screen
                 Add(depth, "row", Texts(row), select != null ? () => select(group, at, row)
                     : tap != null ? () => SendTapped.Invoke(tap.Value.Tap, new object[] { tap.Value.View, null }) : null);
                 if ((row as View ?? (row as ViewCell)?.View) is { } content)
-                    Walk(content, depth + 1, true, tap?.Tap);
+                    Walk(content, depth + 1, true, select == null ? tap?.Tap : null);
             }
         }
         _rows.AddOrUpdate(list, shown);
