@@ -284,9 +284,13 @@ public class Screen
     {
         var type = element.GetType();
         if (type.GetMethod("SendPinClicked") is { } click)
+        {
+            if (Get(element, "CameraPosition") is { } camera)
+                _lines.Add($"{Indent(depth)}map {Get(element, "MapType")} at {Get(Get(camera, "Target"), "Latitude"):0.####}, {Get(Get(camera, "Target"), "Longitude"):0.####}, zoom {Get(camera, "Zoom"):0.#}");
             foreach (var pin in (IEnumerable)value)
                 Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
                     Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
+        }
         else if (type.GetProperty("Series") != null)
         {
             var press = type.GetMethod("SendChartPointPointerDown");
