@@ -40,9 +40,8 @@ public class CardTests
 
         Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
-        await Until(() => vm.ValuesListField[1].Count > 0);
+        await Until(() => vm.ValuesListField[1].Any(row => row is PhoneDataView));
         Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
-        Assert.Contains(vm.ValuesListField[1], row => row is PhoneDataView);
     }
 
     [Fact]

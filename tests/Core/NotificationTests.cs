@@ -1,3 +1,4 @@
+using Lormenex.Mobile.Tests.ViewModels;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Models;
@@ -35,7 +36,7 @@ public class NotificationTests
         var manager = new NotificationManager();
         var groups = await manager.GetNotificationGroups(Week, default);
         var notifications = (await manager.GetNotifications(Week, default)).Values.SelectMany(list => list).ToList();
-        NotificationFilterManager.Initialize();
+        ViewModelKit.FreshNotificationFilter();
         var filter = NotificationFilterManager.GetInstance();
 
         filter.SetFilter(NotificatonType.Emergency, NotificationStatus.All, Week);
@@ -49,7 +50,7 @@ public class NotificationTests
     public async Task Priority_and_status_together_keep_the_groups_of_both()
     {
         var groups = await new NotificationManager().GetNotificationGroups(Week, default);
-        NotificationFilterManager.Initialize();
+        ViewModelKit.FreshNotificationFilter();
         var filter = NotificationFilterManager.GetInstance();
 
         filter.SetFilter(NotificatonType.Warning, NotificationStatus.New, Week);

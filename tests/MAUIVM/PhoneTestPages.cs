@@ -3,6 +3,10 @@ using Lormenex.Mobile.MAUIVM.Core.BaseObjects;
 using Lormenex.Mobile.MAUIVM.Core.BaseObjects.Enums;
 using Lormenex.Mobile.MAUIVM.Dialogs;
 
+// The app keeps process-wide state (the phone's stores, the selected server, the notification
+// filter), so test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Lormenex.Mobile.Tests.MAUIVM;
 
 /// <summary>

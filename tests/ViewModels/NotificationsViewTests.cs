@@ -21,7 +21,7 @@ public class NotificationsViewTests : IClassFixture<FleetServer>
 {
     private readonly Application _app = new() { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
 
-    public NotificationsViewTests(FleetServer server) => NotificationFilterManager.Initialize();
+    public NotificationsViewTests(FleetServer server) => ViewModelKit.FreshNotificationFilter();
 
     private static async Task<T> Popup<T>() where T : class
     {

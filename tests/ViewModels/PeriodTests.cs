@@ -12,7 +12,7 @@ public class PeriodTests
 {
     private readonly Application _app = new() { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
 
-    public PeriodTests() => NotificationFilterManager.Initialize();
+    public PeriodTests() => ViewModelKit.FreshNotificationFilter();
 
     [Fact]
     public async Task MonthlyDashboardShowsTwelvePeriods()

@@ -1,3 +1,4 @@
+using Lormenex.Mobile.Models;
 using System.Reflection;
 using CommunityToolkit.Mvvm.Input;
 using Lormenex.Mobile.MAUIVM.Core;
@@ -8,6 +9,18 @@ namespace Lormenex.Mobile.Tests.ViewModels;
 
 internal static class ViewModelKit
 {
+    /// <summary>
+    /// The notification filter lives as long as the process; pages built by earlier tests, long
+    /// gone, would still reload on its changes against this test's server. A test that changes it
+    /// starts from a filter that is reset and heard by no one yet.
+    /// </summary>
+    internal static void FreshNotificationFilter()
+    {
+        NotificationFilterManager.Initialize();
+        typeof(NotificationFilterManager).GetField(nameof(NotificationFilterManager.FilterChanged), BindingFlags.Instance | BindingFlags.NonPublic)!
+            .SetValue(NotificationFilterManager.GetInstance(), null);
+    }
+
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
     /// <summary>
