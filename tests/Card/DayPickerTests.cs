@@ -27,4 +27,21 @@ public class DayPickerTests
 
         Assert.Equal(DateTime.Today, vm.SelectedDate);
     }
+
+    /// <summary>
+    /// The work schedule picks its day in the plain day popup, under the same rule.
+    /// </summary>
+    [Fact]
+    public async Task TheScheduleDayPickerOpensOnTheShownDay()
+    {
+        new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
+        var view = new SelectionCalendarView();
+        var vm = await Load((SelectionCalendarViewModel)view.BindingContext, new()
+        {
+            ["CurrentDate"] = DateTime.Today,
+            ["NavigationBorder"] = new DateTimeRange(DateTime.Today.AddYears(-1), DateTime.Today.AddDays(1).AddSeconds(-1))
+        });
+
+        Assert.Equal(DateTime.Today, vm.SelectedDate);
+    }
 }

@@ -62,10 +62,15 @@ public class SelectionCalendarViewModel : BasePopupViewModel
         DateTime currDate = GetParameter<DateTime>("CurrentDate");
         DateTimeRange range = GetParameter<DateTimeRange>("NavigationBorder");
 
-        SelectedDate = currDate;
-        ShownDate = currDate;
-        MaximumDateField = range.DateTo;
-        MinimumDateField = range.DateFrom;
+        // On the main thread, as the date-and-time popup does, so the picker's clamping of its date
+        // to the new limits can't land after the chosen day.
+        InvokeInMainThread(() =>
+        {
+            MaximumDateField = range.DateTo;
+            MinimumDateField = range.DateFrom;
+            SelectedDate = currDate;
+            ShownDate = currDate;
+        });
     }
 
     private Task OkCommandMethod()
