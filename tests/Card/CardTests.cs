@@ -80,6 +80,9 @@ public class CardTests
         var popup = (CarTrackEventViewModel)PopupService.Current.PopupStack.Last().BindingContext;
         await Until(() => popup.StartEventDate != null);
         Assert.NotEqual(popup.StartEventDate, popup.EndEventDate);
+        DateTime Read(string date) => DateTime.ParseExact(date, "dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        var stop = Read(popup.EndEventDate) - Read(popup.StartEventDate);
+        Assert.Equal($"duration_long_format {stop.Days} {stop.Hours} {stop.Minutes} {stop.Seconds}", popup.EventDuration);
         await Run(popup.CancelCommand);
         await open;
     }
@@ -101,8 +104,12 @@ public class CardTests
             await choose;
 
             var next = await Load(new SelectedCarEventHistoryViewModel(), Card);
+            // Yesterday, as the date pagination sets it: today has no motion yet in its first hours.
+            next.CurrentRangeField = new DateTimeRangeContainer(Day(1));
+            await Run(next.PeriodChangedCommand, next.CurrentRangeField);
             await Until(() => next.EventHistoryField.Count > 0);
             Assert.All(next.EventHistoryField, row => Assert.Equal("motion", row.Name));
+            Assert.All(next.EventHistoryField, row => Assert.Matches(@"^mileage_template \d+$", row.Value));
         }
         finally
         {

@@ -33,6 +33,8 @@ public class JournalTests
 
         Assert.Equal(new[] { "A 101 AA", "B 202 BB", "C 303 CC", "D 404 DD" }, Plates(vm));
         Assert.Equal("Depot North, 12 Factory St.", vm.ObjectList[0].AddressViewString);
+        Assert.All(vm.ObjectList, row => Assert.Matches(@"^mileage_template \d+$", row.MileageViewString));
+        Assert.Equal("objects_page_header (4)", vm.Title);
         Assert.Equal(4, vm.CarCurrentStateFiltrationTypeCount[CarCurrentStateFiltrationType.None]);
 
         await Run(vm.SearchCommand, "qqq");
@@ -79,5 +81,6 @@ public class JournalTests
         var colours = new[] { "MotionColor", "IdleColor", "ParkingColor" }.Select(name => ColorConstants.Instance[name]);
         Assert.All(vm.WorkChartList, row => Assert.All(colours, colour => Assert.Contains(row.TimeLine, part => part.ElementColor == colour)));
         Assert.All(vm.WorkChartList, row => Assert.True(row.MovingTime > TimeSpan.Zero));
+        Assert.All(vm.WorkChartList, row => Assert.Matches(@"^mileage_template \d+$", row.RaceString));
     }
 }

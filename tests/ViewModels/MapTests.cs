@@ -61,7 +61,8 @@ public class MapTests : IAsyncLifetime
 
         _ = MainThread.InvokeOnMainThreadAsync(() => map.SendPinClicked(map.Pins.First(p => p.Label == "C 303 CC")));
         var popup = await Popup<StandartMapPinCarInfoViewModel>();
-        Assert.Equal(("C 303 CC", "off", "Central Station, 5 Rail Ave.", "batery_sensor_template"), (popup.CarRegNumberField, Rows(popup)[0], Rows(popup)[3], Rows(popup)[4]));
+        Assert.Equal(("C 303 CC", "off", "velocity_sensor_template 0", "Central Station, 5 Rail Ave."), (popup.CarRegNumberField, Rows(popup)[0], Rows(popup)[2], Rows(popup)[3]));
+        Assert.Matches(@"^batery_sensor_template \d+(\.\d)?$", Rows(popup)[4]);
 
         await Run(popup.CarInfoCommand);
         await Until(() => _app.MainPage.Navigation.NavigationStack[^1] is SelectedCarTabbedView);

@@ -47,6 +47,7 @@ public class PeriodTests
         var kept = NotificationFilterManager.GetInstance().FilterValues.Range;
         var ok = Run(vm.OkCommand);
         await Until(() => UserDialogs.Instance.Dialogs.Any());
+        Assert.Equal("calendar_daterange_error 31 days", UserDialogs.Instance.Dialogs.Last().Message);
         Assert.True(UserDialogs.Instance.Answer(new Localization.Localization()["btn_ok"]));
         await ok;
 

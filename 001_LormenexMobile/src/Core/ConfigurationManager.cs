@@ -11,8 +11,8 @@ namespace Lormenex.Mobile;
 /// <summary>
 /// The app's settings. The first server, the client id and secret and the outside links come from
 /// appsettings.json shipped inside the app, each replaced by an environment variable LORMENEX_NAME
-/// when one is set; the server list, the selected server and the user's choices stay on the device
-/// in Preferences.
+/// when one is set (the latest version too, which it does not ship); the server list, the
+/// selected server and the user's choices stay on the device in Preferences.
 /// </summary>
 public static class ConfigurationManager
 {
@@ -42,8 +42,8 @@ public static class ConfigurationManager
 
     public static ApplicationVersion CurrentVersion { get; } = new(typeof(ConfigurationManager).Assembly.GetName().Version.ToString());
 
-    /// <summary>No store is asked, so the latest version is the running one.</summary>
-    public static ApplicationVersion LatestVersion => CurrentVersion;
+    /// <summary>No store is asked: the LatestVersion setting stands in for the published version; absent, the running one.</summary>
+    public static ApplicationVersion LatestVersion => Setting(nameof(LatestVersion)) is { } latest ? new(latest) : CurrentVersion;
 
     /// <summary>Opens the store page of the app, given by the StoreUri setting.</summary>
     public static Task<bool> Update(string applicationId) => Launcher.TryOpenAsync(Setting("StoreUri") + applicationId);
