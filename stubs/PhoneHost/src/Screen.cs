@@ -17,7 +17,9 @@ public class Screen
     private readonly List<string> _lines = new();
     private readonly List<Item> _items = new();
     private readonly ConditionalWeakTable<Element, Dictionary<object, Element>> _rows = new();
+    private readonly List<DevExpress.Maui.Controls.DXPopup> _dropDowns = new();
     private ToastConfig _toast;
+    private bool _transparent;
 
     /// <summary>
     /// Looks for the top page often, as a phone's renderer shows each new page at once: a shell
@@ -75,7 +77,11 @@ public class Screen
         if (named.Length == 0)
             return $"nothing named {name} on the screen";
         var item = named.FirstOrDefault(i => action(i) != null);
-        return item == null ? $"{named[0].Text} does not take that" : act(item, action(item));
+        if (item == null)
+            return $"{named[0].Text} does not take that";
+        // An open drop-down popup closes first: a tap outside it closes it, and a choice in it is made in a list that opens outside it.
+        _dropDowns.ForEach(d => d.IsOpen = false);
+        return act(item, action(item));
     }
 
     /// <summary>
@@ -112,6 +118,8 @@ public class Screen
     {
         _lines.Clear();
         _items.Clear();
+        _dropDowns.Clear();
+        _transparent = false;
         var page = TopPage();
         if (UserDialogs.Instance.Dialogs.LastOrDefault() is { } dialog)
         {
@@ -191,20 +199,30 @@ public class Screen
 
     /// <summary>
     /// Walks the logical tree (headless MAUI makes no handlers): labels as text, inputs and tappable
-    /// things numbered, list rows made from their templates, map pins and chart series read by name,
-    /// a web view's page as its text and links, swipe gestures numbered by their direction.
-    /// Labels inside a tappable thing or a row are said once on its line.
+    /// things numbered, list rows made from their templates, maps (their lines and pins) and chart
+    /// series read by name, a web view's page as its text and links, swipe gestures numbered by their direction.
+    /// Labels inside a tappable thing or a row are said once on its line. A tap falls through an
+    /// input-transparent thing, so it and what is inside it are said without a number.
     /// </summary>
     private void Walk(Element element, int depth, bool said = false, TapGestureRecognizer skip = null)
     {
-        if (element is VisualElement { IsVisible: false })
+        if (Hidden(element))
             return;
-        if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && tap != skip && element is not Button)
+        if (element is VisualElement { InputTransparent: true } && !_transparent)
+        {
+            _transparent = true;
+            Walk(element, depth, said, skip);
+            _transparent = false;
+            return;
+        }
+        if (element is DevExpress.Maui.Controls.DXPopup dropDown)
+            _dropDowns.Add(dropDown);
+        if (!_transparent && element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && tap != skip && element is not Button)
         {
             Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
             said = true;
         }
-        if (element is View swiped)
+        if (!_transparent && element is View swiped)
             foreach (var swipe in swiped.GestureRecognizers.OfType<SwipeGestureRecognizer>())
                 Add(depth, "swipe", $"{swipe.Direction}".ToLowerInvariant(), () => swipe.SendSwiped(swiped, swipe.Direction));
         switch (element)
@@ -223,7 +241,7 @@ public class Screen
                 Input(depth, "search", search, search.Placeholder, search.Text, t => { search.Text = t; search.OnSearchButtonPressed(); });
                 return;
             case InputView input:
-                Input(depth, "entry", input, input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t);
+                Input(depth, "entry", input, input.Placeholder, input is Entry { IsPassword: true } && input.Text?.Length > 0 ? "***" : input.Text, t => input.Text = t[..Math.Min(t.Length, input.MaxLength)]);
                 if (input is DevExpress.Maui.Editors.TextEdit { HasError: true } edit)
                     _lines.Add($"{Indent(depth + 1)}error \"{edit.ErrorText}\"");
                 return;
@@ -286,10 +304,16 @@ public class Screen
         if (type.GetMethod("SendPinClicked") is { } click)
         {
             if (Get(element, "CameraPosition") is { } camera)
-                _lines.Add($"{Indent(depth)}map {Get(element, "MapType")} at {Get(Get(camera, "Target"), "Latitude"):0.####}, {Get(Get(camera, "Target"), "Longitude"):0.####}, zoom {Get(camera, "Zoom"):0.#}");
+                Add(depth, "map", $"{Get(element, "MapType")}", () => type.GetMethod("SendMapClicked").Invoke(element, new[] { Get(camera, "Target") }), null,
+                    $" at {Get(Get(camera, "Target"), "Latitude"):0.####}, {Get(Get(camera, "Target"), "Longitude"):0.####}, zoom {Get(camera, "Zoom"):0.#}");
+            foreach (var line in (IEnumerable)Get(element, "Polylines"))
+            {
+                var points = ((IEnumerable)Get(line, "Positions")).Cast<object>().ToList();
+                _lines.Add($"{Indent(depth)}polyline {points.Count} points from {At(points.FirstOrDefault())} to {At(points.LastOrDefault())}");
+            }
             foreach (var pin in (IEnumerable)value)
-                Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "BundleName"))}", () => click.Invoke(element, new[] { pin }), null,
-                    Get(pin, "Position") is { } at ? $" at {Get(at, "Latitude")}, {Get(at, "Longitude")}" : "");
+                Add(depth, "pin", $"{(Get(pin, "Label") is string { Length: > 0 } label ? label : Get(Get(pin, "Icon"), "ViewFactory") is Func<View> icon ? Texts(icon()) : Get(Get(pin, "Icon"), "BundleName"))}",
+                    () => click.Invoke(element, new[] { pin }), null, $" at {At(Get(pin, "Position"))}");
         }
         else if (type.GetProperty("Series") != null)
         {
@@ -322,6 +346,8 @@ public class Screen
         var series = (Get(chart, "Series") as IEnumerable)?.Cast<object>().Count() > 1 ? $"{Get(Get(Get(point, "Context"), "Series"), "Name")} " : "";
         return $"{series}{label}: {Get(at, "PrimaryValue")}";
     }
+
+    private static string At(object position) => $"{Get(position, "Latitude")}, {Get(position, "Longitude")}";
 
     private static object Get(object target, string property) =>
         target?.GetType().GetProperty(property)?.GetValue(target) ?? target?.GetType().GetField(property)?.GetValue(target);
@@ -383,7 +409,7 @@ public class Screen
         var images = new List<string>();
         void Collect(Element e)
         {
-            if (e is VisualElement { IsVisible: false })
+            if (Hidden(e))
                 return;
             texts.AddRange(new[] { (e as Label is { } label ? Text(label) : (e as Button)?.Text), (e as TextCell)?.Text, (e as TextCell)?.Detail }.Where(t => t?.Length > 0));
             images.Add(ImageName((e as IImageSourcePart)?.Source as ImageSource));
@@ -393,6 +419,11 @@ public class Screen
         Collect(element is ViewCell cell ? cell.View : element);
         return string.Join(" | ", texts.Count > 0 ? texts : new[] { element.StyleId ?? element.AutomationId }.Where(n => n != null).DefaultIfEmpty(string.Join(" ", images.Where(i => i.Length > 0))));
     }
+
+    /// <summary>
+    /// Not shown, or given no height or width: nothing of it is on the screen.
+    /// </summary>
+    private static bool Hidden(Element element) => element is VisualElement { IsVisible: false } or VisualElement { HeightRequest: 0 } or VisualElement { WidthRequest: 0 };
 
     private static string Text(Label label) =>
         label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text?.Replace("\n", " ");
@@ -412,8 +443,9 @@ public class Screen
 
     private void Add(int depth, string kind, string text, Action tap, Action<string> type = null, string after = "")
     {
-        _items.Add(new Item($"{kind} \"{text}\"", tap, type));
-        _lines.Add($"{Indent(depth)}[{_items.Count}] {kind} \"{text}\"{after}");
+        if (!_transparent)
+            _items.Add(new Item($"{kind} \"{text}\"", tap, type));
+        _lines.Add($"{Indent(depth)}{(_transparent ? "" : $"[{_items.Count}] ")}{kind} \"{text}\"{after}");
     }
 
     private static string Indent(int depth) => new(' ', depth * 2);
