@@ -31,6 +31,9 @@ public class Fleet
 
     private readonly Dictionary<int, List<Point>> _tracks = new();
 
+    // What each refuel or drain of the file put into or took out of the tank when the track applied it.
+    private readonly Dictionary<JsonObject, double> _volumes = new();
+
     /// <summary>
     /// A car with "copies" stands for that many more of its kind, each with the next id and its day
     /// shifted by an even share of 24 hours, so a long list pages and some car is always on the road.
@@ -89,7 +92,7 @@ public class Fleet
         var places = List("places").ToArray();
         var events = List("events").Where(e => (int)e["car"] == id).ToList();
         var refills = events.Where(e => e["volume"] != null)
-            .Select(e => (At: At((string)e["at"]), Volume: (string)e["type"] == "drain" ? -(double)e["volume"] : (double)e["volume"]))
+            .Select(e => (At: At((string)e["at"]), Volume: (string)e["type"] == "drain" ? -(double)e["volume"] : (double)e["volume"], Event: e))
             .OrderBy(e => e.At).ToList();
         double tank = (double)car["tank"], fuel = tank * 0.8, odometer = (double)car["odometer"];
         var points = new List<Point>();
@@ -97,7 +100,9 @@ public class Fleet
         {
             while (refills.Count > 0 && refills[0].At <= t)
             {
+                var before = fuel;
                 fuel = Math.Clamp(fuel + refills[0].Volume, 0, tank);
+                _volumes[refills[0].Event] = Math.Round(Math.Abs(fuel - before), 2);
                 refills.RemoveAt(0);
             }
             var speeding = events.FirstOrDefault(e => e["maxSpeed"] != null && At((string)e["at"]) <= t && t < At((string)e["at"]).AddMinutes((int)e["minutes"]));
@@ -119,14 +124,16 @@ public class Fleet
                 for (var i = 0; i < 3; i++)
                 {
                     Add(start.AddMinutes(i), lat1, lon1, 0, dir, true);
-                    fuel -= (double)car["idlePerHour"] / 60;
+                    fuel = Math.Max(0, fuel - (double)car["idlePerHour"] / 60);
                 }
                 for (var i = 1; i <= minutes; i++)
                 {
                     odometer += km / minutes;
-                    fuel -= km / minutes * (double)car["fuelPer100"] / 100;
-                    // A moving fix lies short of the place: only a standing car reports the place itself.
-                    Add(start.AddMinutes(2 + i), lat1 + (lat2 - lat1) * (i - 0.5) / minutes, lon1 + (lon2 - lon1) * (i - 0.5) / minutes, km / minutes * 60, dir, true);
+                    fuel = Math.Max(0, fuel - km / minutes * (double)car["fuelPer100"] / 100);
+                    // A moving fix lies short of the place: only a standing car reports the place itself. It keeps about
+                    // 20 m right of the line between the places, so a way back does not repeat the way out's points.
+                    Add(start.AddMinutes(2 + i), lat1 + (lat2 - lat1) * (i - 0.5) / minutes - Math.Sin(dir * Math.PI / 180) * 0.0002,
+                        lon1 + (lon2 - lon1) * (i - 0.5) / minutes + Math.Cos(dir * Math.PI / 180) * 0.0002, km / minutes * 60, dir, true);
                 }
                 Add(start.AddMinutes(3 + minutes), lat2, lon2, 0, dir, false);
             }
@@ -134,20 +141,28 @@ public class Fleet
     }
 
     /// <summary>Runs of points of one kind (motion, velocity0, stop) that overlap the range; each ends where the next begins.</summary>
-    public List<Segment> Segments(List<Point> track, DateTime from, DateTime to)
+    public List<Segment> Segments(List<Point> track, DateTime from, DateTime to, bool reporting)
     {
         var result = new List<Segment>();
         for (int i = 0, j; i < track.Count; i = j)
         {
             for (j = i + 1; j < track.Count && track[j].Kind == track[i].Kind; j++) { }
-            var end = j < track.Count ? track[j].Time : track[j - 1].Time;
+            // The last run ends at its last point, but a car still reporting that stands there is parked until now (or the range's end).
+            var end = j < track.Count ? track[j].Time : reporting && track[i].Kind == "stop" ? (to < DateTime.UtcNow ? to : DateTime.UtcNow) : track[j - 1].Time;
             if (track[i].Time <= to && end >= from)
                 result.Add(new Segment(track[i].Kind, track[i], track[j - 1], end));
         }
         return result;
     }
 
-    /// <summary>Totals over the points in the range; fuel used is the level drop plus refills minus drains.</summary>
+    /// <summary>What a refuel or drain put into or took out of the tank (its volume until the track applies it).</summary>
+    public double Volume(JsonObject e)
+    {
+        lock (_tracks)
+            return _volumes.GetValueOrDefault(e, (double)e["volume"]);
+    }
+
+    /// <summary>Totals over the points in the range; fuel used is the level drop plus what refills put in minus what drains took.</summary>
     public Totals Sum(JsonObject car, DateTime from, DateTime to)
     {
         var points = Track(car).Where(p => p.Time >= from && p.Time <= to).ToList();
@@ -162,8 +177,8 @@ public class Fleet
         }
         var refills = List("events").Where(e => (int)e["car"] == (int)car["id"] && e["volume"] != null)
             .Where(e => At((string)e["at"]) >= points[0].Time && At((string)e["at"]) <= points[^1].Time).ToList();
-        double filling = refills.Where(e => (string)e["type"] == "fueling").Sum(e => (double)e["volume"]);
-        double drain = refills.Where(e => (string)e["type"] == "drain").Sum(e => (double)e["volume"]);
+        double filling = refills.Where(e => (string)e["type"] == "fueling").Sum(Volume);
+        double drain = refills.Where(e => (string)e["type"] == "drain").Sum(Volume);
         var consumption = Math.Max(0, points[0].Fuel - points[^1].Fuel + filling - drain);
         var idleFuel = Math.Min(consumption, idle / 3600 * (double)car["idlePerHour"]);
         return new Totals(Math.Round(points[^1].Odometer - points[0].Odometer, 2), moving, idle, filling, drain,

@@ -478,10 +478,12 @@ public static class Program
     /// <summary>Motion, idle and stop runs from the track plus the file's events of the car, all in the range.</summary>
     private static IEnumerable<CarEvent> Events(Fleet fleet, JsonObject car, List<Point> track, DateTime from, DateTime to)
     {
-        var runs = fleet.Segments(track, from, to).Select(s => new CarEvent(s.Type, s.Begin.Time, s.End, s.Begin, s.EndPoint, new
+        // A run's race counts from the point before it: a point's odometer already holds the minute driven to reach it.
+        double Start(Segment s) => (track.LastOrDefault(p => p.Time < s.Begin.Time) ?? s.Begin).Odometer;
+        var runs = fleet.Segments(track, from, to, car["offlineFrom"] == null).Select(s => new CarEvent(s.Type, s.Begin.Time, s.End, s.Begin, s.EndPoint, new
         {
-            race = Math.Round(s.EndPoint.Odometer - s.Begin.Odometer, 2), maxSpeed = track.Where(p => p.Time >= s.Begin.Time && p.Time < s.End).Select(p => p.Velocity).DefaultIfEmpty(0).Max(),
-            beginOdometerValue = s.Begin.Odometer, endOdometerValue = s.EndPoint.Odometer
+            race = Math.Round(s.EndPoint.Odometer - Start(s), 2), maxSpeed = track.Where(p => p.Time >= s.Begin.Time && p.Time < s.End).Select(p => p.Velocity).DefaultIfEmpty(0).Max(),
+            beginOdometerValue = Start(s), endOdometerValue = s.EndPoint.Odometer
         }));
         var listed = fleet.List("events").Where(e => (int)e["car"] == (int)car["id"]).Select(e =>
         {
@@ -491,7 +493,7 @@ public static class Program
             return new CarEvent((string)e["type"], begin, end, At(begin), At(end), new
             {
                 maxSpeed = (double?)e["maxSpeed"], speedLimit = (double?)e["speedLimit"],
-                refilledVolume = (string)e["type"] == "fueling" ? (double?)e["volume"] : null, drainVolume = (string)e["type"] == "drain" ? (double?)e["volume"] : null
+                refilledVolume = (string)e["type"] == "fueling" ? (double?)fleet.Volume(e) : null, drainVolume = (string)e["type"] == "drain" ? (double?)fleet.Volume(e) : null
             });
         }).Where(e => e.Begin <= to && e.End >= from && e.Begin <= DateTime.UtcNow);
         return runs.Concat(listed).OrderBy(e => e.Begin).ToList();
