@@ -68,10 +68,13 @@ public class NotificationsViewTests : IClassFixture<FleetServer>
         var filter = NotificationFilterManager.GetInstance();
 
         await Run(vm.SearchCommand, "km/h");
+        vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         vm.StatusField = new DevExpress.Maui.Controls.Item(filter[NotificationStatus.Read]);
         await Run(vm.SetStatusFilterCommand);
 
         await Until(() => vm.NotificationGroupsField is [{ ItemsCount: 1 }]);
+        // The reloaded groups are all closed, so the old group's pager is gone.
+        Assert.False(vm.PaginationVisibleField);
         vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         Assert.Contains("km/h", Assert.Single(vm.NotificationGroupsField[0]).Text);
     }

@@ -457,6 +457,7 @@ namespace Lormenex.Mobile.ViewModels
             // The range comes from the filter event, so a period chosen on the filter screen
             // becomes the current one before the reload.
             CurrentRange = e.Range;
+            _currentExpandedGroup = null;
 
             await UploadNotifications(CurrentRange);
             ViewNotificationData();
