@@ -1,3 +1,4 @@
+using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Map;
@@ -89,6 +90,9 @@ public class CardTests
     {
         new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         var vm = await Load(new SelectedCarEventHistoryViewModel(), Card);
+        // The previous day, as the period control turns it: back by the range's whole minutes.
+        var day = vm.CurrentRangeField.DateTimeRange;
+        Assert.Equal(day.DateFrom.AddDays(-1), day.TurnLeftMinutes(day.Range).DateFrom);
         try
         {
             var choose = Run(vm.SetCarFilterCommand);

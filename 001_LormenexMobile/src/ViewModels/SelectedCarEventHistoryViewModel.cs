@@ -80,14 +80,14 @@ public class SelectedCarEventHistoryViewModel : BaseViewModels.BasePageViewModel
     protected override async Task LoadDataAsync()
     {
         await base.LoadDataAsync();
-        // The day is taken in the user's time zone: from is midnight and to is 23:59:59 of the
-        // same day. It is converted back to UTC when the data is queried.
+        // The day is taken in the user's time zone, from midnight to 23:59:59, and shown up to one
+        // minute past it, as on the track tab, so whole-minute turns move it by whole days.
         var to = Additional.Extentions.DateTimeExtentions.ToUserTimeZone(DateTime.UtcNow, ConfigurationManager.Offset).Date.AddDays(1).AddSeconds(-1);
         var from = Additional.Extentions.DateTimeExtentions.ToUserTimeZone(DateTime.UtcNow, ConfigurationManager.Offset).Date;
-        CurrentRangeField = new(from, to);
+        CurrentRangeField = new(from, to.AddMinutes(1));
         // Date navigation is limited to one year back from today, ending at the end of today.
         _navigationBorder = new(from.AddYears(-1), to);
-        NavigationBorderField = new(from.AddYears(-1), to);
+        NavigationBorderField = new(from.AddYears(-1), to.AddMinutes(1));
 
         SetAllowedEventTypes();
         // The current state is loaded before the filter and the first download, and the car comes
