@@ -37,12 +37,18 @@ public class CardTests
     public async Task InfoTabShowsTheStateWithItsAddressAndTheDriversWithTheirPhones()
     {
         var vm = await Load(new SelectedCarInfoTabViewModel(), Card);
-        await Until(() => vm.ValuesListField.Count == 3);
+        await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
+        var rows = vm.ValuesListField[0].Count;
+        await Run(vm.RefreshCommand);
 
         Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
         await Until(() => vm.ValuesListField[1].Any(row => row is PhoneDataView));
         Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
+        // Opened again after the refresh, the object group holds each of its rows once.
+        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[0]);
+        await Until(() => vm.ValuesListField[0].Count > 0);
+        Assert.Equal(rows, vm.ValuesListField[0].Count);
     }
 
     [Fact]

@@ -415,13 +415,12 @@ namespace Lormenex.Mobile.ViewModels
         }
 
         /// <summary>
-        /// Uses CreateDataValue, so each call adds a new row. It is called from both first load and
-        /// UpdateData.
+        /// Cached under 1900, so first load adds the row and UpdateData updates its value.
         /// </summary>
         private void PrintMileageInfo(CarCurrentState currentState)
         {
-            var mileageView = CreateDataValue<GenericSensorDataView>(AppResources.ResourceManager.GetString("mileage"), currentState.Mileage.ToString(), ImageConstants.GetSensorIconByDestination(1900), Colors.Transparent, CopyToClipboardClick);
-            _contentViews[_objectInfo.GroupKey].Add(mileageView);
+            var mileageView = CreateSensorDataValue<GenericSensorDataView>(1900, AppResources.ResourceManager.GetString("mileage"), currentState.Mileage.ToString(), ImageConstants.GetSensorIconByDestination(1900), Colors.Transparent, CopyToClipboardClick);
+            mileageView.Value = currentState.Mileage.ToString();
         } 
 
         private void PrintVINInfo()
