@@ -1,5 +1,6 @@
 using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.Additional.Helpers;
+using Lormenex.Mobile.Converters;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Map;
 using Lormenex.Mobile.Models;
@@ -70,6 +71,12 @@ public class CardTests
         await Until(() => vm.MileageSeries.Length > 0 && vm.ConsumptionPer100KMSeries.Length > 0);
 
         Assert.Equal(3, vm.FuelSeries.Length);
+        // Days without trips give zero bars, which the tab shows as no data on each chart.
+        var per100km = vm.ConsumptionPer100KMSeries;
+        await Run(vm.CurrentRangesChangeCommand, new List<DateTimeRange> { Day(8), Day(9) });
+        await Until(() => vm.ConsumptionPer100KMSeries.Length > 0 && vm.ConsumptionPer100KMSeries != per100km);
+        var noData = new NoDashboardDataToBoolConverter { Argument = true };
+        Assert.All(new[] { vm.MileageSeries, vm.FuelSeries, vm.ConsumptionPer100KMSeries }, series => Assert.True((bool)noData.Convert(series, typeof(bool), null, null)));
     }
 
     [Fact]

@@ -21,12 +21,12 @@ public class NoDashboardDataToBoolConverter : IValueConverter
     }
 
     /// <summary>
-    /// A value's bar height as its series maps it; a number is its own height, any other value
-    /// without a mapping counts as a bar.
+    /// A value's bar height as its series maps it; a double or an int is its own height, any other
+    /// value without a mapping counts as a bar.
     /// </summary>
     private static double Height(ISeries series, object value, int index) =>
         series.GetType().GetProperty("Mapping")?.GetValue(series) is Delegate map ? ((LiveChartsCore.Kernel.Coordinate)map.DynamicInvoke(value, index)).PrimaryValue
-        : value as double? ?? 1;
+        : value as double? ?? value as int? ?? 1;
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         => throw new NotSupportedException();
