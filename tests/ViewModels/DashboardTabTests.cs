@@ -7,6 +7,7 @@ using Lormenex.Mobile.Tests.Core;
 using Lormenex.Mobile.ViewModels;
 using Lormenex.Mobile.Views;
 using LiveChartsCore.SkiaSharpView.Maui;
+using System.Reflection;
 using static Lormenex.Mobile.Tests.ViewModels.ViewModelKit;
 
 namespace Lormenex.Mobile.Tests.ViewModels;
@@ -74,7 +75,12 @@ public class DashboardTabTests
     public async Task A_vehicle_taken_out_by_the_filter_leaves_the_bars()
     {
         await Open();
-        await _vm.OnPageAppearing();
+        Task Send(string name, Type[] types, params object[] args) => MainThread.InvokeOnMainThreadAsync(() => typeof(Page).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, types)!.Invoke(_page, args));
+        // As the shell shows the tab: it appears, then is navigated to, which sets a new model.
+        await Send("OnAppearing", Type.EmptyTypes);
+        await Send("OnNavigatedTo", [typeof(NavigatedToEventArgs)], [null]);
+        _vm = await Load((DashboardsMileageTabViewModel)_page.BindingContext);
+        await Until(() => Bars.Count() == 7 && UserDialogs.Instance.Hud == null);
         var car = CarFilterManager.GetAllCheckedElements().First(element => element.Car.Id == 101).Car;
         Assert.Contains(Bars.SelectMany(bar => bar.Detail), detail => detail.CarId == 101);
 
@@ -82,6 +88,6 @@ public class DashboardTabTests
         CarFilterManager.RaiseChangeState();
 
         await Until(() => Bars.Count() == 7 && Bars.All(bar => bar.Detail.All(detail => detail.CarId != 101)));
-        await _vm.OnPageDisappearing();
+        await Send("OnDisappearing", Type.EmptyTypes);
     }
 }

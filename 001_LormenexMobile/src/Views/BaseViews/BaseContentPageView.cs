@@ -10,6 +10,7 @@ namespace Lormenex.Mobile.Views.BaseViews
     public class BaseContentPageView : ContentPage, IPageView
     {
         private readonly ViewModelDriver _driver = new();
+        private BaseViewModel _shownModel;
 
         public BaseViewModel ViewModel => BindingContext as BaseViewModel;
 
@@ -24,19 +25,24 @@ namespace Lormenex.Mobile.Views.BaseViews
             base.OnBindingContextChanged();
             // A view model set after the page was placed (e.g. in OnNavigatedTo) loads as well.
             if (Parent != null) _driver.Load(ViewModel);
+            // While the page is shown, the new view model takes the appearing over from the old one.
+            if (_shownModel == null || _shownModel == ViewModel) return;
+            _shownModel.OnPageDisappearing();
+            (_shownModel = ViewModel)?.OnPageAppearing();
         }
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
             _driver.Load(ViewModel);
-            ViewModel?.OnPageAppearing();
+            (_shownModel = ViewModel)?.OnPageAppearing();
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
             ViewModel?.OnPageDisappearing();
+            _shownModel = null;
         }
 
         public void Dispose() => _driver.Dispose();
