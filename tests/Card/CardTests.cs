@@ -1,4 +1,6 @@
+using Lormenex.Mobile.Additional.Extentions;
 using Lormenex.Mobile.Additional.Helpers;
+using Lormenex.Mobile.Converters;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Map;
 using Lormenex.Mobile.Models;
@@ -36,12 +38,18 @@ public class CardTests
     public async Task InfoTabShowsTheStateWithItsAddressAndTheDriversWithTheirPhones()
     {
         var vm = await Load(new SelectedCarInfoTabViewModel(), Card);
-        await Until(() => vm.ValuesListField.Count == 3);
+        await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
+        var rows = vm.ValuesListField[0].Count;
+        await Run(vm.RefreshCommand);
 
         Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
         await Until(() => vm.ValuesListField[1].Any(row => row is PhoneDataView));
         Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
+        // Opened again after the refresh, the object group holds each of its rows once.
+        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[0]);
+        await Until(() => vm.ValuesListField[0].Count > 0);
+        Assert.Equal(rows, vm.ValuesListField[0].Count);
     }
 
     [Fact]
@@ -63,6 +71,12 @@ public class CardTests
         await Until(() => vm.MileageSeries.Length > 0 && vm.ConsumptionPer100KMSeries.Length > 0);
 
         Assert.Equal(3, vm.FuelSeries.Length);
+        // Days without trips give zero bars, which the tab shows as no data on each chart.
+        var per100km = vm.ConsumptionPer100KMSeries;
+        await Run(vm.CurrentRangesChangeCommand, new List<DateTimeRange> { Day(8), Day(9) });
+        await Until(() => vm.ConsumptionPer100KMSeries.Length > 0 && vm.ConsumptionPer100KMSeries != per100km);
+        var noData = new NoDashboardDataToBoolConverter { Argument = true };
+        Assert.All(new[] { vm.MileageSeries, vm.FuelSeries, vm.ConsumptionPer100KMSeries }, series => Assert.True((bool)noData.Convert(series, typeof(bool), null, null)));
     }
 
     [Fact]
@@ -92,6 +106,9 @@ public class CardTests
     {
         new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         var vm = await Load(new SelectedCarEventHistoryViewModel(), Card);
+        // The previous day, as the period control turns it: back by the range's whole minutes.
+        var day = vm.CurrentRangeField.DateTimeRange;
+        Assert.Equal(day.DateFrom.AddDays(-1), day.TurnLeftMinutes(day.Range).DateFrom);
         try
         {
             var choose = Run(vm.SetCarFilterCommand);
