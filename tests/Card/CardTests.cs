@@ -21,13 +21,16 @@ namespace Lormenex.Mobile.Tests.Card;
 [Collection("FleetServer")]
 public class CardTests
 {
+    private readonly CarRepository _cars = new();
     private readonly Car _car;
 
     public CardTests(FleetServer server)
     {
-        var cars = new CarRepository();
-        cars.Init();
-        _car = cars[101];
+        // The tabs take their colours from the application's resources.
+        if (Application.Current == null)
+            _ = new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
+        _cars.Init();
+        _car = _cars[101];
     }
 
     private Dictionary<string, object> Card => new() { ["Car"] = _car };
@@ -37,19 +40,24 @@ public class CardTests
     [Fact]
     public async Task InfoTabShowsTheStateWithItsAddressAndTheDriversWithTheirPhones()
     {
-        var vm = await Load(new SelectedCarInfoTabViewModel(), Card);
+        // D 404 DD stands at the depot, silent since yesterday, whatever the hour; A 101 AA has the drivers.
+        var vm = await Load(new SelectedCarInfoTabViewModel(), new() { ["Car"] = _cars[104] });
         await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
         var rows = vm.ValuesListField[0].Count;
         await Run(vm.RefreshCommand);
-
         Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
-        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
-        await Until(() => vm.ValuesListField[1].Any(row => row is PhoneDataView));
-        Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
         // Opened again after the refresh, the object group holds each of its rows once.
+        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[2]);
+        await Until(() => vm.ValuesListField[0].Count == 0);
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[0]);
         await Until(() => vm.ValuesListField[0].Count > 0);
         Assert.Equal(rows, vm.ValuesListField[0].Count);
+
+        vm = await Load(new SelectedCarInfoTabViewModel(), Card);
+        await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
+        vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
+        await Until(() => vm.ValuesListField[1].Any(row => row is PhoneDataView));
+        Assert.IsType<DriverDataView>(vm.ValuesListField[1][0]);
     }
 
     [Fact]

@@ -31,6 +31,8 @@ public sealed class FleetServer : IAsyncLifetime
         DataService.Init();
         await AccountManager.GetInstance().Authorization("demo", "demo", default);
         Assert.True(AccountManager.GetInstance().Result.Authorized, AccountManager.GetInstance().Result.AuthorizationMessage);
+        // As the loading page does, phones cached by an earlier sign-in (another server or account) are dropped.
+        LocalCacheService.RemoveCache(PhoneNumberRepository.DRIVER_PHONES);
         Assert.True(await CarRepository.Download(default));
         Assert.True(await GroupsRepository.Download(default));
         Assert.True(await CarTypesRepository.Download(default));

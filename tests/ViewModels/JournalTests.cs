@@ -32,7 +32,8 @@ public class JournalTests
         await Until(() => vm.ObjectList.Count == 4 && vm.ObjectList.All(row => row.AddressViewString != "no_address"));
 
         Assert.Equal(new[] { "A 101 AA", "B 202 BB", "C 303 CC", "D 404 DD" }, Plates(vm));
-        Assert.Equal("Depot North, 12 Factory St.", vm.ObjectList[0].AddressViewString);
+        // D 404 DD stands at the depot, silent since yesterday, whatever the hour.
+        Assert.Equal("Depot North, 12 Factory St.", vm.ObjectList[3].AddressViewString);
         Assert.All(vm.ObjectList, row => Assert.Matches(@"^mileage_template \d+$", row.MileageViewString));
         Assert.Equal("objects_page_header (4)", vm.Title);
         Assert.Equal(4, vm.CarCurrentStateFiltrationTypeCount[CarCurrentStateFiltrationType.None]);

@@ -55,28 +55,29 @@ public class MapTests : IAsyncLifetime
     public async Task TappingAVehiclesPinShowsItsStateAndItsInfoButtonOpensTheCard()
     {
         var page = await MainThread.InvokeOnMainThreadAsync(() => new MapView());
-        await Load((MapViewModel)page.BindingContext);
+        var vm = await Load((MapViewModel)page.BindingContext);
         var map = page.FindByName<LormenexMVVMClusterMap>("map");
         Assert.Equal(new[] { "A 101 AA", "B 202 BB", "C 303 CC", "D 404 DD" }, map.Pins.Select(p => p.Label).Order());
 
-        _ = MainThread.InvokeOnMainThreadAsync(() => map.SendPinClicked(map.Pins.First(p => p.Label == "C 303 CC")));
+        // D 404 DD stands at the depot, silent since yesterday, whatever the hour (other cars park
+        // there too, so its pin is tapped by its location, as the map hands it on).
+        _ = Run(vm.PinClickCommand, vm.Locations.First(l => l.Name == "D 404 DD"));
         var popup = await Popup<StandartMapPinCarInfoViewModel>();
-        Assert.Equal(("C 303 CC", "off", "velocity_sensor_template 0", "Central Station, 5 Rail Ave."), (popup.CarRegNumberField, Rows(popup)[0], Rows(popup)[2], Rows(popup)[3]));
-        Assert.Matches(@"^batery_sensor_template \d+(\.\d)?$", Rows(popup)[4]);
+        Assert.Equal(("D 404 DD", "off", "velocity_sensor_template 0", "Depot North, 12 Factory St.", "no_data"), (popup.CarRegNumberField, Rows(popup)[0], Rows(popup)[2], Rows(popup)[3], Rows(popup)[4]));
 
         await Run(popup.CarInfoCommand);
         await Until(() => _app.MainPage.Navigation.NavigationStack[^1] is SelectedCarTabbedView);
-        Assert.Equal(103, ((Car)ParametersService.Get(typeof(SelectedCarTabbedViewModel))["Car"]).Id);
+        Assert.Equal(104, ((Car)ParametersService.Get(typeof(SelectedCarTabbedViewModel))["Car"]).Id);
     }
 
     [Fact]
-    public async Task AVehicleWithoutABatterySensorShowsNoBatteryData()
+    public async Task AVehicleWithABatterySensorShowsItsCharge()
     {
         var map = await Load(new MapViewModel());
 
-        _ = Run(map.PinClickCommand, map.Locations.First(l => l.Name == "D 404 DD"));
+        _ = Run(map.PinClickCommand, map.Locations.First(l => l.Name == "C 303 CC"));
 
-        Assert.Equal("no_data", Rows(await Popup<StandartMapPinCarInfoViewModel>())[4]);
+        Assert.Matches(@"^batery_sensor_template \d+(\.\d)?$", Rows(await Popup<StandartMapPinCarInfoViewModel>())[4]);
     }
 
     [Fact]
@@ -86,7 +87,9 @@ public class MapTests : IAsyncLifetime
 
         string Image(string plate) => ((RegnumberPinView)map.Locations.First(l => l.Name == plate).Icon!.ViewFactory()).Image;
 
-        Assert.Equal((ImageConstants.PIN_STOP, ImageConstants.PIN_STOP_ACTIVE), (Image("D 404 DD"), Image("A 101 AA")));
+        // At any hour one of A 101 AA and B 202 BB is parked: their trips never overlap.
+        Assert.Equal(ImageConstants.PIN_STOP, Image("D 404 DD"));
+        Assert.Contains(ImageConstants.PIN_STOP_ACTIVE, new[] { Image("A 101 AA"), Image("B 202 BB") });
     }
 
     [Fact]

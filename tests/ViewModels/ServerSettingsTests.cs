@@ -60,6 +60,7 @@ public class ServerSettingsTests : IAsyncLifetime
         ConfigurationManager.BaseAddress = new ServerElement("Second", "https://localhost:2/");
         var vm = await OpenSettings();
 
+        await Until(() => vm.SelectedItem != null);
         Assert.Same(vm.RadioDataField[1], vm.SelectedItem);
         vm.EditServerButtonCommand.Execute(vm.RadioDataField[1]);
         var form = await Popup<AddEditServerPopupViewModel>();
