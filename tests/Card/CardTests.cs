@@ -26,9 +26,6 @@ public class CardTests
 
     public CardTests(FleetServer server)
     {
-        // The tabs take their colours from the application's resources.
-        if (Application.Current == null)
-            _ = new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         _cars.Init();
         _car = _cars[101];
     }

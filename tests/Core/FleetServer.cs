@@ -24,6 +24,9 @@ public sealed class FleetServer : IAsyncLifetime
     public async Task InitializeAsync()
     {
         PhoneHost.Platform.Install();
+        // The pages and tabs take their colours from the application's resources.
+        if (Application.Current == null)
+            _ = new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         _server = await Server.Program.Start();
         Address = _server.Urls.First();
         _savedBaseAddress = Preferences.Default.Get<string>("BaseAddress", null);

@@ -16,8 +16,6 @@ public class JournalTests
 {
     public JournalTests(FleetServer server)
     {
-        if (Application.Current == null)
-            _ = new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         Assert.True(new CarCurrentStateRepository().Download(default).Result);
         Assert.True(CarSensorRepository.Download(default).Result);
         CarFilterManager.Initialize();
