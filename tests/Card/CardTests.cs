@@ -41,7 +41,12 @@ public class CardTests
         var vm = await Load(new SelectedCarInfoTabViewModel(), new() { ["Car"] = _cars[104] });
         await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
         var rows = vm.ValuesListField[0].Count;
+        // A refresh gives each kept sensor row the state's value again and repaints it.
+        var sensors = vm.ValuesListField[0].OfType<GenericSensorDataView>().Where(row => row.Title != "vin").ToList();
+        var painted = new Dictionary<GenericSensorDataView, string>();
+        sensors.ForEach(row => { row.Value = "stale"; row.DataChanged += (_, _) => painted[row] = row.Value; });
         await Run(vm.RefreshCommand);
+        Assert.All(sensors, row => Assert.NotEqual("stale", painted.GetValueOrDefault(row)));
         Assert.Contains(vm.ValuesListField[0], row => row is LocationDataView { Location: "Depot North, 12 Factory St." });
         // Opened again after the refresh, the object group holds each of its rows once.
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[2]);

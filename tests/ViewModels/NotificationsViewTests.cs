@@ -67,13 +67,15 @@ public class NotificationsViewTests : IClassFixture<FleetServer>
         var vm = await Load(new NotificationsViewModel());
         var filter = NotificationFilterManager.GetInstance();
 
+        vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         await Run(vm.SearchCommand, "km/h");
+        // The groups reloaded by a search or a status are all closed, so the old group's pager is gone.
+        Assert.False(vm.PaginationVisibleField);
         vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         vm.StatusField = new DevExpress.Maui.Controls.Item(filter[NotificationStatus.Read]);
         await Run(vm.SetStatusFilterCommand);
 
         await Until(() => vm.NotificationGroupsField is [{ ItemsCount: 1 }]);
-        // The reloaded groups are all closed, so the old group's pager is gone.
         Assert.False(vm.PaginationVisibleField);
         vm.NotificationGroupHeaderTapCommand.Execute(vm.NotificationGroupsField[0]);
         Assert.Contains("km/h", Assert.Single(vm.NotificationGroupsField[0]).Text);

@@ -475,6 +475,7 @@ namespace Lormenex.Mobile.ViewModels
             // The search text is kept in a field so that later filter passes and reloads apply it
             // too.
             _filterString = parameter;
+            _currentExpandedGroup = null;
 
             await UploadNotifications(CurrentRange);
             ViewNotificationData();

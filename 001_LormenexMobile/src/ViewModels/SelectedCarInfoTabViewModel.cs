@@ -382,6 +382,7 @@ namespace Lormenex.Mobile.ViewModels
                 vel.Value = value.ToString();
             else
                 vel.Value = AppResources.ResourceManager.GetString("no_data");
+            vel.RaiseDataChanged();
         }
 
         private void PrintLastConnectionTimeInfo(CarCurrentState currentState)
@@ -411,7 +412,11 @@ namespace Lormenex.Mobile.ViewModels
             var color = CarCurrentStateRepository.GetCarCurrentStateColor(currentState);
             // Ignition reuses the cache key "sensor_1", the same id that GetFiltratedSensors
             // excludes. Its text and colour come from IsIgnitionOn and the current-state colour.
-            var ignitionView = CreateSensorDataValue<GenericSensorDataView>(sensor.Id, sensor.Name, currentState.IsIgnitionOn ? AppResources.ResourceManager.GetString("on") : AppResources.ResourceManager.GetString("off"), ImageConstants.GetSensorIconById(1), color, CopyToClipboardClick);
+            var text = currentState.IsIgnitionOn ? AppResources.ResourceManager.GetString("on") : AppResources.ResourceManager.GetString("off");
+            var ignitionView = CreateSensorDataValue<GenericSensorDataView>(sensor.Id, sensor.Name, text, ImageConstants.GetSensorIconById(1), color, CopyToClipboardClick);
+            ignitionView.Value = text;
+            ignitionView.SensorColor = color;
+            ignitionView.RaiseDataChanged();
         }
 
         /// <summary>
@@ -421,6 +426,7 @@ namespace Lormenex.Mobile.ViewModels
         {
             var mileageView = CreateSensorDataValue<GenericSensorDataView>(1900, AppResources.ResourceManager.GetString("mileage"), currentState.Mileage.ToString(), ImageConstants.GetSensorIconByDestination(1900), Colors.Transparent, CopyToClipboardClick);
             mileageView.Value = currentState.Mileage.ToString();
+            mileageView.RaiseDataChanged();
         } 
 
         private void PrintVINInfo()
@@ -440,6 +446,8 @@ namespace Lormenex.Mobile.ViewModels
                     // Each fuel sensor has its own cache key, so several tanks give several rows.
                     // A sensor with no current value gets no row.
                     var value = CreateSensorDataValue<GenericSensorDataView>(sens.Id, sens.Name, fuelValue.ToString(), ImageConstants.GetSensorIconByDestination(100), Colors.Transparent, CopyToClipboardClick);
+                    value.Value = fuelValue.ToString();
+                    value.RaiseDataChanged();
                 }
             }
         }
@@ -456,6 +464,8 @@ namespace Lormenex.Mobile.ViewModels
                     // The battery row is cached under 1902 rather than the sensor's own id 79.
                     // This keeps it apart from any generic row keyed "sensor_79".
                     var value = CreateSensorDataValue<GenericSensorDataView>(1902, AppResources.ResourceManager.GetString("batery_sensor"), sensorValue.ToString(), ImageConstants.GetSensorIconByDestination(1902), Colors.Transparent, CopyToClipboardClick);
+                    value.Value = sensorValue.ToString();
+                    value.RaiseDataChanged();
                 }
             }
         }
@@ -565,7 +575,7 @@ namespace Lormenex.Mobile.ViewModels
                 sensorView = (T)_contentValues[$"sensor_{sensorId}"];
             }
 
-            // Raised on both paths, so a reused view repaints after the caller changes it.
+            // Raised on both paths; a caller that changes a reused view raises it again afterwards.
             sensorView?.RaiseDataChanged();
             return sensorView;
         }
