@@ -26,6 +26,11 @@ public class UserDialogs
     /// </summary>
     public string Hud { get; private set; }
 
+    /// <summary>
+    /// The loading overlay's mask; any but None takes every touch while the overlay is shown.
+    /// </summary>
+    public MaskType HudMask { get; private set; }
+
     public ToastConfig LastToast { get; private set; }
 
     public void ShowToast(ToastConfig config)
@@ -37,6 +42,7 @@ public class UserDialogs
     public void Loading(string title, string message = null, bool show = true, MaskType maskType = MaskType.Black, Action onCancel = null)
     {
         Hud = show ? string.Join(" ", new[] { title, message }.Where(t => !string.IsNullOrEmpty(t))) : null;
+        HudMask = maskType;
         RaiseChanged();
     }
 

@@ -51,6 +51,11 @@ public class CartesianChart : ContentView
     }
 
     /// <summary>
+    /// Whether a press on a point does anything: a handler or a command takes it.
+    /// </summary>
+    public bool PointsPressable => ChartPointPointerDown != null || ChartPointPointerDownCommand != null;
+
+    /// <summary>
     /// The points of the series as an off-screen chart of the same series and axes lays them out;
     /// each point's Context.DataSource is the value it was made from.
     /// </summary>

@@ -20,6 +20,7 @@ public class Screen
     private readonly List<DevExpress.Maui.Controls.DXPopup> _dropDowns = new();
     private ToastConfig _toast;
     private bool _transparent;
+    private bool _masked;
 
     /// <summary>
     /// Looks for the top page often, as a phone's renderer shows each new page at once: a shell
@@ -71,6 +72,8 @@ public class Screen
     /// </summary>
     private string Act<T>(string name, Func<Item, T> action, Func<Item, T, string> act) where T : Delegate
     {
+        if (_masked)
+            return $"the loading overlay \"{UserDialogs.Instance.Hud}\" takes the touch; nothing beneath it is reached";
         var named = int.TryParse(name, out var n) && n >= 1 && n <= _items.Count ? new[] { _items[n - 1] }
             : _items.Where(i => i.Text.Contains($"\"{name}\"", StringComparison.OrdinalIgnoreCase))
                 .Concat(_items.Where(i => i.Text.Contains(name, StringComparison.OrdinalIgnoreCase))).ToArray();
@@ -107,7 +110,7 @@ public class Screen
         if (UserDialogs.Instance.LastToast is { } toast && toast != _toast)
             lines.Add($"toast: {(_toast = toast).Message}");
         if (UserDialogs.Instance.Hud is { } hud)
-            lines.Add($"loading: {hud}");
+            lines.Add($"loading: {hud}{(_masked ? $" ({UserDialogs.Instance.HudMask} mask: nothing beneath takes a touch)".ToLowerInvariant() : "")}");
         return string.Join(Environment.NewLine, lines);
     }
 
@@ -119,7 +122,7 @@ public class Screen
         _lines.Clear();
         _items.Clear();
         _dropDowns.Clear();
-        _transparent = false;
+        _transparent = _masked = false;
         var page = TopPage();
         if (UserDialogs.Instance.Dialogs.LastOrDefault() is { } dialog)
         {
@@ -129,6 +132,8 @@ public class Screen
                 Add(1, "button", button, () => UserDialogs.Instance.Answer(button));
             return;
         }
+        // A loading overlay with a mask takes every touch until it is hidden: what is beneath it gets no number.
+        _transparent = _masked = UserDialogs.Instance.Hud != null && UserDialogs.Instance.HudMask != MaskType.None;
         if (PopupService.Current.PopupStack.LastOrDefault() is { } popup)
         {
             _lines.Add($"popup {popup.GetType().Name}{Title(popup.Title)}");
@@ -265,7 +270,7 @@ public class Screen
                 _lines.Add($"{Indent(depth)}web \"{Regex.Replace(Regex.Replace(html, "(?s)<style.*?</style>|<(?!a )[^>]*>", " "), @"\s+", " ").Trim()}\"");
                 return;
             case RefreshView refresh:
-                Add(depth, "refresh", "", () => refresh.IsRefreshing = true);
+                Add(depth, "refresh", "", () => ((IRefreshView)refresh).IsRefreshing = true);
                 break;
             case ListView list:
                 Rows(list, list.ItemsSource, list.ItemTemplate, list.IsGroupingEnabled, list.GroupHeaderTemplate, depth,
@@ -317,7 +322,7 @@ public class Screen
         }
         else if (type.GetProperty("Series") != null)
         {
-            var press = type.GetMethod("SendChartPointPointerDown");
+            var press = Get(element, "PointsPressable") is true ? type.GetMethod("SendChartPointPointerDown") : null;
             foreach (var series in (IEnumerable)value)
                 _lines.Add($"{Indent(depth)}chart series \"{Get(series, "Name")}\"" + (press != null ? "" : $": {string.Join(", ", ((Get(series, "Values") as IEnumerable) ?? Array.Empty<object>()).Cast<object>().Take(30).Select(v => Get(v, "Value") ?? v))}"));
             if (press != null)
@@ -421,9 +426,14 @@ public class Screen
     }
 
     /// <summary>
-    /// Not shown, or given no height or width: nothing of it is on the screen.
+    /// Not shown, or given no height or width, itself or by the grid rows or columns it lies in: nothing of it is on the screen.
     /// </summary>
-    private static bool Hidden(Element element) => element is VisualElement { IsVisible: false } or VisualElement { HeightRequest: 0 } or VisualElement { WidthRequest: 0 };
+    private static bool Hidden(Element element) => element is VisualElement { IsVisible: false } or VisualElement { HeightRequest: 0 } or VisualElement { WidthRequest: 0 }
+        || element is View { Parent: Grid grid } view && (None(grid.RowDefinitions.Select(r => r.Height), Grid.GetRow(view), Grid.GetRowSpan(view))
+            || None(grid.ColumnDefinitions.Select(c => c.Width), Grid.GetColumn(view), Grid.GetColumnSpan(view)));
+
+    private static bool None(IEnumerable<GridLength> lengths, int at, int span) =>
+        lengths.Skip(at).Take(span).ToList() is { Count: > 0 } given && given.All(l => l is { IsAbsolute: true, Value: 0 });
 
     private static string Text(Label label) =>
         label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text?.Replace("\n", " ");
