@@ -10,7 +10,8 @@ public record Point(long Id, DateTime Time, double Lat, double Lon, double Veloc
     public string Kind => !Ignition ? "stop" : Velocity > 0 ? "motion" : "velocity0";
 }
 
-public record Segment(string Type, Point Begin, Point EndPoint, DateTime End);
+// A run cut to a range: from Start (its first point or the range's start) to End; Begin is the point in force at Start.
+public record Segment(string Type, Point Begin, Point EndPoint, DateTime Start, DateTime End);
 
 public record Totals(double Mileage, double MovementSeconds, double IdleSeconds, double Filling, double Drain,
     double Consumption, double IdleFuel, double MaxSpeed)
@@ -140,7 +141,7 @@ public class Fleet
         return car["offlineFrom"] is JsonNode off ? points.Where(p => p.Time < At((string)off)).ToList() : points;
     }
 
-    /// <summary>Runs of points of one kind (motion, velocity0, stop) that overlap the range; each ends where the next begins.</summary>
+    /// <summary>Runs of points of one kind (motion, velocity0, stop) that overlap the range, cut to it; each ends where the next begins.</summary>
     public List<Segment> Segments(List<Point> track, DateTime from, DateTime to, bool reporting)
     {
         var result = new List<Segment>();
@@ -149,8 +150,14 @@ public class Fleet
             for (j = i + 1; j < track.Count && track[j].Kind == track[i].Kind; j++) { }
             // The last run ends at its last point, but a car still reporting that stands there is parked until now (or the range's end).
             var end = j < track.Count ? track[j].Time : reporting && track[i].Kind == "stop" ? (to < DateTime.UtcNow ? to : DateTime.UtcNow) : track[j - 1].Time;
-            if (track[i].Time <= to && end >= from)
-                result.Add(new Segment(track[i].Kind, track[i], track[j - 1], end));
+            if (track[i].Time <= to && end > from)
+            {
+                // The part inside runs from the point in force at the range's start to the last point before its end.
+                int b = i, e = j - 1;
+                while (b < e && track[b + 1].Time <= from) b++;
+                while (e > b && track[e].Time >= to) e--;
+                result.Add(new Segment(track[i].Kind, track[b], track[e], track[i].Time > from ? track[i].Time : from, end < to ? end : to));
+            }
         }
         return result;
     }
@@ -162,7 +169,10 @@ public class Fleet
             return _volumes.GetValueOrDefault(e, (double)e["volume"]);
     }
 
-    /// <summary>Totals over the points in the range; fuel used is the level drop plus what refills put in minus what drains took.</summary>
+    /// <summary>
+    /// Totals over the points in the range; refuels and drains count in the range they happened in, fuel used is the level drop
+    /// plus what refills put in minus what drains took between its first and last points.
+    /// </summary>
     public Totals Sum(JsonObject car, DateTime from, DateTime to)
     {
         var points = Track(car).Where(p => p.Time >= from && p.Time <= to).ToList();
@@ -175,11 +185,13 @@ public class Fleet
             if (points[i].Kind == "motion") moving += seconds;
             if (points[i].Kind == "velocity0") idle += seconds;
         }
-        var refills = List("events").Where(e => (int)e["car"] == (int)car["id"] && e["volume"] != null)
-            .Where(e => At((string)e["at"]) >= points[0].Time && At((string)e["at"]) <= points[^1].Time).ToList();
-        double filling = refills.Where(e => (string)e["type"] == "fueling").Sum(Volume);
-        double drain = refills.Where(e => (string)e["type"] == "drain").Sum(Volume);
-        var consumption = Math.Max(0, points[0].Fuel - points[^1].Fuel + filling - drain);
+        var refills = List("events").Where(e => (int)e["car"] == (int)car["id"] && e["volume"] != null).ToList();
+        double Volumes(string type, DateTime first, DateTime last) =>
+            refills.Where(e => (string)e["type"] == type && At((string)e["at"]) >= first && At((string)e["at"]) <= last).Sum(Volume);
+        var now = DateTime.UtcNow;
+        double filling = Volumes("fueling", from, to < now ? to : now), drain = Volumes("drain", from, to < now ? to : now);
+        var consumption = Math.Max(0, points[0].Fuel - points[^1].Fuel
+            + Volumes("fueling", points[0].Time, points[^1].Time) - Volumes("drain", points[0].Time, points[^1].Time));
         var idleFuel = Math.Min(consumption, idle / 3600 * (double)car["idlePerHour"]);
         return new Totals(Math.Round(points[^1].Odometer - points[0].Odometer, 2), moving, idle, filling, drain,
             Math.Round(consumption, 1), Math.Round(idleFuel, 1), points.Max(p => p.Velocity));

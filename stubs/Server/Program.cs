@@ -480,7 +480,7 @@ public static class Program
     {
         // A run's race counts from the point before it: a point's odometer already holds the minute driven to reach it.
         double Start(Segment s) => (track.LastOrDefault(p => p.Time < s.Begin.Time) ?? s.Begin).Odometer;
-        var runs = fleet.Segments(track, from, to, car["offlineFrom"] == null).Select(s => new CarEvent(s.Type, s.Begin.Time, s.End, s.Begin, s.EndPoint, new
+        var runs = fleet.Segments(track, from, to, car["offlineFrom"] == null).Select(s => new CarEvent(s.Type, s.Start, s.End, s.Begin, s.EndPoint, new
         {
             race = Math.Round(s.EndPoint.Odometer - Start(s), 2), maxSpeed = track.Where(p => p.Time >= s.Begin.Time && p.Time < s.End).Select(p => p.Velocity).DefaultIfEmpty(0).Max(),
             beginOdometerValue = Start(s), endOdometerValue = s.EndPoint.Odometer
