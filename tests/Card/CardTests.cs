@@ -3,6 +3,7 @@ using Lormenex.Mobile.Additional.Helpers;
 using Lormenex.Mobile.Converters;
 using Lormenex.Mobile.Core;
 using Lormenex.Mobile.Core.Map;
+using Lormenex.Mobile.Core.Services;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Models.Entitys;
 using Lormenex.Mobile.Models.ViewObjects;
@@ -55,6 +56,9 @@ public class CardTests
         await Until(() => vm.ValuesListField[0].Count > 0);
         Assert.Equal(rows, vm.ValuesListField[0].Count);
 
+        // A card that another class opened may still have been fetching these drivers' phones when that class's server
+        // stopped, and the app keeps phones it failed to fetch as none: they are dropped, as the loading page does.
+        LocalCacheService.RemoveCache(PhoneNumberRepository.DRIVER_PHONES);
         vm = await Load(new SelectedCarInfoTabViewModel(), Card);
         await Until(() => vm.ValuesListField.Count == 3 && vm.ValuesListField[0].Count > 0);
         vm.CarInfoGroupHeaderTapCommand.Execute(vm.ValuesListField[1]);
