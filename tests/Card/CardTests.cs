@@ -129,8 +129,12 @@ public class CardTests
             await Until(() => PopupService.Current.PopupStack.Any());
             var popup = (EventHistoryFilterPopupViewModel)PopupService.Current.PopupStack.Last().BindingContext;
             await Until(() => popup.EventSelectionField.Count > 0);
-            foreach (var type in popup.EventSelectionField)
-                type.IsSelected = type.EventType == EventType.Moving;
+            // Ticked on the main thread, as a phone's taps are: the popup's "all" switch follows each change there.
+            await MainThread.InvokeOnMainThreadAsync(() =>
+            {
+                foreach (var type in popup.EventSelectionField)
+                    type.IsSelected = type.EventType == EventType.Moving;
+            });
             await Run(popup.OkCommand);
             await choose;
 
