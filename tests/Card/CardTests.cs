@@ -96,7 +96,6 @@ public class CardTests
     [Fact]
     public async Task TrackTabPinsStartEndAndStopsAndAStopPinOpensItsEvent()
     {
-        new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         var vm = await Load(new SelectedCarTrackTabViewModel(), Card);
 
         await Run(vm.PeriodChangedCommand, new DateTimeRangeContainer(Day(1)));
@@ -118,7 +117,6 @@ public class CardTests
     [Fact]
     public async Task EventHistoryFilterKeepsItsChoiceForTheNextCard()
     {
-        new Application { Resources = new Lormenex.Mobile.Resources.Styles.AppResourceDictionary() };
         var vm = await Load(new SelectedCarEventHistoryViewModel(), Card);
         // The previous day, as the period control turns it: back by the range's whole minutes.
         var day = vm.CurrentRangeField.DateTimeRange;

@@ -556,7 +556,7 @@ namespace Lormenex.Mobile.ViewModels
         /// Looks up or creates the view for one sensor, keyed as "sensor_{id}" in _contentValues.
         /// Only the first call for an id constructs a view (args go to its constructor) and appends
         /// it to the object group. Later calls return the cached view and ignore args, so callers
-        /// that need fresh data must set properties on the returned view.
+        /// that need fresh data must set properties on the returned view and raise its DataChanged.
         /// </summary>
         private T CreateSensorDataValue<T>(int sensorId, params object?[] args) where T : BaseSensorDataView
         {
@@ -575,8 +575,6 @@ namespace Lormenex.Mobile.ViewModels
                 sensorView = (T)_contentValues[$"sensor_{sensorId}"];
             }
 
-            // Raised on both paths; a caller that changes a reused view raises it again afterwards.
-            sensorView?.RaiseDataChanged();
             return sensorView;
         }
 
