@@ -178,10 +178,16 @@ public class Fleet
         var points = Track(car).Where(p => p.Time >= from && p.Time <= to).ToList();
         if (points.Count == 0)
             return new Totals(0, 0, 0, 0, 0, 0, 0, 0);
+        // The last point's run lasts until the next point, cut to the range's end, as Segments cuts runs. A point's odometer already
+        // holds the minute driven to reach it, so a trip under way counts to the point it reports next; a silent car has none.
+        Point next;
+        lock (_tracks)
+            next = _tracks[(int)car["id"]].FirstOrDefault(p => p.Time > points[^1].Time);
+        var end = next == null ? points[^1].Time : next.Time < to ? next.Time : to;
         double moving = 0, idle = 0;
-        for (var i = 0; i + 1 < points.Count; i++)
+        for (var i = 0; i < points.Count; i++)
         {
-            var seconds = (points[i + 1].Time - points[i].Time).TotalSeconds;
+            var seconds = ((i + 1 < points.Count ? points[i + 1].Time : end) - points[i].Time).TotalSeconds;
             if (points[i].Kind == "motion") moving += seconds;
             if (points[i].Kind == "velocity0") idle += seconds;
         }

@@ -35,6 +35,10 @@ public class JournalTests
         Assert.All(vm.ObjectList, row => Assert.Matches(@"^mileage_template \d+$", row.MileageViewString));
         Assert.Equal("objects_page_header (4)", vm.Title);
         Assert.Equal(4, vm.CarCurrentStateFiltrationTypeCount[CarCurrentStateFiltrationType.None]);
+        // A row repaints its speed badge from the very state it is given, as the journal's update gives it.
+        var row = new Lormenex.Mobile.Views.DataTemplates.CarViewDataTemplate { BindingContext = vm.ObjectList[0] };
+        vm.ObjectList[0].SetCurrentState(TimeSpan.Zero, 1, 16.4, "-", EventType.Moving);
+        Assert.Equal((true, $"16.4{Environment.NewLine}км\\ч"), (row.FindByName<Label>("lblSpeedText").IsVisible, row.FindByName<Label>("lblSpeedText").Text));
 
         await Run(vm.SearchCommand, "qqq");
         await Until(() => vm.NoDataTextField == "no_data");

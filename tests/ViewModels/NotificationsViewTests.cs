@@ -42,6 +42,13 @@ public class NotificationsViewTests : IClassFixture<FleetServer>
         Assert.Equal((false, 5, (big.ItemsCount + 4) / 5), (other.IsExpanded, big.Count, vm.PaginationPageCountField));
         vm.CurrentPageChangedCommand.Execute(2);
         Assert.Equal(big.ItemsCount - 5, big.Count);
+        // Leaving the filter page by its cancel button reloads nothing, so the open group still pages.
+        _app.MainPage = new NavigationPage(new ContentPage());
+        await Run(vm.SelectedRangeChangeCommand, vm.CurrentRange);
+        await Until(() => _app.MainPage.Navigation.NavigationStack.Count == 2);
+        await Run(((NotificationFilterViewModel)_app.MainPage.Navigation.NavigationStack[1].BindingContext).CancelCommand);
+        vm.CurrentPageChangedCommand.Execute(1);
+        Assert.Equal(5, big.Count);
 
         var unread = await new NotificationManager().GetUnreadNotificationStatistics(default);
         var mark = Run(vm.NotificationSetAsReadTapCommand, big[0]);

@@ -422,9 +422,8 @@ namespace Lormenex.Mobile.ViewModels
         {
             DialogTraits.ShowLoading(this, "Загрузка");
 
-            // The filter screen can change the period and the filters, and the groups are rebuilt
-            // after that, so no expanded group is kept.
-            _currentExpandedGroup = null;
+            // The filter screen can change the period and the filters; the expanded group is
+            // dropped only when a change rebuilds the groups (NotificationFilterChanged).
 
             await this.NavigateTo<NotificationFilterView>(VMNavigationMode.None, new Dictionary<string, object?>()
             {

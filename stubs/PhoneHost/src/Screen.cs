@@ -224,7 +224,9 @@ public class Screen
             _dropDowns.Add(dropDown);
         if (!_transparent && element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap && tap != skip && element is not Button)
         {
-            Add(depth, "tap", Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
+            Add(depth, "tap", element is CheckBox box ? (box.IsChecked ? "[x]" : "[ ]") : Texts(element), () => SendTapped.Invoke(tap, new object[] { view, null }));
+            if (element is CheckBox)
+                return;
             said = true;
         }
         if (!_transparent && element is View swiped)

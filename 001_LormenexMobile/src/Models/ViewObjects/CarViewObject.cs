@@ -115,9 +115,17 @@ namespace Lormenex.Mobile.Models.ViewObjects
             set => Set(value);
         }
 
-        public bool IsSpeedText { get; private set; }
+        public bool IsSpeedText
+        {
+            get => Get<bool>();
+            private set => Set(value);
+        }
 
-        public Color SpeedColor { get; private set; }
+        public Color SpeedColor
+        {
+            get => Get<Color>();
+            private set => Set(value);
+        }
 
         public string SpeedText
         {
@@ -126,7 +134,11 @@ namespace Lormenex.Mobile.Models.ViewObjects
             get => $"{Speed}{Environment.NewLine}км\\ч";
         }
 
-        public double Speed { get; set; }
+        public double Speed
+        {
+            get => Get<double>();
+            set { if (Set(value)) OnPropertyChanged(nameof(SpeedText)); }
+        }
 
         public int TranslateX { get; set; }
 
