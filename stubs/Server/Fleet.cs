@@ -195,7 +195,8 @@ public class Fleet
         double Volumes(string type, DateTime first, DateTime last) =>
             refills.Where(e => (string)e["type"] == type && At((string)e["at"]) >= first && At((string)e["at"]) <= last).Sum(Volume);
         var now = DateTime.UtcNow;
-        double filling = Volumes("fueling", from, to < now ? to : now), drain = Volumes("drain", from, to < now ? to : now);
+        var until = to < now ? to : now;
+        double filling = Volumes("fueling", from, until), drain = Volumes("drain", from, until);
         var consumption = Math.Max(0, points[0].Fuel - points[^1].Fuel
             + Volumes("fueling", points[0].Time, points[^1].Time) - Volumes("drain", points[0].Time, points[^1].Time));
         var idleFuel = Math.Min(consumption, idle / 3600 * (double)car["idlePerHour"]);
