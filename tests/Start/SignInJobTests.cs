@@ -82,5 +82,8 @@ public class SignInJobTests : IAsyncLifetime
         await Run((await Shown<EnterPINViewModel>()).PinInputCompleteCommand, new List<int> { 1, 2, 3, 4 });
         // The news read at the first sign-in is not shown again.
         await PassNews(1);
+        // The dispatcher has one unread warning alone, so the header shows that badge alone.
+        var badges = ((Layout)((Grid)((Shell)Application.Current.MainPage).FlyoutHeader).Children[1]).Children.Cast<Label>();
+        await Until(() => badges.Select(b => b.IsVisible).SequenceEqual(new[] { false, true, false }), TimeSpan.FromSeconds(10));
     }
 }
