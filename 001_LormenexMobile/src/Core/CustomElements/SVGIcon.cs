@@ -104,7 +104,7 @@ public class SVGIcon : ContentView
             // in the assembly of the runtime type.
             if (File.Exists(ResourceId))
             {
-                stream = new FileStream(ResourceId, FileMode.Open);
+                stream = new FileStream(ResourceId, FileMode.Open, FileAccess.Read);
             }
             else
             {
@@ -127,7 +127,7 @@ public class SVGIcon : ContentView
             canvas.Translate(-viewBox.MidX, -viewBox.MidY);
             // This is applied after scaling, so it is in viewBox units. A value of 10 at a ratio
             // of 2 moves the icon 20 pixels.
-            canvas.Translate(TranslateX, 0);
+            canvas.Translate(TranslateX, TranslateY);
             canvas.DrawPicture(svg.Picture);
             stream.Close();
             stream.Dispose();
