@@ -47,4 +47,13 @@ public class DashboardTests
         Assert.All(bars, bar => Assert.Equal(bar.Detail.Sum(detail => detail.IdleSeconds), bar.IdleSeconds, 6));
         Assert.Contains(bars, bar => bar.ObjectsInWorkCount > 0);
     }
+
+    [Fact]
+    public async Task Fuel_bars_average_the_per_100_km_consumption_of_the_vehicles_that_report_one()
+    {
+        var bars = await new DashboardManager2(new OlapDataRepository(), _cars).CreateFuelDashboardData(CarIds, _days, OlapPeriodType.Day, default);
+
+        Assert.Contains(bars, bar => bar.Detail.Count(detail => detail.ConsumptionPer100km > 0) > 1);
+        Assert.All(bars, bar => Assert.Equal(bar.Detail.Select(detail => detail.ConsumptionPer100km).Where(value => value > 0).DefaultIfEmpty().Average(), bar.ConsumptionPer100km, 6));
+    }
 }

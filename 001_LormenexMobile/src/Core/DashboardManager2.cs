@@ -194,6 +194,7 @@ namespace Lormenex.Mobile.Core
                 double idleConsumptionSum = 0;
                 double movementConsumptionSum = 0;
                 double consumptionPer100Sum = 0;
+                int consumptionPer100Count = 0;
                 double fillSum = 0;
                 double drainSum = 0;
 
@@ -222,12 +223,17 @@ namespace Lormenex.Mobile.Core
                     movementConsumptionSum += movementConsumptionCurr;
                     fillSum += fillCurr;
                     drainSum += drainCurr;
-                    // Per-100 km consumption is added up across cars rather than averaged, so with
-                    // two cars at 10 and 12 the total shown is 22.
-                    consumptionPer100Sum += consumptionPer100kmCurr;
+                    // Per-100 km consumption is averaged over the cars that report a positive value,
+                    // so with two cars at 10 and 12 the total shown is 11.
+                    if (consumptionPer100kmCurr > 0)
+                    {
+                        consumptionPer100Sum += consumptionPer100kmCurr;
+                        consumptionPer100Count++;
+                    }
                 }
                 
-                var fuelDashboardValue = new FuelDashboardValue(GetCaption(range, olapPeriodType), movementConsumptionSum, idleConsumptionSum, consumptionPer100Sum, fillSum, drainSum, range);
+                double consumptionPer100Avg = consumptionPer100Count > 0 ? consumptionPer100Sum / consumptionPer100Count : 0;
+                var fuelDashboardValue = new FuelDashboardValue(GetCaption(range, olapPeriodType), movementConsumptionSum, idleConsumptionSum, consumptionPer100Avg, fillSum, drainSum, range);
                 fuelDashboardValue.Detail = tmpDetailValues;
 
                 tmpResult.Add(fuelDashboardValue);
