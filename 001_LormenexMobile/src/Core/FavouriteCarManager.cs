@@ -101,9 +101,9 @@ namespace Lormenex.Mobile.Core
 
         private void Remove()
         {
-            // Only the stored cache is cleared; the in-memory dictionary keeps its entries until
-            // the next Init reads the empty cache.
+            // Clears both the stored cache and the in-memory dictionary.
             LocalCacheService.RemoveCache(FAVOURITE_CARS);
+            _favouriteCars.Clear();
         }
 
         private void Init(bool setFavorites)
