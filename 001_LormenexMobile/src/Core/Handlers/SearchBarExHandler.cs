@@ -20,11 +20,12 @@ public class SearchBarExHandler : SearchBarHandler
     }
 
     /// <summary>
-    /// Finds a platform child view by resource id and clears its image icon.
+    /// Finds a platform child view by resource id and tints its image icon.
     /// </summary>
     public void SetIconColor(Android.Graphics.Color value)
     {
-        Android.Widget.ImageView searchXIcon = (Android.Widget.ImageView)PlatformView.FindViewById(2131231141);
-        searchXIcon.SetImageIcon(null);
+        int closeButtonId = PlatformView.Context.Resources.GetIdentifier("search_close_btn", "id", PlatformView.Context.PackageName);
+        Android.Widget.ImageView searchXIcon = PlatformView.FindViewById(closeButtonId) as Android.Widget.ImageView;
+        searchXIcon?.SetColorFilter(value);
     }
 }
