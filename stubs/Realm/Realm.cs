@@ -42,7 +42,7 @@ public class Transaction : IDisposable
 /// Every instance of one file shares the same live objects, so a change made to an object read from
 /// one instance is seen by all and is written to the file on Commit.
 /// </summary>
-public class Realm
+public class Realm : IDisposable
 {
     private static readonly Dictionary<string, Realm> Opened = new();
 
@@ -107,6 +107,11 @@ public class Realm
     }
 
     public Transaction BeginWrite() => new Transaction(this);
+
+    /// <summary>An instance holds nothing of its own to release: all instances of a file share its objects.</summary>
+    public void Dispose()
+    {
+    }
 
     public Task WriteAsync(Action action)
     {

@@ -12,8 +12,8 @@ namespace Lormenex.Mobile.Core.Services
 
 
         /// <summary>
-        /// Every access opens a Realm instance from the shared configuration, so one call may touch
-        /// several instances of the same file.
+        /// Every access opens a Realm instance from the shared configuration, so each call takes
+        /// one instance and disposes it when done.
         /// </summary>
         private static Realm Db => Realm.GetInstance(Configuration);
 
@@ -26,7 +26,8 @@ namespace Lormenex.Mobile.Core.Services
                 return;
             }
 
-            var currentValue = Db.All<CachedObject>()
+            using var realm = Db;
+            var currentValue = realm.All<CachedObject>()
                 .Where(o => o.Key == key)
                 .ToList()
                 .FirstOrDefault();
@@ -35,12 +36,12 @@ namespace Lormenex.Mobile.Core.Services
             // inside a synchronous transaction.
             if (currentValue == null)
             {
-                await Db.WriteAsync(() => { Db.Add(new CachedObject { Key = key, UpdatedAt = timeStamp, Value = Newtonsoft.Json.JsonConvert.SerializeObject(data) }); });
+                await realm.WriteAsync(() => { realm.Add(new CachedObject { Key = key, UpdatedAt = timeStamp, Value = Newtonsoft.Json.JsonConvert.SerializeObject(data) }); });
             }
             else
             {
                 {
-                    using var transaction = Db.BeginWrite();
+                    using var transaction = realm.BeginWrite();
                     currentValue.Value = Newtonsoft.Json.JsonConvert.SerializeObject(data);
                     currentValue.UpdatedAt = timeStamp;
 
@@ -60,7 +61,8 @@ namespace Lormenex.Mobile.Core.Services
                 return DateTimeOffset.MinValue;
             }
 
-            var cachedObject = Db.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
+            using var realm = Db;
+            var cachedObject = realm.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
             return cachedObject?.UpdatedAt ?? DateTimeOffset.MinValue;
         }
 
@@ -74,13 +76,14 @@ namespace Lormenex.Mobile.Core.Services
                 return;
             }
 
-            var cachedObject = Db.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
+            using var realm = Db;
+            var cachedObject = realm.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
             if (cachedObject == null)
                 return;
 
             {
-                using var transaction = Db.BeginWrite();
-                Db.Remove(cachedObject);
+                using var transaction = realm.BeginWrite();
+                realm.Remove(cachedObject);
                 transaction.Commit();
             }
         }
@@ -93,7 +96,8 @@ namespace Lormenex.Mobile.Core.Services
         {
             if (string.IsNullOrEmpty(key)) return default(T);
 
-            var cachedObject = Db.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
+            using var realm = Db;
+            var cachedObject = realm.All<CachedObject>().Where(o => o.Key == key).ToList().FirstOrDefault();
 
             return cachedObject != null && cachedObject.Value != null ? Newtonsoft.Json.JsonConvert.DeserializeObject<T>(cachedObject.Value) : default;
         }
