@@ -59,9 +59,8 @@ namespace Lormenex.Mobile.Models.BindableElements
             {
                 return true;
             }
-            // This resolves to the static object.Equals(this, obj), which compares with the value
-            // cast to T, not with this option's Value.
-            return Equals(obj);
+            // Compares the value cast to T with this option's Value.
+            return obj != null && obj.Equals(Value);
         }
 
         public override int GetHashCode()
