@@ -63,8 +63,14 @@ public class CarDriverHistoryRepository : IEnumerable<CarDriverHistoryRecord>
             }
         }
 
-        // Reached when the count is zero or its request was invalid; either way the cache is
-        // replaced with an empty list and true is returned.
+        // An invalid count request leaves the cache untouched and reports failure.
+        if (count < 0)
+        {
+            return false;
+        }
+
+        // Reached when the count is zero; the cache is replaced with an empty list and true is
+        // returned.
         await LocalCacheService.WriteToCache(CAR_DRIVER_REPOSITORY, new List<CarDriverHistoryRecord>(), DateTime.UtcNow);
         return true;
     }
@@ -91,7 +97,7 @@ public class CarDriverHistoryRepository : IEnumerable<CarDriverHistoryRecord>
     }
 
     /// <summary>
-    /// Asks for one record only to read Meta.TotalCount; an invalid response counts as zero.
+    /// Asks for one record only to read Meta.TotalCount; an invalid response yields -1.
     /// </summary>
     private static async Task<int> GetCarDriverHistoryCount(CancellationToken cts)
     {
@@ -106,7 +112,7 @@ public class CarDriverHistoryRepository : IEnumerable<CarDriverHistoryRecord>
             return response.Data.Meta.TotalCount;
         }
 
-        return 0;
+        return -1;
     }
 
     public void Init()
