@@ -59,10 +59,9 @@ namespace Lormenex.Mobile.Models
                     Console.Error.WriteLine(e.Message);
                 }
             }
-            else
+            else if (drivetCount == 0)
             {
-                // A count of zero, which also results from a failed count request, stores an empty
-                // list and reports success.
+                // A count of zero stores an empty list and reports success.
                 await LocalCacheService.WriteToCache(DRIVER_REPOSITORY, new List<Driver>(), DateTime.UtcNow);
                 return true;
             }
@@ -99,7 +98,7 @@ namespace Lormenex.Mobile.Models
             {
                 return response.Data.Meta.TotalCount;
             }
-            return 0;
+            return -1;
         }
         private static List<Driver> Map(DriversDTO data)
         {
