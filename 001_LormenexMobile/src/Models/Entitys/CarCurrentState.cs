@@ -207,7 +207,7 @@ namespace Lormenex.Mobile.Models.Entitys
         /// Достать пробег из сенсоров
         /// </summary>
         public double? Mileage => SensorValues.Where(val => _carSensors.Where(val => val.Value.Destination == SensorDestination.Odometer).Select(val => val.Value.Id)
-                               .Contains(val.Key)).FirstOrDefault().Value;
+                               .Contains(val.Key)).Select(val => (double?)val.Value).FirstOrDefault();
         /// <summary>
         /// Derived from sensor 1 and Velocity: ignition on and moving gives Moving, on and still
         /// gives Idle, off gives Parking whatever the speed.
