@@ -60,7 +60,7 @@ namespace Lormenex.Mobile.Models
         public async Task<string> GetLocation(GpsCoordinates coord, CancellationToken cts)
         {
             var locations = await GetLocationsFromCoordinates(new List<GpsCoordinates>() { coord }, cts);
-            return locations.Count > 0 ? locations[0] : String.Empty;
+            return locations.Count > 0 && locations[0] != null ? locations[0] : String.Empty;
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Lormenex.Mobile.Models
             var locations = await GetLocationsFromCoordinates(coordinates, cts);
             for (int i = 0; i < coordinates.Count; i++)
             {
-                if (!result.ContainsKey(coordinates[i]) && i < locations.Count)
+                if (!result.ContainsKey(coordinates[i]) && i < locations.Count && locations[i] != null)
                 {
                     result.Add(coordinates[i], locations[i]);
                 }
@@ -115,8 +115,8 @@ namespace Lormenex.Mobile.Models
                 }
 
                 // Batches can finish in any order, so results are keyed by their position in the
-                // input and sorted back into input order here.
-                return allLocations.OrderBy(k => k.Key).Select(v => v.Value).ToList();
+                // input and placed back at those positions here; missing positions hold null.
+                return Enumerable.Range(0, coordinates.Count).Select(idx => allLocations.TryGetValue(idx, out var v) ? v : null).ToList();
             }
             catch (Exception e)
             {
