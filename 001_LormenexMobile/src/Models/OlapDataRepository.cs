@@ -187,6 +187,7 @@ public class OlapDataRepository
         }
         catch (Exception)
         {
+            throw;
         }
     }
 
@@ -208,7 +209,7 @@ public class OlapDataRepository
 
     /// <summary>
     /// The names must match exactly what the server sends. An unknown name throws, which
-    /// LoadOlapPeriods swallows, so no periods are loaded.
+    /// LoadOlapPeriods passes on to the caller, and no periods are loaded.
     /// </summary>
     private OlapPeriodType GetPeriodTypeByName(string periodName)
     {
