@@ -103,14 +103,13 @@ public class PhoneNumberRepository
 
     private static async Task<Dictionary<int, List<PhoneNumber>>> GetDriversPhones(IEnumerable<int> driverIds, CancellationToken cancellationToken)
     {
-        // Every id gets an entry, even if its request fails. A driver with a failed request is
-        // therefore cached with an empty list and will not be fetched again.
+        // Only ids whose request succeeds get an entry, so a driver with a failed request is
+        // not cached and will be fetched again.
         var tmpVals = new ConcurrentDictionary<int, List<PhoneNumber>>();
         var tasks = new List<Task>();
 
         foreach (var id in driverIds)
         {
-            tmpVals.TryAdd(id, new List<PhoneNumber>());
             // One task is started per driver, with no limit on concurrency. An exception in any
             // task surfaces from WhenAll and makes Download return false without writing the
             // cache.
@@ -120,9 +119,9 @@ public class PhoneNumberRepository
                 if (response.IsValid)
                 {
                     var phones = MapPhones(response.Data.Data);
-                    // Each task writes only to its own id's list, so the List is not shared
+                    // Each task adds only its own id's list, so the List is not shared
                     // between threads.
-                    tmpVals[id].AddRange(phones);
+                    tmpVals.TryAdd(id, phones);
                 }
             });
             tasks.Add(t);
