@@ -21,6 +21,7 @@ using LiveChartsCore.SkiaSharpView.Painting;
 using LiveChartsCore.SkiaSharpView.Painting.Effects;
 using LiveChartsCore.VisualElements;
 using Microsoft.Maui;
+using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
 using Realms;
@@ -246,7 +247,7 @@ public class DashboardsCarsInWorkTabViewModel : BasePageViewModel
     }
     private async Task ClearDataGrid()
     {
-        await Task.Run(() => 
+        await MainThread.InvokeOnMainThreadAsync(() => 
         {
             CarsInWorkDetailedField.Clear();
         });
