@@ -274,11 +274,18 @@ namespace Lormenex.Mobile.ViewModels
             });
         }
 
-        private Task GridRefreshCommandMethod()
+        private async Task GridRefreshCommandMethod()
         {
             IsRefreshing = true;
 
-            return Task.CompletedTask;
+            try
+            {
+                await UpdateDashboardValues(Ranges);
+            }
+            finally
+            {
+                IsRefreshing = false;
+            }
         }
 
         #endregion
