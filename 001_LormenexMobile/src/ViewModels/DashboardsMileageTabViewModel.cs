@@ -25,6 +25,7 @@ using LiveChartsCore.Kernel;
 using LiveChartsCore.Kernel.Drawing;
 using LiveChartsCore.Drawing;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.ApplicationModel;
 using Lormenex.Mobile.Additional.Helpers.Extentions;
 using Lormenex.Mobile.Models;
 using Lormenex.Mobile.Views.PopupViews;
@@ -225,7 +226,7 @@ namespace Lormenex.Mobile.ViewModels
         }
         private async Task ClearDataGrid()
         {
-            await Task.Run(() =>
+            await MainThread.InvokeOnMainThreadAsync(() =>
             {
                 MileageDetailedField.Clear();
             });
