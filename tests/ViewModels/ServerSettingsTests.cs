@@ -54,6 +54,21 @@ public class ServerSettingsTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task DeletingAnotherServerKeepsTheSelectedOne()
+    {
+        ConfigurationManager.Servers = [.. ConfigurationManager.Servers, new("Third", "https://localhost:3/")];
+        var vm = await OpenSettings();
+
+        vm.DeleteServerButtonCommand.Execute(vm.RadioDataField[1]);
+        await Until(() => UserDialogs.Instance.Dialogs.Any(d => d.Message == "Удалить запись?"));
+        Assert.True(UserDialogs.Instance.Answer("Да"));
+        await Until(() => vm.RadioDataField.Count == 2);
+
+        Assert.Equal("https://localhost:1/", ConfigurationManager.RequestConfiguration.BaseAddress);
+        Assert.Equal(new[] { true, false }, vm.RadioDataField.Select(option => option.IsSelected));
+    }
+
+    [Fact]
     public async Task EditingTheSelectedServerAfterARestartMovesTheNextSignIn()
     {
         // At the next start the selected server is read back apart from the list.

@@ -107,11 +107,14 @@ namespace Lormenex.Mobile.ViewModels
         private void SetLastElementChecked()
         {
             // After a delete the last remaining entry becomes the active server. LastOrDefault
-            // returns null when the list is empty, so deleting the only entry makes the member
-            // access throw.
-            RadioDataField.LastOrDefault().Value.IsSelect = true;
-            RadioDataField.LastOrDefault().IsSelected = true;
-            SelectedItem = RadioDataField.LastOrDefault();
+            // returns null when the list is empty, which leaves no entry selected.
+            var lastElement = RadioDataField.LastOrDefault();
+            if (lastElement != null)
+            {
+                lastElement.Value.IsSelect = true;
+                lastElement.IsSelected = true;
+            }
+            SelectedItem = lastElement;
         }
 
         private void FixServerSettings()
@@ -259,7 +262,8 @@ namespace Lormenex.Mobile.ViewModels
             if (result.IsValid && result.Value)
             {
                 RemoveServerElement(option);
-                SetLastElementChecked();
+                if (!RadioDataField.Any(x => x.IsSelected))
+                    SetLastElementChecked();
                 SetElementCheckedStatus();
                 FixServerSettings();
             }
