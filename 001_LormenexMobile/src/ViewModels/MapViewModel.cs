@@ -160,6 +160,8 @@ namespace Lormenex.Mobile.ViewModels
             // from the last load.
             var cardClicked = await _carCurrentStateRepository.GetCarCurrentState(selectedPin.ObjectLocationId, CancellationToken);
             CarCurrentState? result = cardClicked;
+            if (result == null)
+               return;
 
             var parameters = new Dictionary<string, object>()
             {
