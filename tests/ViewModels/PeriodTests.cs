@@ -37,6 +37,17 @@ public class PeriodTests
     }
 
     [Fact]
+    public async Task YesterdayFiltersNotificationsOfTheDayBefore()
+    {
+        var vm = new NotificationFilterViewModel();
+        await Run(vm.YesterdayCommand);
+        await Run(vm.OkCommand);
+
+        var range = NotificationFilterManager.GetInstance().FilterValues.Range;
+        Assert.Equal((DateTime.Today.AddDays(-1), DateTime.Today.AddSeconds(-1)), (range.DateFrom, range.DateTo));
+    }
+
+    [Fact]
     public async Task PeriodLongerThanAMonthIsRefusedAndTheFilterKept()
     {
         var vm = new NotificationFilterViewModel

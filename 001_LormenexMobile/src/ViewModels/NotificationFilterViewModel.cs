@@ -76,10 +76,11 @@ namespace Lormenex.Mobile.ViewModels
         private Task TodayCommandMethod()
         {
             // ToRange gives the bounds of today, and both selection fields take them.
-            // SelectedDaysField is not changed here.
+            // SelectedDaysField is set to match them.
             var range = DateTime.Now.Date.ToRange();
             SelectedStartDateField = range.DateFrom;
             SelectedEndDateField = range.DateTo;
+            SelectedDaysField = new DateTimeRange(SelectedStartDateField.Value, SelectedEndDateField.Value).ByDays();
             ShownDate = SelectedEndDateField.Value;
             return Task.CompletedTask;
         }
@@ -92,6 +93,7 @@ namespace Lormenex.Mobile.ViewModels
             var range = target.ToRange();
             SelectedStartDateField = range.DateFrom;
             SelectedEndDateField = range.DateTo;
+            SelectedDaysField = new DateTimeRange(SelectedStartDateField.Value, SelectedEndDateField.Value).ByDays();
             ShownDate = SelectedEndDateField.Value;
             return Task.CompletedTask;
         }
