@@ -23,15 +23,28 @@ public partial class NotificationValueObjectDataTemplate : Grid
         set => SetValue(SetReadTapCommandProperty, value);
     }
 
+    private readonly GridLength regNumberRowHeight;
+    private readonly double regNumberBoxOpacity;
+    private readonly GridLength commentRowHeight;
+    private readonly double commentBoxOpacity;
+    private readonly double clickableBorderOpacity;
+    private readonly GridLength checkBoxColumnWidth;
+
     public NotificationValueObjectDataTemplate()
 	{
         InitializeComponent();
+        regNumberRowHeight = regNumberRow.Height;
+        regNumberBoxOpacity = regNumberBox.Opacity;
+        commentRowHeight = commentRow.Height;
+        commentBoxOpacity = commentBox.Opacity;
+        clickableBorderOpacity = clickableBorder.Opacity;
+        checkBoxColumnWidth = checkBoxColumn.Width;
     }
 
     /// <summary>
     /// Fills the item once per binding context change; a null or non-NotificationDataViewObject
-    /// context leaves it untouched. Hidden rows, boxes and the check column are never restored when
-    /// a later item has them, so a recycled template keeps them collapsed.
+    /// context leaves it untouched. Hidden rows, boxes and the check column are restored when
+    /// a later item has them, so a recycled template shows them again.
     /// </summary>
     protected override void OnBindingContextChanged()
     {
@@ -45,6 +58,8 @@ public partial class NotificationValueObjectDataTemplate : Grid
         if (item.IsRegNumber)
         {
             lblRegNumber.Text = item.RegNumber;
+            regNumberRow.Height = regNumberRowHeight;
+            regNumberBox.Opacity = regNumberBoxOpacity;
         }
         else
         {
@@ -60,6 +75,8 @@ public partial class NotificationValueObjectDataTemplate : Grid
         if (item.IsComment)
         {
             lblComment.Text = item.Comment;
+            commentRow.Height = commentRowHeight;
+            commentBox.Opacity = commentBoxOpacity;
         }
         else
         {
@@ -70,6 +87,8 @@ public partial class NotificationValueObjectDataTemplate : Grid
         if (item.IsUsable)
         {
             clickableBorder.BackgroundColor = item.ButtonColor;
+            clickableBorder.Opacity = clickableBorderOpacity;
+            checkBoxColumn.Width = checkBoxColumnWidth;
         }
         else
         {
