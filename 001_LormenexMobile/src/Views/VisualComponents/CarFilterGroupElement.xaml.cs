@@ -127,14 +127,14 @@ public partial class CarFilterGroupElement : BaseContentView
         }
     }
     /// <summary>
-    /// newValue must not be null here, since ToString on null throws.
+    /// newValue may be null, in which case null is passed on to the label.
     /// </summary>
     private static void TextChenged(BindableObject bindable, object oldValue, object newValue)
     {
         if (bindable is CarFilterGroupElement c)
         {
-            c.Text = (string)newValue.ToString();
-            c.lblGroupName.Text = (string)newValue.ToString();
+            c.Text = newValue?.ToString();
+            c.lblGroupName.Text = newValue?.ToString();
         }
     }
     private static void TextColorChenged(BindableObject bindable, object oldValue, object newValue)
