@@ -82,12 +82,10 @@ public partial class DayNextPreviewVisualComponent : ContentView
         if (!RangeOfCalculate.IsNull && d.Date >= RangeOfCalculate.DateFrom.Date)
         {
             CurrentDay = d;
-            OnDayChanged();
         }
         else if (RangeOfCalculate.IsNull)
         {
             CurrentDay = d;
-            OnDayChanged();
         }
     }
     private void ButtonRightClicked(object sender, TappedEventArgs e)
@@ -98,12 +96,10 @@ public partial class DayNextPreviewVisualComponent : ContentView
         if (!RangeOfCalculate.IsNull && d.Date <= RangeOfCalculate.DateTo.Date)
         {
             CurrentDay = d;
-            OnDayChanged();
         }
         else if (RangeOfCalculate.IsNull)
         {
             CurrentDay = d;
-            OnDayChanged();
         }
     }
     private void OnDayChanged()
