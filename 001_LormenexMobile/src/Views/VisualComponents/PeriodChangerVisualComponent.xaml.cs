@@ -10,7 +10,7 @@ public partial class PeriodChangerVisualComponent : BaseViews.BaseContentView
     /// Registered with PeriodNextPreviewVisualComponent as declaring type, not this class; default
     /// is ByDays, two-way so the choice flows back to the binding source.
     /// </summary>
-    public static readonly BindableProperty NavigationTypeProperty = BindableProperty.Create(nameof(NavigationType), typeof(DateTimeRangeNavigationTypes), typeof(PeriodNextPreviewVisualComponent), DateTimeRangeNavigationTypes.ByDays, BindingMode.TwoWay);
+    public static readonly BindableProperty NavigationTypeProperty = BindableProperty.Create(nameof(NavigationType), typeof(DateTimeRangeNavigationTypes), typeof(PeriodNextPreviewVisualComponent), DateTimeRangeNavigationTypes.ByDays, BindingMode.TwoWay, propertyChanged: OnNavigationTypePropertyChanged);
     public DateTimeRangeNavigationTypes NavigationType { get => (DateTimeRangeNavigationTypes)GetValue(NavigationTypeProperty); set => SetValue(NavigationTypeProperty, value); }
     public event EventHandler<DateTimeRangeNavigationTypes>? NavigationTypeChanged;
 
@@ -95,5 +95,14 @@ public partial class PeriodChangerVisualComponent : BaseViews.BaseContentView
     private void OnNavigationTypeChanged()
     {
         NavigationTypeChanged?.Invoke(this, NavigationType);
+    }
+
+    private static void OnNavigationTypePropertyChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        if (bindable is not PeriodChangerVisualComponent view || newValue is not DateTimeRangeNavigationTypes type) return;
+
+        view.byDaysBtn.BackgroundColor = type == DateTimeRangeNavigationTypes.ByDays ? Colors.WhiteSmoke : Colors.Transparent;
+        view.byWeeksBtn.BackgroundColor = type == DateTimeRangeNavigationTypes.ByWeeks ? Colors.WhiteSmoke : Colors.Transparent;
+        view.byMonthesBtn.BackgroundColor = type == DateTimeRangeNavigationTypes.ByMonthes ? Colors.WhiteSmoke : Colors.Transparent;
     }
 }
