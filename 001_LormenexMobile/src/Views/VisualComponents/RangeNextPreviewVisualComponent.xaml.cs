@@ -129,7 +129,7 @@ public partial class RangeNextPreviewVisualComponent
             {
                 currrentRange = new DateTimeRange(
                     RangeOfCalculate.DateFrom.Date,
-                    RangeOfCalculate.DateFrom.Date.AddDays(lenght).AddDays(1).AddSeconds(-1)
+                    RangeOfCalculate.DateFrom.Date.AddDays(lenght).AddSeconds(-1)
                     );
             }
 
