@@ -125,8 +125,8 @@ public static class DateTimeRangeExtentions
         var source = ranges as List<DateTimeRange> ?? ranges.ToList();
         var cludedIndexes = new List<int>();
         var result = new List<DateTimeRange>();
-        // Each range is merged only with ranges that overlap the growing range at the moment they
-        // are visited, so a chain can leave pieces that still overlap.
+        // Each range is merged with every range that overlaps the growing range; the scan restarts
+        // after each merge so a chain collapses into one piece.
         for (var q = 0; q < source.Count; q++)
         {
             if (!cludedIndexes.Contains(q))
@@ -142,6 +142,7 @@ public static class DateTimeRangeExtentions
                             // two.
                             range = range + source[w];
                             cludedIndexes.Add(w);
+                            w = -1;
                         }
                     }
                 }
