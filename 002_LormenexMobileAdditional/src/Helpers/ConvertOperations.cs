@@ -197,9 +197,9 @@ namespace Lormenex.Mobile.Additional.Helpers
                     switch (destinationType)
                     {
                         // Includes UInt32 to itself, which the equality check above already
-                        // handles, and leaves out Int64. So a uint is not treated as widening to
-                        // long.
+                        // handles, and Int64. So a uint is treated as widening to long.
                         case TypeCode.UInt32:
+                        case TypeCode.Int64:
                         case TypeCode.UInt64:
                         case TypeCode.Single:
                         case TypeCode.Double:
@@ -564,9 +564,9 @@ namespace Lormenex.Mobile.Additional.Helpers
             {
                 return _PrepareNullValue(ignoreNull, defaultValue);
             }
-            else if (value is float)
+            else if (value is float || HasImplicitConversion(value.GetType(), typeof(float)))
             {
-                return (float)value;
+                return Convert.ToSingle(value);
             }
             else if (native)
             {
