@@ -176,6 +176,10 @@ namespace Lormenex.Mobile.Additional.Helpers
                     cuttedRanges.Add(new DateTimeRange((DateTime)last, DateTo));
                 }
             }
+            else
+            {
+                cuttedRanges.Add(this);
+            }
             return cuttedRanges;
         }
 
