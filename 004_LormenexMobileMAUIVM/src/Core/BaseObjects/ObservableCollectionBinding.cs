@@ -33,6 +33,12 @@ public class ObservableCollectionBinding<T> : ObservableCollection<T>, INotifyPr
         PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
     }
 
+    protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+    {
+        base.OnPropertyChanged(e);
+        PropertyChanged?.Invoke(this, e);
+    }
+
     /// <summary>
     /// The first read stores the default, so later reads return it even when a different default is
     /// passed.
