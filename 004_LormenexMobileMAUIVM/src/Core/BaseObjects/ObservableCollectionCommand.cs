@@ -18,12 +18,12 @@ namespace Lormenex.Mobile.MAUIVM.Core.BaseObjects
         }
 
         /// <summary>
-        /// The command's type parameter is the class's item type T, and the value passed at
+        /// The command takes no typed parameter, and the value passed at
         /// execution is ignored.
         /// </summary>
         protected ICommand MakeAsyncCommand(Func<Task> commandAction,
             AsyncRelayCommandOptions options = AsyncRelayCommandOptions.None, [CallerMemberName] string? propertyName = null) =>
-            GetCommand(propertyName) ?? SaveCommand(new AsyncRelayCommand<T>(value => commandAction(), options), propertyName);
+            GetCommand(propertyName) ?? SaveCommand(new AsyncRelayCommand(commandAction, options), propertyName);
 
         /// <summary>
         /// This method's T hides the class's T, so the command's parameter type is chosen per call.
