@@ -15,12 +15,11 @@ namespace Lormenex.Mobile.MAUIVM.Core
         }
 
         /// <summary>
-        /// Uses Type.ToString(), the full name, but ParametersService.Get looks up by Type.Name
-        /// only.
+        /// Uses Type.Name, the same key ParametersService.Get looks up by.
         /// </summary>
         public ParametersInfo(Type key, Dictionary<string, object> value)
         {
-            Key = key.ToString();
+            Key = key.Name;
             Value = value;
         }
     }
