@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Microsoft.Maui;
 namespace Lormenex.Mobile.MAUIVM.Core
@@ -42,7 +43,14 @@ namespace Lormenex.Mobile.MAUIVM.Core
         //     Name of the event.
         public override void AddEventHandler(Action<TEventArgs> action, [CallerMemberName] string eventName = "")
         {
-            base.AddEventHandler((Delegate)action, eventName);
+            ArgumentNullException.ThrowIfNull(action, nameof(action));
+            var wrapper = new ActionHandler(action, eventName);
+            base.AddEventHandler((Delegate)new EventHandler<TEventArgs>(wrapper.Invoke), eventName);
+            var handlers = GetActionHandlers(action.Target);
+            lock (handlers)
+            {
+                handlers.Add(wrapper);
+            }
         }
 
         //
@@ -96,7 +104,40 @@ namespace Lormenex.Mobile.MAUIVM.Core
         //     Name of the event.
         public override void RemoveEventHandler(Action<TEventArgs> action, [CallerMemberName] string eventName = "")
         {
-            base.RemoveEventHandler((Delegate)action, eventName);
+            ArgumentNullException.ThrowIfNull(action, nameof(action));
+            var handlers = GetActionHandlers(action.Target);
+            ActionHandler wrapper;
+            lock (handlers)
+            {
+                wrapper = handlers.Find(h => h.Handler.Equals(action) && h.EventName == eventName);
+                if (wrapper != null)
+                    handlers.Remove(wrapper);
+            }
+            if (wrapper != null)
+                base.RemoveEventHandler((Delegate)new EventHandler<TEventArgs>(wrapper.Invoke), eventName);
+        }
+
+        // Keeps each action wrapper alive exactly as long as the action's target.
+        private readonly ConditionalWeakTable<object, List<ActionHandler>> _actionHandlers = new ConditionalWeakTable<object, List<ActionHandler>>();
+        private readonly List<ActionHandler> _staticActionHandlers = new List<ActionHandler>();
+
+        private List<ActionHandler> GetActionHandlers(object target) =>
+            target == null ? _staticActionHandlers : _actionHandlers.GetOrCreateValue(target);
+
+        // Adapts an Action to the (sender, args) shape the base manager invokes.
+        private sealed class ActionHandler
+        {
+            public ActionHandler(Action<TEventArgs> handler, string eventName)
+            {
+                Handler = handler;
+                EventName = eventName;
+            }
+
+            public Action<TEventArgs> Handler { get; }
+
+            public string EventName { get; }
+
+            public void Invoke(object sender, TEventArgs eventArgs) => Handler(eventArgs);
         }
     }
 
