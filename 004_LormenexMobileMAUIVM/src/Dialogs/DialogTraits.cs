@@ -175,8 +175,8 @@ namespace Lormenex.Mobile.MAUIVM.Dialogs
         {
             var completedTask = new TaskCompletionSource<DialogResult<bool>>();
 
-            // If ConfirmAsync throws, the exception is swallowed and the returned task never
-            // completes.
+            // If ConfirmAsync throws, the exception comes back as the result's Exception with a
+            // false value.
             MainThread.BeginInvokeOnMainThread(async () =>
             {
                 try
@@ -196,8 +196,9 @@ namespace Lormenex.Mobile.MAUIVM.Dialogs
                     }, default);
                     completedTask.SetResult(new DialogResult<bool>(result, null));
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    completedTask.SetResult(new DialogResult<bool>(false, ex));
                 }
             });
 
