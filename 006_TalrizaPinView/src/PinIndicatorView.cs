@@ -160,6 +160,8 @@ public class PinIndicatorView : ContentView
     /// </summary>
     public bool Pop()
     {
+        _step = Math.Min(_step, _pinShapes.Count);
+
         if (_step <= 0)
             return false;
 
@@ -205,7 +207,7 @@ public class PinIndicatorView : ContentView
     public void Clear()
     {
         _step = 0;
-        CreatePinShapes(this.PinValueCount);
+        CreatePinShapes(Math.Clamp(this.PinValueCount, MIN_PIN_COUNT, MAX_PIN_COUNT));
         RePaint();
     }
 
