@@ -39,7 +39,7 @@ namespace Lormenex.Mobile.Models
         public async Task<bool> Download(CancellationToken cancellationToken)
         {
             // A count request with no offset and limit 1 only reads Meta.TotalCount. A failed
-            // request also gives 0, which takes the empty-cache branch below.
+            // request gives -1, which leaves the cache untouched and reports failure.
             var count = await GetCurrantStateCount(cancellationToken);
 
             if (count > 0)
@@ -78,7 +78,7 @@ namespace Lormenex.Mobile.Models
                     Console.Error.WriteLine(ex.Message);
                 }
             }
-            else
+            else if (count == 0)
             {
                 // When there are no cars, the stored list is replaced by an empty one, and this
                 // still counts as success.
@@ -114,7 +114,7 @@ namespace Lormenex.Mobile.Models
                 return countResponse.Data.Meta.TotalCount;
             }
 
-            return 0;
+            return -1;
         }
 
         /// <summary>
