@@ -259,7 +259,7 @@ namespace Lormenex.Mobile.ViewModels
 
         private async Task ClearDataGrid()
         {
-            await Task.Run(() =>
+            await MainThread.InvokeOnMainThreadAsync(() =>
             {
                 FuelDetailedField.Clear();
             });
