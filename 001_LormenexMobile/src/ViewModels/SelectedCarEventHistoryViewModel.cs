@@ -212,11 +212,12 @@ public class SelectedCarEventHistoryViewModel : BaseViewModels.BasePageViewModel
 
     }
 
-    private Task GridRefreshCommandMethod()
+    private async Task GridRefreshCommandMethod()
     {
         IsRefreshing = true;
 
-        return Task.CompletedTask;
+        await DownloadData(SetHistoryEventsData, useLoading: true, refresh: true);
+        IsRefreshing = false;
     }
 
     private List<EventHistoryValue> GetHistoryEvents(IEnumerable<Models.Entitys.CarEvent> events)
