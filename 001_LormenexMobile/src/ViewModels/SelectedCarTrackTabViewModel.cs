@@ -156,14 +156,14 @@ namespace Lormenex.Mobile.ViewModels
         {
             // This is true only when the time since the last connection exceeds
             // CarLostConnetionTime. With no value, it is false.
-            var isOnline = _currentState.TimeFromLastConnection.HasValue ? _currentState.TimeFromLastConnection.Value.TotalSeconds - ConfigurationManager.CarLostConnetionTime > 0 : false;
+            var isLostLink = _currentState.TimeFromLastConnection.HasValue ? _currentState.TimeFromLastConnection.Value.TotalSeconds - ConfigurationManager.CarLostConnetionTime > 0 : false;
 
             var endPin = new CurrentLocation
             {
                 Position  = new Position(currentState.Lat!.Value, currentState.Lon!.Value),
                 Anchor    = new Microsoft.Maui.Graphics.Point(1.0, 0.5),
                 Name      = string.Empty,
-                Icon      = PintypeHelper.GetPinImageType(isOnline, _car.LicensePlate, _currentState.IsVelocity, _currentState.Direction == null ? 0 : _currentState.Direction.Value)
+                Icon      = PintypeHelper.GetPinImageType(isLostLink, _car.LicensePlate, _currentState.IsVelocity, _currentState.Direction == null ? 0 : _currentState.Direction.Value)
             };
 
             InvokeInMainThread(() =>
