@@ -1,16 +1,10 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Lormenex.Mobile.ViewModels.DefaultVMs;
 
 namespace Lormenex.Mobile.Views;
 
 public partial class DashboardsMileageTab : BaseViews.BaseContentPageView
 {
-	public DashboardsMileageTab()
-	{
-		InitializeComponent();
-	}
-
 	/// <summary>
 	/// Every access builds a new template whose factory creates one label per cell.
 	/// </summary>
