@@ -5,7 +5,7 @@ namespace Lormenex.Mobile.Views
 {
 	public partial class DashboardsCarsInWorkTabView : global::Lormenex.Mobile.Views.BaseViews.BaseContentPageView
 	{
-		private sealed partial class bs
+		private sealed partial class IdleWorkingHourCellLoader
 		{
 			internal object LoadDataTemplate()
 			{

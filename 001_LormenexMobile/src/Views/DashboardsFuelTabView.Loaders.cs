@@ -31,9 +31,9 @@ public partial class DashboardsFuelTab : BaseContentPageView
         internal object[] parentValues;
     }
 
-    private sealed class bt : CellLoader { internal object LoadDataTemplate() => root.CreateLicencePlateCellTemplate().CreateContent(); }
-    private sealed class bu : CellLoader { internal object LoadDataTemplate() => root.CreateMovementConsumptionTemplate().CreateContent(); }
-    private sealed class bv : CellLoader { internal object LoadDataTemplate() => root.LoadDataTemplate(); }
-    private sealed class bw : CellLoader { internal object LoadDataTemplate() => root.CreateFillCellTemplate().CreateContent(); }
-    private sealed class bx : CellLoader { internal object LoadDataTemplate() => new DrainCellTemplate().LoadDataTemplate(); }
+    private sealed class LicencePlateCellLoader : CellLoader { internal object LoadDataTemplate() => root.CreateLicencePlateCellTemplate().CreateContent(); }
+    private sealed class MovementConsumptionCellLoader : CellLoader { internal object LoadDataTemplate() => root.CreateMovementConsumptionTemplate().CreateContent(); }
+    private sealed class IdleConsumptionCellLoader : CellLoader { internal object LoadDataTemplate() => root.LoadDataTemplate(); }
+    private sealed class FillCellLoader : CellLoader { internal object LoadDataTemplate() => root.CreateFillCellTemplate().CreateContent(); }
+    private sealed class DrainCellLoader : CellLoader { internal object LoadDataTemplate() => new DrainCellTemplate().LoadDataTemplate(); }
 }

@@ -173,7 +173,7 @@ namespace Lormenex.Mobile.Views
 
             var regNumberColumn = new DataGridColumn { Title = "Рег. номер", Width = new GridLength(100), SortingEnabled = false };
             var regNumberTemplate = new DataTemplate();
-            var regNumberLoader = new bt { root = this, parentValues = new object[] { regNumberTemplate, regNumberColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
+            var regNumberLoader = new LicencePlateCellLoader { root = this, parentValues = new object[] { regNumberTemplate, regNumberColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
             AssignTemplateScopes(regNumberLoader, pageScope, templateScopes);
             regNumberTemplate.LoadTemplate = regNumberLoader.LoadDataTemplate;
             regNumberColumn.CellTemplate = regNumberTemplate;
@@ -181,7 +181,7 @@ namespace Lormenex.Mobile.Views
 
             var movingColumn = new DataGridColumn { Title = "Движ, л.", SortingEnabled = false };
             var movingTemplate = new DataTemplate();
-            var movingLoader = new bu { root = this, parentValues = new object[] { movingTemplate, movingColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
+            var movingLoader = new MovementConsumptionCellLoader { root = this, parentValues = new object[] { movingTemplate, movingColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
             AssignTemplateScopes(movingLoader, pageScope, templateScopes);
             movingTemplate.LoadTemplate = movingLoader.LoadDataTemplate;
             movingColumn.CellTemplate = movingTemplate;
@@ -189,7 +189,7 @@ namespace Lormenex.Mobile.Views
 
             var idleColumn = new DataGridColumn { Title = "Х/Х, л.", SortingEnabled = false };
             var idleTemplate = new DataTemplate();
-            var idleLoader = new bv { root = this, parentValues = new object[] { idleTemplate, idleColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
+            var idleLoader = new IdleConsumptionCellLoader { root = this, parentValues = new object[] { idleTemplate, idleColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
             AssignTemplateScopes(idleLoader, pageScope, templateScopes);
             idleTemplate.LoadTemplate = idleLoader.LoadDataTemplate;
             idleColumn.CellTemplate = idleTemplate;
@@ -197,7 +197,7 @@ namespace Lormenex.Mobile.Views
 
             var refuelColumn = new DataGridColumn { Width = new GridLength(50), Title = "+, л.", SortingEnabled = false };
             var refuelTemplate = new DataTemplate();
-            var refuelLoader = new bw { root = this, parentValues = new object[] { refuelTemplate, refuelColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
+            var refuelLoader = new FillCellLoader { root = this, parentValues = new object[] { refuelTemplate, refuelColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
             AssignTemplateScopes(refuelLoader, pageScope, templateScopes);
             refuelTemplate.LoadTemplate = refuelLoader.LoadDataTemplate;
             refuelColumn.CellTemplate = refuelTemplate;
@@ -205,7 +205,7 @@ namespace Lormenex.Mobile.Views
 
             var drainColumn = new DataGridColumn { Width = new GridLength(50), Title = "-, л.", SortingEnabled = false };
             var drainTemplate = new DataTemplate();
-            var drainLoader = new bx { root = this, parentValues = new object[] { drainTemplate, drainColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
+            var drainLoader = new DrainCellLoader { root = this, parentValues = new object[] { drainTemplate, drainColumn, detailsGrid, contentLayout, scrollView, rootGrid, this } };
             AssignTemplateScopes(drainLoader, pageScope, templateScopes);
             drainTemplate.LoadTemplate = drainLoader.LoadDataTemplate;
             drainColumn.CellTemplate = drainTemplate;
