@@ -272,8 +272,8 @@ namespace Lormenex.Mobile.Core
         private string GetPeriodCaption(DateTimeRange range)
         {
             var dateFromStr = range.DateFrom.ToDayMonthString();
-            var dateToDamStr = range.DateTo.ToDayMonthString();
-            var result = dateFromStr + Environment.NewLine + dateToDamStr;
+            var dateToStr = range.DateTo.ToDayMonthString();
+            var result = dateFromStr + Environment.NewLine + dateToStr;
 
             return result;
         }

@@ -155,9 +155,9 @@ public class NotificationManager
         // The set relies on NotificationGroup equality over key, status and type, so entries
         // sharing all three are merged.
         var data = new HashSet<NotificationGroup>();
-        var returnVals = await NotificationStatisticsRepository.GetNotificationStatistics(range, cts);
+        var statistics = await NotificationStatisticsRepository.GetNotificationStatistics(range, cts);
 
-        foreach (var entity in returnVals)
+        foreach (var entity in statistics)
         {
             var ngNew = new NotificationGroup(entity.Id, NotificationStatus.New, entity.Type, entity.New);
 

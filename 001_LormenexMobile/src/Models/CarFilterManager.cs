@@ -187,22 +187,22 @@ namespace Lormenex.Mobile.Models
 
             GroupsRepository groups = new GroupsRepository();
             CarTypesRepository types = new CarTypesRepository();
-            CarRepository cars = new CarRepository();
+            CarRepository carRepository = new CarRepository();
 
             groups.Init();
             types.Init();
-            cars.Init();
+            carRepository.Init();
 
             // Groups are attached to the cars before filtering and grouping, which need them in
             // place.
-            cars.IncludeGroups(groups);
+            carRepository.IncludeGroups(groups);
             // With useFavouriteCars, only cars marked favourite pass; otherwise every car passes.
-            var carRepository = cars.Where(val => (useFavouriteCars && FavouriteCarManager.Instance[val.Id]) || !useFavouriteCars);
+            var filteredCars = carRepository.Where(val => (useFavouriteCars && FavouriteCarManager.Instance[val.Id]) || !useFavouriteCars);
             // The filter is lazy and is enumerated again by each of the next three calls, so all
             // three see the same car set only if the favourites do not change in between.
-            AddCarsToList(carRepository);
-            SetCarGroups(carRepository, groups);
-            SetCarTypes(carRepository, types);
+            AddCarsToList(filteredCars);
+            SetCarGroups(filteredCars, groups);
+            SetCarTypes(filteredCars, types);
         }
         /// <summary>
         /// Добавление машин в <see cref="List{Car}"/>

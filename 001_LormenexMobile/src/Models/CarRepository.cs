@@ -28,11 +28,11 @@ public class CarRepository : IEnumerable<Car>
     {
         try
         {
-            var cras = LocalCacheService.ReadFromCache<List<Car>>(CAR_REPOSITORY);
+            var cars = LocalCacheService.ReadFromCache<List<Car>>(CAR_REPOSITORY);
             
             // TryAdd keeps the first vehicle for a duplicate Id. A failed cache read is only
             // logged.
-            cras.ForEach(val =>_dict.TryAdd(val.Id, val));
+            cars.ForEach(val =>_dict.TryAdd(val.Id, val));
         }
         catch (Exception e)
         {
@@ -71,7 +71,7 @@ public class CarRepository : IEnumerable<Car>
                 var objectCount = countResponse.Data.Meta.TotalCount;
 
                 var counter = 0;
-                var iteratinos = new List<Func<CancellationToken,Task<List<Car>>>>();
+                var pageRequests = new List<Func<CancellationToken,Task<List<Car>>>>();
                 // Runs at least once, so a total of 0 still queues one request at offset 0. With
                 // TotalCount 250 and a step of 100, offsets are 0, 100 and 200.
                 do
@@ -79,13 +79,13 @@ public class CarRepository : IEnumerable<Car>
                     // Copy the counter so each queued lambda captures its own offset; capturing
                     // counter itself would give every page the final value.
                     var offset = counter;
-                    iteratinos.Add(async d => await GetCars(offset, d));
+                    pageRequests.Add(async d => await GetCars(offset, d));
                     counter += ConfigurationManager.PaginationOffset;
 
                 }
                 while (objectCount > counter);
                 var bWork = new BackgroundWorker();
-                 carAnswers = await bWork.Work(iteratinos, ConfigurationManager.MaxThreadCount, (CancellationToken) cancellationToken);
+                 carAnswers = await bWork.Work(pageRequests, ConfigurationManager.MaxThreadCount, (CancellationToken) cancellationToken);
                 
                 // A ConcurrentBag is unordered, so the cached list is not in page order.
                 var cars = carAnswers.SelectMany(val => val).ToList();

@@ -83,7 +83,7 @@ namespace Lormenex.Mobile.Models
             foreach(var i in records)
             {
                 // Records that start no event get type None and no event dates.
-                var eventType = beginRecordIds.ContainsKey(i.RecordId) ? beginRecordIds[i.RecordId] : null;
+                var beginEvent = beginRecordIds.ContainsKey(i.RecordId) ? beginRecordIds[i.RecordId] : null;
                 var item = new CarTrackRecord
                 {
                     Lat = i.Lat,
@@ -93,16 +93,16 @@ namespace Lormenex.Mobile.Models
                     Degrees = i.Direction,
                     Velocity = i.Velocity
                 };
-                if (eventType == null)
+                if (beginEvent == null)
                 {
                     item.RecordType = CarTrackRecordType.None;
                     
                 }
                 else 
                 {
-                    item.RecordType = this.GetEventType(eventType.Type);
-                    item.BeginEventDate = eventType.BeginRecordDate;
-                    item.EndEventDate = eventType.EndRecordDate;
+                    item.RecordType = this.GetEventType(beginEvent.Type);
+                    item.BeginEventDate = beginEvent.BeginRecordDate;
+                    item.EndEventDate = beginEvent.EndRecordDate;
 
                 }
                 result.Add(item);

@@ -28,8 +28,8 @@ public class OlapDataRepository
     /// The same periods are indexed two ways: by their UTC range for the caller's lookup, and by id
     /// to resolve period references in server responses.
     /// </summary>
-    Dictionary<DateTimeRange, OlapPeriod> _olapPeriodA;
-    Dictionary<int, OlapPeriod> _olapPeriodB;
+    Dictionary<DateTimeRange, OlapPeriod> _olapPeriodsByRange;
+    Dictionary<int, OlapPeriod> _olapPeriodsById;
 
     #region olap cube
     Dictionary<string, OlapDataValue> _olapDataValuesFlatCube;
@@ -37,8 +37,8 @@ public class OlapDataRepository
 
     public OlapDataRepository()
     {
-        _olapPeriodA = new Dictionary<DateTimeRange, OlapPeriod>();
-        _olapPeriodB = new Dictionary<int, OlapPeriod>();
+        _olapPeriodsByRange = new Dictionary<DateTimeRange, OlapPeriod>();
+        _olapPeriodsById = new Dictionary<int, OlapPeriod>();
         _olapDataValuesFlatCube = new Dictionary<string, OlapDataValue>();
     }
 
@@ -63,9 +63,9 @@ public class OlapDataRepository
     {
         get
         {
-            if (_olapPeriodA.ContainsKey(range))
+            if (_olapPeriodsByRange.ContainsKey(range))
             {
-                return _olapPeriodA[range];
+                return _olapPeriodsByRange[range];
             }
             return null;
         }
@@ -84,7 +84,7 @@ public class OlapDataRepository
         {
             throw new Exception("too much indicators");
         }
-        if (_olapPeriodB.Count > MAX_PERIOD_COUNT)
+        if (_olapPeriodsById.Count > MAX_PERIOD_COUNT)
         {
             throw new Exception("too much periods");
         }
@@ -96,9 +96,9 @@ public class OlapDataRepository
             // If no periods are loaded or no indicators are given, this product is zero, and the
             // division on the part size line throws. The catch swallows that, so nothing is
             // loaded.
-            var indicatorxPeriodCount = indicators.Count() * _olapPeriodB.Count;
+            var indicatorxPeriodCount = indicators.Count() * _olapPeriodsById.Count;
 
-            var pagination = (int)Math.Ceiling((double)MAX_COUNT_IN_RESULT / indicators.Count() / _olapPeriodB.Count);
+            var pagination = (int)Math.Ceiling((double)MAX_COUNT_IN_RESULT / indicators.Count() / _olapPeriodsById.Count);
 
             // The batch size is the number of cars per request, capped at 256. For example, with
             // 10000 results, 4 indicators and 12 periods, 10000 / 48 = 208 cars per request. With
@@ -114,7 +114,7 @@ public class OlapDataRepository
                 // into it.
                 var offset = counter;
                 var tmpCarIds = carIds.Skip(offset).Take(part).ToArray();
-                Func<CancellationToken, Task<List<OlapDataValue>>> func = (cancellationToken) => GetCarsOlapData(tmpCarIds, indicators.Select(val => (int)val).ToArray(), _olapPeriodB.Keys.ToArray(), cancellationToken);
+                Func<CancellationToken, Task<List<OlapDataValue>>> func = (cancellationToken) => GetCarsOlapData(tmpCarIds, indicators.Select(val => (int)val).ToArray(), _olapPeriodsById.Keys.ToArray(), cancellationToken);
                 vals.Add(func);
                 counter += part;
             }
@@ -148,7 +148,7 @@ public class OlapDataRepository
                 var value = val.Attributes.Value;
                 // This throws KeyNotFoundException if the response references a period that is not
                 // loaded, for example when the periods were reloaded mid-request.
-                var olapPeriod = _olapPeriodB[Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
+                var olapPeriod = _olapPeriodsById[Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Period.OlapData.Id)];
                 var carId = Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Object.OlapDataObject.Id);
                 OlapIndicators indicator = (OlapIndicators)Lormenex.Mobile.Additional.Helpers.ConvertHelper.Force.ToInt(val.Relationships.Indicator.OlapDataIndicator.Id);
                 var olapDataValue = new OlapDataValue(carId, ObjectType.Car, olapPeriod, indicator, value);
@@ -161,8 +161,8 @@ public class OlapDataRepository
 
     private void ClearPeriods()
     {
-        _olapPeriodB.Clear();
-        _olapPeriodA.Clear();
+        _olapPeriodsById.Clear();
+        _olapPeriodsByRange.Clear();
     }
 
     public async Task LoadOlapPeriods(DateTimeRange range, OlapPeriodType periodType, CancellationToken cts)
@@ -180,8 +180,8 @@ public class OlapDataRepository
                 // first, earliest one.
                 foreach (var period in periods.OrderBy(val => val.RangeUTC.DateFrom))
                 {
-                    _olapPeriodA.TryAdd(period.RangeUTC, period);
-                    _olapPeriodB.TryAdd(period.Id, period);
+                    _olapPeriodsByRange.TryAdd(period.RangeUTC, period);
+                    _olapPeriodsById.TryAdd(period.Id, period);
                 }
             }
         }

@@ -118,11 +118,11 @@ public class LormenexMVVMClusterMap : ClusteredMap
 
     private CurrentLocation? GetLocationObjectByPosition(Position position)
     {
-        var hasHashValue = position.GetHashCode();
+        var positionHash = position.GetHashCode();
 
-        if (_currLocations.ContainsKey(hasHashValue))
+        if (_currLocations.ContainsKey(positionHash))
         {
-            return _currLocations[hasHashValue];
+            return _currLocations[positionHash];
         }
 
         return null;
@@ -147,8 +147,8 @@ public class LormenexMVVMClusterMap : ClusteredMap
         foreach (var item in itemsSource)
         {
             tempPositions.Add((item as CurrentLocation).Position);
-            var hasHashValue = (item as CurrentLocation).Position.GetHashCode();
-            if (!_currLocations.ContainsKey(hasHashValue))
+            var positionHash = (item as CurrentLocation).Position.GetHashCode();
+            if (!_currLocations.ContainsKey(positionHash))
                 _currLocations.TryAdd((item as CurrentLocation).Position.GetHashCode(), item as CurrentLocation);
         }
 
@@ -176,12 +176,12 @@ public class LormenexMVVMClusterMap : ClusteredMap
     private static void CurrentMapRegionChenged(BindableObject bindable,
                              object oldValue, object newValue)
     {
-        var where = bindable as LormenexMVVMClusterMap;
+        var map = bindable as LormenexMVVMClusterMap;
         var newRegion = newValue as Bounds;
 
-        if (where != null && newRegion != null)
+        if (map != null && newRegion != null)
         {
-            where.MoveCamera(CameraUpdateFactory.NewBounds(newRegion, 20));
+            map.MoveCamera(CameraUpdateFactory.NewBounds(newRegion, 20));
         }
     }
 

@@ -56,15 +56,15 @@ namespace Lormenex.Mobile.Core.Map
             _currLocations.Clear();
 
             List<Position> resPos = new List<Position>();
-            foreach (var lType in itemsSource)
+            foreach (var item in itemsSource)
             {
                 // Every item must be a CurrentLocation, because the as-cast result is dereferenced
                 // directly.
-                resPos.Add((lType as CurrentLocation).Position);
-                int hash = (lType as CurrentLocation).Position.GetHashCode();
+                resPos.Add((item as CurrentLocation).Position);
+                int hash = (item as CurrentLocation).Position.GetHashCode();
                 // The key is the Position hash alone. When several locations share a position, the
                 // first one wins and later ones cannot be reached by a pin tap.
-                if (!_currLocations.ContainsKey(hash)) _currLocations.TryAdd((lType as CurrentLocation).Position.GetHashCode(), lType as CurrentLocation);
+                if (!_currLocations.ContainsKey(hash)) _currLocations.TryAdd((item as CurrentLocation).Position.GetHashCode(), item as CurrentLocation);
             }
 
             if (resPos.Count > 0)

@@ -59,27 +59,27 @@ namespace Lormenex.Mobile.Core.Map
         {
             // The spacing table only has keys 1 to 18.
             if (zoom == 0 || zoom > 18 || _polylineDots.Values.Count == 0) return;
-            List<LormenexTrackPoint> _polylines = _polylineDots.Values.ToList();
+            List<LormenexTrackPoint> trackPoints = _polylineDots.Values.ToList();
             // Fractional zoom is truncated, so a zoom of 12.7 uses the spacing for 12.
             int skipDistant = _skipDistance[(int)zoom];
-            LormenexTrackPoint prevPoint = _polylines[0];
+            LormenexTrackPoint prevPoint = trackPoints[0];
             double currDist = 0;
 
-            for (int i = 1; i < _polylines.Count; i++)
+            for (int i = 1; i < trackPoints.Count; i++)
             {
                 Position pos1 = new Position(prevPoint.Lat, prevPoint.Lon);
-                Position pos2 = new Position(_polylines[i].Lat, _polylines[i].Lon);
+                Position pos2 = new Position(trackPoints[i].Lat, trackPoints[i].Lon);
                 currDist += MapExtentions.GetDistance(pos1, pos2, false) * 1000;
                 // Distance adds up across segments and resets after each arrow; the first point
                 // never gets one. For example, at zoom 16 with segments of 40 and 40, the total of
                 // 80 exceeds 70, so the arrow goes on the second point.
                 if (currDist > skipDistant)
                 {
-                    AddDirectionPin(_polylines[i]);
+                    AddDirectionPin(trackPoints[i]);
                     currDist = 0;
                 }
 
-                prevPoint = _polylines[i];
+                prevPoint = trackPoints[i];
             }
         }
 

@@ -84,12 +84,12 @@ namespace Lormenex.Mobile.Models.Entitys
         {
             get
             {
-                double? race = null;
+                double? adjustment = null;
                 if(StartOdometerValue != null && EndOdometerValue != null)
                 {
-                    race = (double)(EndOdometerValue - StartOdometerValue);
+                    adjustment = (double)(EndOdometerValue - StartOdometerValue);
                 }
-                return race;
+                return adjustment;
             }
         }
 
