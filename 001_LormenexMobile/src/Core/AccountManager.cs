@@ -97,7 +97,7 @@ namespace Lormenex.Mobile.Core
                 // Expiry is stored in UTC so that the refresh check, which also uses UtcNow, is
                 // not affected by time-zone changes.
                 this._expire = DateTime.UtcNow.AddSeconds(tmpReq.Data.ExpiresIn);
-                this.AccountId = (int)tmpReq.Data.JWTTokenResponseDTO.AccountId;
+                this.AccountId = tmpReq.Data.JWTTokenResponseDTO.AccountId;
                 _isExpired = false;
             }
 
@@ -182,7 +182,7 @@ namespace Lormenex.Mobile.Core
                             {
                                 LazyInstance.Value._token = tmpRes.Data.AccessToken;
                                 LazyInstance.Value._refreshToken = tmpRes.Data.RefreshToken;
-                                LazyInstance.Value._expire = DateTime.UtcNow.AddSeconds((double)tmpRes.Data.ExpiresIn);
+                                LazyInstance.Value._expire = DateTime.UtcNow.AddSeconds(tmpRes.Data.ExpiresIn);
                                 refreshstatus = true;
                             }
                             else

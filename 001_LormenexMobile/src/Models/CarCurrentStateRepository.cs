@@ -190,7 +190,7 @@ namespace Lormenex.Mobile.Models
                             item.Attributes.Velocity ?? 0,
                             item.Attributes.LattestConnectionTime,
                             item.Attributes.LattestGpsDate,
-                            item.Attributes.Direction is null ? null : (double)item.Attributes.Direction
+                            item.Attributes.Direction
                         );
 
                         foreach (var value in item.Attributes.Sensors)
@@ -216,7 +216,7 @@ namespace Lormenex.Mobile.Models
                     data.Data.Attributes.Velocity ?? 0,
                     data.Data.Attributes.LattestConnectionTime,
                     data.Data.Attributes.LattestGpsDate,
-                    data.Data.Attributes.Direction is null ? null : (double)data.Data.Attributes.Direction);
+                    data.Data.Attributes.Direction);
 
                 foreach (var item in data.Data.Attributes.Sensors)
                 {

@@ -85,7 +85,7 @@ public class CarRepository : IEnumerable<Car>
                 }
                 while (objectCount > counter);
                 var bWork = new BackgroundWorker();
-                 carAnswers = await bWork.Work(pageRequests, ConfigurationManager.MaxThreadCount, (CancellationToken) cancellationToken);
+                 carAnswers = await bWork.Work(pageRequests, ConfigurationManager.MaxThreadCount, cancellationToken);
                 
                 // A ConcurrentBag is unordered, so the cached list is not in page order.
                 var cars = carAnswers.SelectMany(val => val).ToList();

@@ -105,7 +105,7 @@ namespace Lormenex.Mobile.Models
         public NotificatonType GetType(string key)
         {
             return _notificationTypeKeys.ContainsKey(key)
-                        ? (NotificatonType)_notificationTypeKeys[key]
+                        ? _notificationTypeKeys[key]
                         : NotificatonType.Info;
         }
 
@@ -133,7 +133,7 @@ namespace Lormenex.Mobile.Models
         public NotificationStatus GetStatus(string key)
         {
             return _notificationStatusKeys.ContainsKey(key)
-                        ? (NotificationStatus)_notificationStatusKeys[key]
+                        ? _notificationStatusKeys[key]
                         : NotificationStatus.New;
         }
 

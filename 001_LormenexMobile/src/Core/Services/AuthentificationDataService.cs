@@ -31,7 +31,7 @@ public class AuthentificationDataService : IAuthentificationDataService
         {
             // The access token is expected to be a JWT; the second dot-separated segment is its
             // payload and is decoded as Base64URL JSON.
-            var decodedTokenParts = result.Data.AccessToken.Split('.').Select(val => val).ToArray();
+            var decodedTokenParts = result.Data.AccessToken.Split('.');
             var json = decodedTokenParts[1].Base64UrlDecode();
             // The claims are read without checking the signature, for use on the client only.
             result.Data.JWTTokenResponseDTO = JsonConvert.DeserializeObject<JWTTokenResponseDTO>(json);
@@ -50,7 +50,7 @@ public class AuthentificationDataService : IAuthentificationDataService
 
         if (result.IsValid)
         {
-            var decodedTokenParts = result.Data.AccessToken.Split('.').Select(val => val).ToArray();
+            var decodedTokenParts = result.Data.AccessToken.Split('.');
             var json = decodedTokenParts[1].Base64UrlDecode();
             result.Data.JWTTokenResponseDTO = JsonConvert.DeserializeObject<JWTTokenResponseDTO>(json);
         }
