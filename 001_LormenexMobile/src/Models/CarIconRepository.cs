@@ -30,14 +30,11 @@ namespace Lormenex.Mobile.Models
                 if (!File.Exists(GetCarIcon(carType))) {
                     tasks.Add(Task.Run(async () =>
                     {
-                        // Each task works on its own copy of the loop value.
-                        var tmpType = 0;
-                        tmpType = carType;
-                        var image = await CommonDataService.GetCarImageData(tmpType, cts);
+                        var image = await CommonDataService.GetCarImageData(carType, cts);
                         if (image.IsValid) {
                             // Invalid responses are dropped and no file is written, so the type is
                             // requested again on the next call.
-                            tmpTypes.TryAdd(tmpType, image.Data);
+                            tmpTypes.TryAdd(carType, image.Data);
                         }
                     }));
                 }

@@ -132,14 +132,13 @@ namespace Lormenex.Mobile.Models
             {
                 try
                 {
-                    int j = i;
                     // Every batch except the last has exactly count items. The last one takes
                     // whatever remains.
-                    int s = j * count;
+                    int s = i * count;
                     List<Tuple<double, double>> range;
                     lock (_syncRoot)
                     {
-                        range = listOfCoords.GetRange(s, j == parts - 1 ? coordinates.Count - s : count).Select(val => new Tuple<double, double>(val.Lat, val.Lon)).ToList();
+                        range = listOfCoords.GetRange(s, i == parts - 1 ? coordinates.Count - s : count).Select(val => new Tuple<double, double>(val.Lat, val.Lon)).ToList();
                     }
 
                     List<string> locationsOfOneRequest = new List<string>();
