@@ -143,7 +143,7 @@ public class PinKeyboard : ContentView
 
         // The exit button takes the same size and circular shape as a digit button, with 15 of
         // padding so the icon sits inside the circle.
-        var backButtonBorder = new Border()
+        var exitButtonBorder = new Border()
         {
             HeightRequest = ScreenSizeValues.ScreenWidthPercent20,
             WidthRequest = ScreenSizeValues.ScreenWidthPercent20,
@@ -161,12 +161,12 @@ public class PinKeyboard : ContentView
             }
         };
 
-        // Назад
-        backButtonBorder.GestureRecognizers.Add(
+        // Выход
+        exitButtonBorder.GestureRecognizers.Add(
             new TapGestureRecognizer()
             {
                 Command = new Command(ExitTapped),
-                CommandParameter = backButtonBorder
+                CommandParameter = exitButtonBorder
             });
 
         // The erase button reports through BackButtonTapped and BackButtonClickCommand, while the
@@ -203,7 +203,7 @@ public class PinKeyboard : ContentView
             HorizontalOptions = LayoutOptions.Center,
             VerticalOptions = LayoutOptions.Center,
         };
-        line4.Children.Add(backButtonBorder);
+        line4.Children.Add(exitButtonBorder);
         line4.Children.Add(CreateButton("0"));
         line4.Children.Add(deleteButtonBorder);
 
