@@ -279,8 +279,8 @@ public class PinIndicatorView : ContentView
             count = newValueAsInt;
         }
 
-        (bindable as PinIndicatorView).CreatePinShapes(count);
-        (bindable as PinIndicatorView).RePaint();
+        view.CreatePinShapes(count);
+        view.RePaint();
     }
 
     /// <summary>
@@ -293,23 +293,23 @@ public class PinIndicatorView : ContentView
         if (bindable is not PinIndicatorView view)
             return;
 
-        var Positive = (bool?)newValue;
+        var positive = (bool?)newValue;
 
-        if (Positive.HasValue == false)
+        if (positive.HasValue == false)
         {
-            (bindable as PinIndicatorView).Clear();
+            view.Clear();
             return;
         }
 
-        if (Positive.Value)
+        if (positive.Value)
         {
-            await (bindable as PinIndicatorView).SetPositive();
-            (bindable as PinIndicatorView).PinPositiveEvent?.Invoke(bindable, EventArgs.Empty);
+            await view.SetPositive();
+            view.PinPositiveEvent?.Invoke(bindable, EventArgs.Empty);
         }
         else
         {
-            await (bindable as PinIndicatorView).SetNegative();
-            (bindable as PinIndicatorView).PinNegativeEvent?.Invoke(bindable, EventArgs.Empty);
+            await view.SetNegative();
+            view.PinNegativeEvent?.Invoke(bindable, EventArgs.Empty);
         }
     }
 
