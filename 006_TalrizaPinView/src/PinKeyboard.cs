@@ -313,11 +313,11 @@ public class PinKeyboard : ContentView
     // Изменение цвета
     private static void ButtonColorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
     {
-        // Registered for PinKeyboard only; the check guards the cast below.
-        if (bindable is not PinKeyboard)
+        // Registered for PinKeyboard only; the check binds the keyboard used below.
+        if (bindable is not PinKeyboard keyboard)
             return;
 
-        foreach (var item in (bindable as PinKeyboard)!._borders)
+        foreach (var item in keyboard._borders)
         {
             // Assigning a Color to Background wraps it in a solid brush.
             item.Background = (Color)newValue;
