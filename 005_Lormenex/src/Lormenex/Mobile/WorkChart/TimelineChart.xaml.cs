@@ -39,21 +39,21 @@ public partial class TimelineChart : ContentView
     /// </summary>
     private static void TimelineElementsChenged(BindableObject bindable, object oldValue, object newValue)
     {
-        var val = (ObservableCollection<TimelineElement<object>>)newValue;
+        var elements = (ObservableCollection<TimelineElement<object>>)newValue;
         
         // A null or empty collection gives a single grey part that covers the whole period.
-        if (val != null  && val.Count > 0) 
+        if (elements != null  && elements.Count > 0) 
         {
             var parts = new List<TimelinePart>();
-            var Period = (bindable as TimelineChart).Period;
+            var period = (bindable as TimelineChart).Period;
             // The gap checks below depend on this ordering by start time.
-            var sortedElements = val.OrderBy(val => val.Range.DateFrom).ToList();
+            var sortedElements = elements.OrderBy(val => val.Range.DateFrom).ToList();
 
             // Grey lead-in from the start of the period to the first entry.
-            if(sortedElements[0].Range.DateFrom > Period.DateFrom)
+            if(sortedElements[0].Range.DateFrom > period.DateFrom)
             {
                 var timelinePart = new TimelinePart(
-                    new DateTimeRange(Period.DateFrom, sortedElements[0].Range.DateFrom), (bindable as TimelineChart).NODATA_COLOR);
+                    new DateTimeRange(period.DateFrom, sortedElements[0].Range.DateFrom), (bindable as TimelineChart).NODATA_COLOR);
                 parts.Add(timelinePart);
             }    
             
@@ -77,10 +77,10 @@ public partial class TimelineChart : ContentView
             }
 
             // Grey tail from the last entry to the end of the period.
-            if (sortedElements[sortedElements.Count - 1].Range.DateTo < Period.DateTo)
+            if (sortedElements[sortedElements.Count - 1].Range.DateTo < period.DateTo)
             {
                 var timelinePart = new TimelinePart(
-                    new DateTimeRange(sortedElements[sortedElements.Count - 1].Range.DateTo, Period.DateTo), (bindable as TimelineChart).NODATA_COLOR);
+                    new DateTimeRange(sortedElements[sortedElements.Count - 1].Range.DateTo, period.DateTo), (bindable as TimelineChart).NODATA_COLOR);
                 parts.Add(timelinePart);                
             }
 
