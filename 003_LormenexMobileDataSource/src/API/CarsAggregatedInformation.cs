@@ -26,18 +26,18 @@ namespace Lormenex.Mobile.DataSource.API
 
         private readonly int? _limit;
 
-        public CarsAggregatedInformation(int accountId, DateTime dateTo, CarAggregatedDateType type, int? offset, int? limit,
+        public CarsAggregatedInformation(int accountId, DateTime date, CarAggregatedDateType type, int? offset, int? limit,
             IHttpRequestConfiguration config, IAuthorizationTokenStorage authTokenStorage, CancellationToken cancellationToken)
-            : this(accountId, dateTo, type, null, offset, limit, config, authTokenStorage, cancellationToken)
+            : this(accountId, date, type, null, offset, limit, config, authTokenStorage, cancellationToken)
         {
         }
 
-        public CarsAggregatedInformation(int accountId, DateTime dateTo, CarAggregatedDateType type, List<int> carIds, int? offset, int? limit,
+        public CarsAggregatedInformation(int accountId, DateTime date, CarAggregatedDateType type, List<int> carIds, int? offset, int? limit,
             IHttpRequestConfiguration config, IAuthorizationTokenStorage authTokenStorage, CancellationToken cancellationToken)
             : base(config, authTokenStorage, cancellationToken)
         {
             _accountId = accountId;
-            _date = dateTo;
+            _date = date;
             _type = type;
             _carIds = carIds;
             _offset = offset;
