@@ -334,9 +334,9 @@ public static class DateTimeRangeExtentions
             // March back to a 28 or 29 day February.
             if (expandRange.IsFullMonth())
             {
-                var DateFrom = expandRange.DateFrom.AddMonths(-1);
-                var DateTo = DateFrom.AddMonths(1).AddSeconds(-luftInCeconds);
-                var returnRange = new DateTimeRange(DateFrom, DateTo);
+                var dateFrom = expandRange.DateFrom.AddMonths(-1);
+                var dateTo = dateFrom.AddMonths(1).AddSeconds(-luftInCeconds);
+                var returnRange = new DateTimeRange(dateFrom, dateTo);
                 returnValues.Insert(0, returnRange);
             }
             else
