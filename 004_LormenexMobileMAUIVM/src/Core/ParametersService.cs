@@ -61,9 +61,9 @@ namespace Lormenex.Mobile.MAUIVM.Core
             _parameters.AddOrUpdate(parameters.Key, parameters.Value, (key, old) => parameters.Value);
         }
 
-        private bool RemoveParameters(string removingType)
+        private bool RemoveParameters(string key)
         {
-            return _parameters.TryRemove(removingType, out _);
+            return _parameters.TryRemove(key, out _);
         }
     }
 }
