@@ -69,7 +69,6 @@ namespace Lormenex.Mobile.MAUIVM.Dialogs
         public static Task<DialogResult<bool>> ShowActionLoading(this ITrait<DialogTrait> trait, LoadingParam loadingParam)
         {
             var completedTask = new TaskCompletionSource<DialogResult<bool>>();
-            Exception exception = null;
             // The work starts before the overlay is posted, so a short Method may finish before
             // the overlay appears.
             var tasks = Task.Run(async () =>
@@ -82,10 +81,9 @@ namespace Lormenex.Mobile.MAUIVM.Dialogs
                 }
                 catch (Exception ex)
                 {
-                    exception = ex;
                     // On failure the value is false, not null, so only the Exception tells the
                     // caller that it failed.
-                    completedTask.SetResult(new DialogResult<bool>(false, exception));
+                    completedTask.SetResult(new DialogResult<bool>(false, ex));
                 }
             });
             MainThread.BeginInvokeOnMainThread(() =>
