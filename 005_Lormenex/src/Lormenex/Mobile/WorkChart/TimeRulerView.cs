@@ -49,7 +49,7 @@ namespace Lormenex.Mobile.WorkChart
                     Color = Color.FromHex("#595959").ToSKColor(),
                     TextSize = 12
                 };
-                canvas.DrawText($"no data", new SKPoint(info.Width / 2, info.Height / 2), noData);
+                canvas.DrawText("no data", new SKPoint(info.Width / 2, info.Height / 2), noData);
                 return;
             }
 
@@ -80,7 +80,7 @@ namespace Lormenex.Mobile.WorkChart
                 canvas.DrawRect(currentX, 0, DIVISION_WIDTH, info.Height / 3, paint);
                 // The label starts 41 pixels left of its tick. Its baseline sits PADDING below two
                 // thirds of the height.
-                canvas.DrawText($"{time}",
+                canvas.DrawText(time,
                                 new SKPoint(currentX - 41, info.Height - info.Height / 3 + PADDING),
                                 paint);
             }
