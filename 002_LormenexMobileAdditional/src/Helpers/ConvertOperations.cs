@@ -77,18 +77,17 @@ namespace Lormenex.Mobile.Additional.Helpers
         /// <param name="result">combersome result</param>
         static bool _TryConvertToNumber(string value, bool allowFloat, out double result)
         {
-            string val = value;
             if (allowFloat)
             {
                 // With allowFloat, either pattern is accepted, so a plain integer string still
                 // parses here.
-                if (!Regex.IsMatch(val, FloatRegexPattern) && !Regex.IsMatch(val, IntegerRegexPattern))
+                if (!Regex.IsMatch(value, FloatRegexPattern) && !Regex.IsMatch(value, IntegerRegexPattern))
                 {
                     result = double.NaN;
                     return false;
                 }
             }
-            else if (!Regex.IsMatch(val, IntegerRegexPattern))
+            else if (!Regex.IsMatch(value, IntegerRegexPattern))
             {
                 result = double.NaN;
                 return false;
@@ -96,7 +95,7 @@ namespace Lormenex.Mobile.Additional.Helpers
 
             // The parse only runs after a pattern has matched, so thousands separators or
             // exponents that NumberStyles.Any would accept never get this far.
-            if (double.TryParse(val, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
+            if (double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
             {
                 return true;
             }
