@@ -95,8 +95,7 @@ namespace Lormenex.Mobile.MAUIVM.Core.BaseObjects
                     // exists.
                     foreach (var gP in _guidPeriod)
                     {
-                        var lastTime = DateTime.MinValue;
-                        _lastCheckBackground.TryGetValue(gP.Key, out lastTime);
+                        _lastCheckBackground.TryGetValue(gP.Key, out var lastTime);
                         // A job with no recorded time runs on the first tick after it is
                         // registered.
                         if (lastTime == DateTime.MinValue || (dateNow - lastTime).TotalSeconds > gP.Value)
