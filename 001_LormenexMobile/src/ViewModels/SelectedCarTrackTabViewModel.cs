@@ -120,7 +120,7 @@ namespace Lormenex.Mobile.ViewModels
             //Add to dict for get track record by position to pin
             trackRecords.OrderBy(val => val.RecordDate).ToList().ForEach(val =>
             {
-                AddTrackReсordToPosition(new Position(val.Lat, val.Lon), val);
+                AddTrackRecordToPosition(new Position(val.Lat, val.Lon), val);
             });
 
             // Positions are the distinct coordinates, not the raw record count. Ten records at one
@@ -303,7 +303,7 @@ namespace Lormenex.Mobile.ViewModels
             }
         }
 
-        void AddTrackReсordToPosition(Position position, CarTrackRecord record)
+        void AddTrackRecordToPosition(Position position, CarTrackRecord record)
         {
             try
             {
