@@ -74,9 +74,9 @@ namespace Lormenex.Mobile.ViewModels
 
             _geocodingRepository = new(ConfigurationManager.MaxThreadCount, ConfigurationManager.MaxGeocodingPointPerTime);
 
-            _objectInfo = new(1, cja["info_by_object"], 0, new List<BaseSensorDataView>());
-            _driverInfo = new(2, cja["info_by_drivers"], 0, new List<BaseSensorDataView>());
-            _utilitisInfo = new(3, cja["info_by_utilitis"], 0, new List<BaseSensorDataView>());
+            _objectInfo = new(1, LocalizedStrings["info_by_object"], 0, new List<BaseSensorDataView>());
+            _driverInfo = new(2, LocalizedStrings["info_by_drivers"], 0, new List<BaseSensorDataView>());
+            _utilitisInfo = new(3, LocalizedStrings["info_by_utilitis"], 0, new List<BaseSensorDataView>());
 
             _contentViews = new()
             {
@@ -326,7 +326,7 @@ namespace Lormenex.Mobile.ViewModels
             }
             catch (Exception ex)
             {
-                DialogTraits.ShowToast(this, cja["title_error"]);
+                DialogTraits.ShowToast(this, LocalizedStrings["title_error"]);
             }
         }
 
@@ -504,13 +504,13 @@ namespace Lormenex.Mobile.ViewModels
 
         private void PrintSharedToMap()
         {
-            var utilityView = CreateDataValue<UtilityDataView>(cja["shared_link"], ImageConstants.SHARED_LINK, SharedMapClick);
+            var utilityView = CreateDataValue<UtilityDataView>(LocalizedStrings["shared_link"], ImageConstants.SHARED_LINK, SharedMapClick);
             _contentViews[_utilitisInfo.GroupKey].Add(utilityView);
         }
 
         private void OpenCarReportPage()
         {
-            var utilityView = CreateDataValue<UtilityDataView>(cja["car_report_info"], ImageConstants.CAR_REPORT_INFO, CarReportPageClick);
+            var utilityView = CreateDataValue<UtilityDataView>(LocalizedStrings["car_report_info"], ImageConstants.CAR_REPORT_INFO, CarReportPageClick);
             _contentViews[_utilitisInfo.GroupKey].Add(utilityView);
         }
 
@@ -542,12 +542,12 @@ namespace Lormenex.Mobile.ViewModels
 
                 if (string.IsNullOrEmpty(link))
                 {
-                    DialogTraits.ShowToast(this, cja["link_not_creeated"], true);
+                    DialogTraits.ShowToast(this, LocalizedStrings["link_not_creeated"], true);
                 }
                 else
                 {
                     await CopyToClipBoard(link);
-                    DialogTraits.ShowToast(this, cja["link_buffered"], true);
+                    DialogTraits.ShowToast(this, LocalizedStrings["link_buffered"], true);
                 }
             }
         }
@@ -634,7 +634,7 @@ namespace Lormenex.Mobile.ViewModels
                     _currentExpandedGroup = group;
 
                     if (sensors.Count == 0)
-                        group.Add(CreateDataValue<NoDataDataView>(cja["no_data"], null));
+                        group.Add(CreateDataValue<NoDataDataView>(LocalizedStrings["no_data"], null));
                     else
                         group.AddRange(sensors);
                 });

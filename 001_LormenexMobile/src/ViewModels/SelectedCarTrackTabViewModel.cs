@@ -147,7 +147,7 @@ namespace Lormenex.Mobile.ViewModels
                 }
                 else
                 {
-                    DialogTraits.ShowToast(this, _strings["no_history_data"]);
+                    DialogTraits.ShowToast(this, LocalizedStrings["no_history_data"]);
                 }
             }
         }

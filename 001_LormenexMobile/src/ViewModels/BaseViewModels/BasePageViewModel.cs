@@ -22,8 +22,6 @@ namespace Lormenex.Mobile.ViewModels.BaseViewModels
         protected Lormenex.Mobile.Localization.Localization Captions => _localization;
         protected Lormenex.Mobile.Localization.Localization LocalizedStrings => _localization;
         protected Lormenex.Mobile.Localization.Localization Dictionary => _localization;
-        protected Lormenex.Mobile.Localization.Localization cja => _localization;
-        protected Lormenex.Mobile.Localization.Localization _strings => _localization;
 
         /// <summary>
         /// Closes a page opened modally.
