@@ -174,8 +174,8 @@ namespace Lormenex.Mobile.ViewModels
         {
             var driverIds = carDriverHistoryRecords.Where(val => val.CarId == _car.Id)
                 .Select(val => val.DriverId);
-            var driverFilth = _driverRepository.Where(val => driverIds.Contains(val.Id)).ToList();
-            PrintDrivers(driverFilth);
+            var drivers = _driverRepository.Where(val => driverIds.Contains(val.Id)).ToList();
+            PrintDrivers(drivers);
         }
 
         private async Task PrintCarSensorIndormation(CarCurrentState currentState)
