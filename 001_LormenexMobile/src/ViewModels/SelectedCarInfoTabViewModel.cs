@@ -431,8 +431,8 @@ namespace Lormenex.Mobile.ViewModels
 
         private void PrintVINInfo()
         {
-            var mileageView = CreateDataValue<GenericSensorDataView>(AppResources.ResourceManager.GetString("vin"), _car.VIN, ImageConstants.GetSensorIconByDestination(1901), Colors.Transparent, CopyToClipboardClick);
-            _contentViews[_objectInfo.GroupKey].Add(mileageView);
+            var vinView = CreateDataValue<GenericSensorDataView>(AppResources.ResourceManager.GetString("vin"), _car.VIN, ImageConstants.GetSensorIconByDestination(1901), Colors.Transparent, CopyToClipboardClick);
+            _contentViews[_objectInfo.GroupKey].Add(vinView);
         }
 
         private void PrintFuelInfo(CarCurrentState currentState)
