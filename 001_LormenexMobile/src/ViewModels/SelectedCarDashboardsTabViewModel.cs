@@ -265,12 +265,12 @@ namespace Lormenex.Mobile.ViewModels
         /// The fuel chart stacks three series per period: driving, idle and drained fuel. A
         /// column's height is their total, e.g. 12 + 3 + 0 = 15 l.
         /// </summary>
-        private void SetFuelDashboards(List<FuelDashboardValue> mileageDashboardValues)
+        private void SetFuelDashboards(List<FuelDashboardValue> fuelDashboardValues)
         {
             var tmpList = new List<ISeries>();
             var tmpAxis = new List<Axis>();
 
-            if (mileageDashboardValues.Count == 0)
+            if (fuelDashboardValues.Count == 0)
             {
                 return;
             }
@@ -278,7 +278,7 @@ namespace Lormenex.Mobile.ViewModels
             tmpList.Add(new StackedColumnSeries<int>
             {
                 Name = "Расход в движении",
-                Values = mileageDashboardValues.Select(val => (int)val.MovementConsumption).ToObservableCollection(),
+                Values = fuelDashboardValues.Select(val => (int)val.MovementConsumption).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelMovementConsumptionColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
                 YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
@@ -291,7 +291,7 @@ namespace Lormenex.Mobile.ViewModels
             tmpList.Add(new StackedColumnSeries<int>
             {
                 Name = "Расход при Х/Х",
-                Values = mileageDashboardValues.Select(val => (int)val.IdleConsumption).ToObservableCollection(),
+                Values = fuelDashboardValues.Select(val => (int)val.IdleConsumption).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelIdleConsumptionColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
                 YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
@@ -303,7 +303,7 @@ namespace Lormenex.Mobile.ViewModels
             tmpList.Add(new StackedColumnSeries<int>
             {
                 Name = "Слив",
-                Values = mileageDashboardValues.Select(val => (int)val.Drain).ToObservableCollection(),
+                Values = fuelDashboardValues.Select(val => (int)val.Drain).ToObservableCollection(),
                 Fill = new SolidColorPaint(ColorConstants.Instance["FuelDrainColor"].ToSKColor()),
                 XToolTipLabelFormatter = (chartPoint) => "",
                 YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
@@ -316,7 +316,7 @@ namespace Lormenex.Mobile.ViewModels
             // period label.
             tmpAxis.Add(new Axis
             {
-                Labels = mileageDashboardValues.Select(val => val.Argument.ToString()).ToList(),
+                Labels = fuelDashboardValues.Select(val => val.Argument.ToString()).ToList(),
                 TextSize = 12,
                 LabelsRotation = 0
             });
