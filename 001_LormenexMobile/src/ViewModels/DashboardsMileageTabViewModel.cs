@@ -160,12 +160,12 @@ namespace Lormenex.Mobile.ViewModels
                         SetMileageDashboards(mileageDashboardValues.OrderBy(val => val.Range.DateFrom).Skip(1).ToList());
                         break;
                     case DateTimeRangeNavigationTypes.ByMonthes:
-                        var objectDashboardValues = await _dashboardManager2.CreateMileageDashboardData(carsId.ToArray(), tempR, OlapPeriodType.Month, CancellationToken);
-                        SetMileageDashboards(objectDashboardValues.OrderBy(val => val.Range.DateFrom).Skip(1).ToList());
+                        var monthValues = await _dashboardManager2.CreateMileageDashboardData(carsId.ToArray(), tempR, OlapPeriodType.Month, CancellationToken);
+                        SetMileageDashboards(monthValues.OrderBy(val => val.Range.DateFrom).Skip(1).ToList());
                         break;
                     case DateTimeRangeNavigationTypes.ByDays:
-                        var carsInWorkDashboardValues = await _dashboardManager2.CreateMileageDashboardData(carsId.ToArray(), tempR, OlapPeriodType.Day, CancellationToken);
-                        SetMileageDashboards(carsInWorkDashboardValues.OrderBy(val => val.Range.DateFrom).Skip(1).ToList());
+                        var dayValues = await _dashboardManager2.CreateMileageDashboardData(carsId.ToArray(), tempR, OlapPeriodType.Day, CancellationToken);
+                        SetMileageDashboards(dayValues.OrderBy(val => val.Range.DateFrom).Skip(1).ToList());
                         break;
                     default:
                         throw new ArgumentException("Тип навигации не поддерживается");
@@ -208,11 +208,11 @@ namespace Lormenex.Mobile.ViewModels
             if (val == null) return;
             // Only points whose data source is a MileageDashboardValue open details; taps on
             // anything else leave the list empty after the clear above.
-            if (val.Context.DataSource is not MileageDashboardValue carInWorkDashboardValue) return;
+            if (val.Context.DataSource is not MileageDashboardValue mileageValue) return;
 
             // Empty detail rows are filtered out so the list shows only vehicles that have data
             // for the tapped period.
-            await SetDataGridValues(carInWorkDashboardValue.Detail.Where(b => !b.IsEmpty).ToList());
+            await SetDataGridValues(mileageValue.Detail.Where(b => !b.IsEmpty).ToList());
         }
 
         #region Views logic
