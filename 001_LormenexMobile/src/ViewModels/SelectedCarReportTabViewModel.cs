@@ -163,7 +163,7 @@ namespace Lormenex.Mobile.ViewModels
             // manager.
             await _carEventDataManager.Initialize(_car, _range.DateFrom.ToUtcTimeZone(ConfigurationManager.Offset), _range.DateTo.ToUtcTimeZone(ConfigurationManager.Offset), _currentEventTypes,
                 token: cts);
-            var carsInWorkIndicators = new OlapIndicators[]
+            var fuelIndicators = new OlapIndicators[]
             {
                 OlapIndicators.FuelConsumptionPer100Km
             };
@@ -173,7 +173,7 @@ namespace Lormenex.Mobile.ViewModels
             // same day or the fuel row reads a different day.
             await _olapDataRepository.LoadOlapPeriods(CurrentDate.Date.ToRange(), OlapPeriodType.Day, cts:cts);
             // Only the single indicator above is requested, for this car only.
-            await _olapDataRepository.LoadOlapData(new int[] { _car.Id }, carsInWorkIndicators, cts: cts);
+            await _olapDataRepository.LoadOlapData(new int[] { _car.Id }, fuelIndicators, cts: cts);
 
             try
             {
