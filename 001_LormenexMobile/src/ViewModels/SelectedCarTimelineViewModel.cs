@@ -128,7 +128,7 @@ namespace Lormenex.Mobile.ViewModels
             InvokeInMainThread(() => { WorkChartList.Clear(); });
             // The per-day tasks add to this bag in parallel, so it is a ConcurrentBag. It keeps no
             // order, which is why the final list is sorted by From before display.
-            var tmpDict = new ConcurrentBag<KeyValuePair<DateTimeRange, Tuple<List<TimelineElement<object>>, CarAggregatedDataRecord, MotionTineData>>>();
+            var dayResults = new ConcurrentBag<KeyValuePair<DateTimeRange, Tuple<List<TimelineElement<object>>, CarAggregatedDataRecord, MotionTineData>>>();
             var tmpTasks = new List<Task>();
             foreach (var range in ranges)
             { 
@@ -147,7 +147,7 @@ namespace Lormenex.Mobile.ViewModels
                                                  // same offset.
                                                  var timeRange = new DateTimeRange(range.DateFrom, range.DateTo).ToUTCRange(ConfigurationManager.Offset);
                                                  var element = await GetWorkChartData(_car, timeRange, token);
-                                                 tmpDict.Add(element);
+                                                 dayResults.Add(element);
                                              }
                                              catch (Exception)
                                              {
@@ -163,10 +163,10 @@ namespace Lormenex.Mobile.ViewModels
 
             // When no day produced data, WorkChartList stays empty, because it was already cleared
             // above.
-            if (tmpDict.Count > 0)
+            if (dayResults.Count > 0)
             {
                 List<WorkChartViewObject>? workChartViewObjects = new List<WorkChartViewObject>();
-                foreach (var tVal in tmpDict)
+                foreach (var tVal in dayResults)
                 {
                     workChartViewObjects.Add(GetWorkChartViewObject(_car, tVal));
                 }
