@@ -132,13 +132,13 @@ namespace Lormenex.Mobile.ViewModels
 
             // Stays null when the state has no coordinates, and null is still added, so the
             // collection then holds a single null item.
-            CurrentLocation boardwalkPin = null;
+            CurrentLocation carPin = null;
             if (_currentState.Lat != null && _currentState.Lon != null)
             {
                 // Link counts as lost only when the time since the last connection is strictly
                 // greater than CarLostConnetionTime; no known connection time means not lost.
                 var isLostLink = _currentState.TimeFromLastConnection.HasValue ? _currentState.TimeFromLastConnection.Value.TotalSeconds - ConfigurationManager.CarLostConnetionTime > 0 : false;
-                boardwalkPin = new CurrentLocation()
+                carPin = new CurrentLocation()
                 {
                     Position = new Position(_currentState.Lat.Value, _currentState.Lon.Value),
                     Icon = PintypeHelper.GetPinImageType(isLostLink, _car.LicensePlate, _currentState.IsVelocity, _currentState.Direction.HasValue ? _currentState.Direction.Value : 0),
@@ -151,7 +151,7 @@ namespace Lormenex.Mobile.ViewModels
             InvokeInMainThread(() =>
             {
                 Locations.Clear();
-                Locations.Add(boardwalkPin);
+                Locations.Add(carPin);
                 OnPropertyChanged(nameof(Locations));
             });
         }
