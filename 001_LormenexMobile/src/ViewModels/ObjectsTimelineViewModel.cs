@@ -98,15 +98,15 @@ public class ObjectsTimelineViewModel : BasePageViewModel
         await DownloadTimelines(TIMELINE_COUNT_PER_LOAD_NEXT,  cancellationToken);
     }
     /// <summary>
-    /// Despite its name, offset is the page size. Skip uses _position, which is counted over the
+    /// Skip uses _position, which is counted over the
     /// filtered list, so the filter must not change between pages without resetting _position to 0.
     /// </summary>
-    private async Task DownloadTimelines(int offset ,CancellationToken cancellationToken)
+    private async Task DownloadTimelines(int pageSize ,CancellationToken cancellationToken)
     {
         var cars = _cars
             .Where(val => CarFilterManager.GetState(val))
             .Skip(_position)
-            .Take(offset)
+            .Take(pageSize)
             .ToList();
 
 
