@@ -206,8 +206,8 @@ namespace Lormenex.Mobile.Views.VisualComponents
                     DateTime point2 = startPoint;
                     for (int i = 0; i < this.PeriodsCount; i++)
                     {
-                        DateTime range = point2.AddDays(-7).AddSeconds(1);
-                        ranges.Add(new DateTimeRange(dateFrom: range, dateTo: point2));
+                        DateTime weekStart = point2.AddDays(-7).AddSeconds(1);
+                        ranges.Add(new DateTimeRange(dateFrom: weekStart, dateTo: point2));
                         point2 = point2.AddDays(-7);
                     }
                     break;
