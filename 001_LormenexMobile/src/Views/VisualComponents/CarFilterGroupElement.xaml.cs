@@ -170,7 +170,7 @@ public partial class CarFilterGroupElement : BaseContentView
         if (bindable is CarFilterGroupElement c)
         {
             c.ObjectCount = (int)newValue;
-            c.lblCarCount.Text = (string)newValue.ToString();
+            c.lblCarCount.Text = newValue.ToString();
         }
     }
     /// <summary>
