@@ -36,7 +36,7 @@ public partial class CarInfoDataTemplate : Grid
     {
         // Passes the label's current text, the model name copied from Data, rather than Data
         // itself.
-        Data.Action?.Invoke((object)lblCarModel.Text);
+        Data.Action?.Invoke(lblCarModel.Text);
     }
 }
 /// <summary>
