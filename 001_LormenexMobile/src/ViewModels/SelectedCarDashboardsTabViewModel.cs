@@ -345,7 +345,7 @@ namespace Lormenex.Mobile.ViewModels
             tmpList.Add(new StackedColumnSeries<double>
             {
                 Name = "Расход на 100 км",
-                Values = fuelDashboardValues.Select(val => (double)val.ConsumptionPer100km).ToObservableCollection(),
+                Values = fuelDashboardValues.Select(val => val.ConsumptionPer100km).ToObservableCollection(),
                 Fill = new SolidColorPaint(SkiaSharp.Views.Maui.Extensions.ToSKColor(Color.FromHex("#A2A2D0"))),
                 XToolTipLabelFormatter = (chartPoint) => "",
                 YToolTipLabelFormatter = (chartPoint) => $"{chartPoint.Coordinate.PrimaryValue} л",
