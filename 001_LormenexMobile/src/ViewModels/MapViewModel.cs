@@ -158,8 +158,7 @@ namespace Lormenex.Mobile.ViewModels
          {
             // The state is fetched again on tap so the popup shows current data, not the snapshot
             // from the last load.
-            var cardClicked = await _carCurrentStateRepository.GetCarCurrentState(selectedPin.ObjectLocationId, CancellationToken);
-            CarCurrentState? result = cardClicked;
+            CarCurrentState? result = await _carCurrentStateRepository.GetCarCurrentState(selectedPin.ObjectLocationId, CancellationToken);
             if (result == null)
                return;
 
