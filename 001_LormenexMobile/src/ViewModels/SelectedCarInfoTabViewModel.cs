@@ -230,7 +230,7 @@ namespace Lormenex.Mobile.ViewModels
             var ignitionSensor = _carSensorRepository.FirstOrDefault(val => val.Id == 1);
             var mileageSensors = _carSensorRepository.Where(val => val.Destination == SensorDestination.Odometer).ToList();
             var fuelSensors = _carSensorRepository.Where(val => val.Destination == SensorDestination.Fuel).ToList();
-            var batterySensors = _carSensorRepository.FirstOrDefault(val => val.Id == 79);
+            var batterySensors = _carSensorRepository.FirstOrDefault(val => val.Id == (int)InformationType.ОстаточныйЗарядАккумулятора);
 
             List<int> exclution = new();
             if (ignitionSensor != null)
@@ -454,7 +454,7 @@ namespace Lormenex.Mobile.ViewModels
 
         private void PrintBateryInfo(CarCurrentState currentState)
         {
-            var batterySensors = _carSensorRepository.FirstOrDefault(val => val.Id == 79);
+            var batterySensors = _carSensorRepository.FirstOrDefault(val => val.Id == (int)InformationType.ОстаточныйЗарядАккумулятора);
             if (batterySensors != null)
             {
                 // ContainsKey is checked first, so a battery sensor with no reading gets no row.

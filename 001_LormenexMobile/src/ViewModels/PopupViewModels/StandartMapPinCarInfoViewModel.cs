@@ -134,7 +134,7 @@ public class StandartMapPinCarInfoViewModel : BasePopupViewModel
     /// </summary>
     private void PrintBattery()
     {
-        CarSensor batterySensor = _carSensorRepository.FirstOrDefault(val => val.Id == 79);
+        CarSensor batterySensor = _carSensorRepository.FirstOrDefault(val => val.Id == (int)InformationType.ОстаточныйЗарядАккумулятора);
         double? sensorValue = _currentState.CarCurrentState.GetSensorValue(batterySensor.Id);
         string batString = sensorValue is null ? AppResources.no_data : AppResources.batery_sensor_template.Replace("{batString}", Math.Round(sensorValue.Value, 1).ToString());
 
