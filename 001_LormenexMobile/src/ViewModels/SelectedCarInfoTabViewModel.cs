@@ -424,14 +424,14 @@ namespace Lormenex.Mobile.ViewModels
         /// </summary>
         private void PrintMileageInfo(CarCurrentState currentState)
         {
-            var mileageView = CreateSensorDataValue<GenericSensorDataView>(1900, AppResources.ResourceManager.GetString("mileage"), currentState.Mileage.ToString(), ImageConstants.GetSensorIconByDestination(1900), Colors.Transparent, CopyToClipboardClick);
+            var mileageView = CreateSensorDataValue<GenericSensorDataView>((int)SensorDestination.Mileage, AppResources.ResourceManager.GetString("mileage"), currentState.Mileage.ToString(), ImageConstants.GetSensorIconByDestination((int)SensorDestination.Mileage), Colors.Transparent, CopyToClipboardClick);
             mileageView.Value = currentState.Mileage.ToString();
             mileageView.RaiseDataChanged();
         } 
 
         private void PrintVINInfo()
         {
-            var vinView = CreateDataValue<GenericSensorDataView>(AppResources.ResourceManager.GetString("vin"), _car.VIN, ImageConstants.GetSensorIconByDestination(1901), Colors.Transparent, CopyToClipboardClick);
+            var vinView = CreateDataValue<GenericSensorDataView>(AppResources.ResourceManager.GetString("vin"), _car.VIN, ImageConstants.GetSensorIconByDestination((int)SensorDestination.VIN), Colors.Transparent, CopyToClipboardClick);
             _contentViews[_objectInfo.GroupKey].Add(vinView);
         }
 
@@ -445,7 +445,7 @@ namespace Lormenex.Mobile.ViewModels
                 {
                     // Each fuel sensor has its own cache key, so several tanks give several rows.
                     // A sensor with no current value gets no row.
-                    var value = CreateSensorDataValue<GenericSensorDataView>(sens.Id, sens.Name, fuelValue.ToString(), ImageConstants.GetSensorIconByDestination(100), Colors.Transparent, CopyToClipboardClick);
+                    var value = CreateSensorDataValue<GenericSensorDataView>(sens.Id, sens.Name, fuelValue.ToString(), ImageConstants.GetSensorIconByDestination((int)SensorDestination.Fuel), Colors.Transparent, CopyToClipboardClick);
                     value.Value = fuelValue.ToString();
                     value.RaiseDataChanged();
                 }
@@ -463,7 +463,7 @@ namespace Lormenex.Mobile.ViewModels
                     var sensorValue = currentState.GetSensorValue(batterySensors.Id);
                     // The battery row is cached under 1902 rather than the sensor's own id 79.
                     // This keeps it apart from any generic row keyed "sensor_79".
-                    var value = CreateSensorDataValue<GenericSensorDataView>(1902, AppResources.ResourceManager.GetString("batery_sensor"), sensorValue.ToString(), ImageConstants.GetSensorIconByDestination(1902), Colors.Transparent, CopyToClipboardClick);
+                    var value = CreateSensorDataValue<GenericSensorDataView>((int)SensorDestination.Batery, AppResources.ResourceManager.GetString("batery_sensor"), sensorValue.ToString(), ImageConstants.GetSensorIconByDestination((int)SensorDestination.Batery), Colors.Transparent, CopyToClipboardClick);
                     value.Value = sensorValue.ToString();
                     value.RaiseDataChanged();
                 }
