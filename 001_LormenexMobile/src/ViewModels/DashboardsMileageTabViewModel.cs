@@ -185,8 +185,8 @@ namespace Lormenex.Mobile.ViewModels
             }
             else if (val == DateTimeRangeNavigationTypes.ByWeeks)
             {
-                // Weeks use the day count, which equals WEEKS_PRIOD_COUNT as both are 7.
-                PeriodsCountField = DAYS_PRIOD_COUNT;
+                // Weeks use their own count, WEEKS_PRIOD_COUNT, which is 7 like the day count.
+                PeriodsCountField = WEEKS_PRIOD_COUNT;
             }
             else if (val == DateTimeRangeNavigationTypes.ByMonthes)
             {
