@@ -1,4 +1,4 @@
-// Stands in for the fleet monitoring server: the REST routes of 003's API interfaces, answered from data.json on loopback.
+// Stands in for the fleet monitoring server: the REST routes of Lormenex.Mobile.DataSource's API interfaces, answered from data.json on loopback.
 using System.Buffers.Text;
 using System.Globalization;
 using System.Net;
