@@ -143,6 +143,13 @@ public class CardTests
             await Until(() => next.EventHistoryField.Count > 0);
             Assert.All(next.EventHistoryField, row => Assert.Equal("motion", row.Name));
             Assert.All(next.EventHistoryField, row => Assert.Matches(@"^mileage_template \d+$", row.Value));
+
+            // Pulling the table to refresh reloads the day through the same filter, then ends.
+            next.EventHistoryField = [];
+            await Run(next.GridRefreshCommand);
+            Assert.False(next.IsRefreshing);
+            Assert.NotEmpty(next.EventHistoryField);
+            Assert.All(next.EventHistoryField, row => Assert.Equal("motion", row.Name));
         }
         finally
         {
