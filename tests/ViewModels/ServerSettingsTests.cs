@@ -49,7 +49,8 @@ public class ServerSettingsTests : IAsyncLifetime
         vm.DeleteServerButtonCommand.Execute(third);
         await Until(() => UserDialogs.Instance.Dialogs.Any(d => d.Message == "Удалить запись?"));
         Assert.True(UserDialogs.Instance.Answer("Да"));
-        await Until(() => vm.RadioDataField.Count == 2);
+        // The list is saved last, after the selected server: its two entries mean the deletion is done.
+        await Until(() => Preferences.Default.Get<string>("Servers", null).Split("ServerName").Length - 1 == 2);
         Assert.Equal("https://localhost:2/", ConfigurationManager.RequestConfiguration.BaseAddress);
     }
 
@@ -62,7 +63,8 @@ public class ServerSettingsTests : IAsyncLifetime
         vm.DeleteServerButtonCommand.Execute(vm.RadioDataField[1]);
         await Until(() => UserDialogs.Instance.Dialogs.Any(d => d.Message == "Удалить запись?"));
         Assert.True(UserDialogs.Instance.Answer("Да"));
-        await Until(() => vm.RadioDataField.Count == 2);
+        // The list is saved last, after the selected server: its two entries mean the deletion is done.
+        await Until(() => Preferences.Default.Get<string>("Servers", null).Split("ServerName").Length - 1 == 2);
 
         Assert.Equal("https://localhost:1/", ConfigurationManager.RequestConfiguration.BaseAddress);
         Assert.Equal(new[] { true, false }, vm.RadioDataField.Select(option => option.IsSelected));
