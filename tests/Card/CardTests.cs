@@ -176,9 +176,11 @@ public class CardTests
     }
 
     [Fact]
-    public void TrackMapDropsItsArrowsWithAnEmptyTrack()
+    public void TrackMapDrawsARepeatedPointAndDropsItsArrowsWithAnEmptyTrack()
     {
-        var map = new LormenexTrackMap { CarTrack = new List<LormenexTrackPoint> { new(55.0, 37.0, 0), new(55.1, 37.1, 0), new(55.2, 37.2, 0) } };
+        // A car that stands reports the same point again.
+        var map = new LormenexTrackMap { CarTrack = new List<LormenexTrackPoint> { new(55.0, 37.0, 0), new(55.1, 37.1, 0), new(55.1, 37.1, 0), new(55.2, 37.2, 0) } };
+        Assert.Equal(4, map.Polylines.Single().Positions.Count);
         Assert.NotEmpty(map.Pins);
 
         map.CarTrack = new List<LormenexTrackPoint>();

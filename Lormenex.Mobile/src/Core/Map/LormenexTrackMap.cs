@@ -155,7 +155,7 @@ namespace Lormenex.Mobile.Core.Map
                 Position position = new Position(item.Lat, item.Lon);
                 polyline.Positions.Add(position);
 
-                _polylineDots.Add(position.GetHashCode(), item);
+                _polylineDots.TryAdd(position.GetHashCode(), item);
             }
 
             Polylines.Add(polyline);
