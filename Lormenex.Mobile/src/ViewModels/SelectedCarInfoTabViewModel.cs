@@ -107,7 +107,7 @@ namespace Lormenex.Mobile.ViewModels
         public override Task OnPageAppearing()
         {
             CoreEventManager.ResumeEvent += CoreEventManagerResumeEvent;
-            return base.OnPageDisappearing();
+            return base.OnPageAppearing();
         }
 
         public override Task OnPageDisappearing()
@@ -219,6 +219,8 @@ namespace Lormenex.Mobile.ViewModels
                     // Indexing SensorValues is valid here because GetFiltratedSensors only returns
                     // keys taken from this dictionary.
                     var value = CreateSensorDataValue<GenericSensorDataView>(sens.Id, sens.Name, currentState.SensorValues[sens.Id].ToString(), icon, Colors.Transparent, CopyToClipboardClick);
+                    value.Value = currentState.SensorValues[sens.Id].ToString();
+                    value.RaiseDataChanged();
                 });
             }
         }
