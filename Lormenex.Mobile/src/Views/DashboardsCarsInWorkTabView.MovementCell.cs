@@ -7,9 +7,8 @@ namespace Lormenex.Mobile.Views;
 
 public partial class DashboardsCarsInWorkTabView : BaseContentPageView
 {
-    public DashboardsCarsInWorkTabView(DashboardsCarsInWorkTabViewModel vm)
+    public DashboardsCarsInWorkTabView(DashboardsCarsInWorkTabViewModel vm) : this()
     {
-        InitializeComponent();
         BindingContext = vm;
     }
 
